@@ -52,7 +52,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		/// </summary>
 		private void InitializeComponent()
 		{    
-			Applet = "Welririx.AssetManagement.AssetValuationGroupViewerApplet";
+			Applet = "Welririx.AssetManagement.AssetValuation.AssetValuationBookViewerApplet";
 			this.Load += new System.EventHandler(this.Page_Load);
 		}
 		#endregion

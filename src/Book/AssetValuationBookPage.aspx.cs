@@ -8,8 +8,6 @@ using System.Web.UI.HtmlControls;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Rules;
-using Welririx.UI.Utils;
 
 namespace Welririx.AssetManagement.AssetValuation.Book
 {

@@ -1,0 +1,7 @@
+#!/usr/bin/env bash
+# The test command: installs what is needed, starts the database with the schema, builds and runs the tests.
+set -euo pipefail
+root=$(cd "$(dirname "$0")/.." && pwd)
+bash "$root/scripts/setup.sh"
+cd "$root"
+dotnet test AssetValuation.sln

@@ -1,0 +1,258 @@
+// Stand-in for the framework's business component base (Welririx.Core.Business): persists a component class
+// from the attributes on it (table, key, columns, references) on the user's database session.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using Welririx.Core.Data;
+using Welririx.Core.Security;
+
+namespace Welririx.Core.Business
+{
+	[Flags]
+	public enum ComponentBatchFlags { None = 0, Add = 1, Update = 2, Delete = 4, IgnoreAllValidation = 8, BatchApplyRights = 16 }
+
+	public interface IReadOnlyComponent
+	{
+		Result LoadByKey();
+		object GetProperty(string path);
+		DataProvider GetProvider();
+	}
+
+	public interface IComponent : IReadOnlyComponent
+	{
+		Result Add();
+		Result Update();
+		Result Delete();
+		Result BeginTransaction();
+		Result CommitTransaction();
+		Result RollBackTransaction();
+		Result SetProperty(string path, object value);
+		ComponentBatchFlags BatchFlags { get; set; }
+		bool IsLoaded { get; }
+	}
+
+	public abstract class BusinessComponent : IComponent
+	{
+		readonly Dictionary<string, object> references = new Dictionary<string, object>();
+		User user;
+
+		public User CurrentUser
+		{
+			get { return user ?? User.Current; }
+			set { user = value; }
+		}
+
+		public ComponentBatchFlags BatchFlags { get; set; }
+		public bool IsLoaded { get; protected set; }
+
+		protected ComponentMap Map { get { return ComponentMap.For(GetType()); } }
+
+		public DataProvider GetProvider() { return CurrentUser.GetProvider(); }
+		public Result BeginTransaction() { return GetProvider().BeginTransaction(); }
+		public Result CommitTransaction() { return GetProvider().Commit(); }
+		public Result RollBackTransaction() { return GetProvider().Rollback(); }
+		public Result BeginTransaction(string name) { return GetProvider().BeginTransaction(name); }
+		public Result CommitTransaction(string name) { return GetProvider().Commit(name); }
+		public Result RollBackTransaction(string name) { return GetProvider().Rollback(name); }
+
+		#region References
+		/// <summary>The component a reference property holds; a new one of the attribute's class when none is set.</summary>
+		protected object GetReference(string property)
+		{
+			object value;
+			if (!references.TryGetValue(property, out value))
+			{
+				value = ServerApplication.NewComponent(Map.ReferenceOf(property).Moniker, CurrentUser);
+				references[property] = value;
+			}
+			return value;
+		}
+
+		protected void SetReference(string property, object value)
+		{
+			references[property] = value;
+		}
+
+		static object KeyOf(object component)
+		{
+			BusinessComponent business = component as BusinessComponent;
+			if (business == null || business.Map.KeyProperty == null) return null;
+			return business.Map.KeyProperty.GetValue(business, null);
+		}
+
+		static void SetKeyOf(object component, object key)
+		{
+			BusinessComponent business = component as BusinessComponent;
+			if (business != null && business.Map.KeyProperty != null)
+				business.Map.KeyProperty.SetValue(business, NullDefault.ConvertTo(key, business.Map.KeyProperty.PropertyType), null);
+		}
+		#endregion
+
+		#region Properties by path
+		/// <summary>The value at a property path such as "BookID.Code"; null when a step is missing.</summary>
+		public object GetProperty(string path)
+		{
+			object current = this;
+			foreach (string name in path.Split('.'))
+			{
+				if (current == null) return null;
+				PropertyInfo p = FindProperty(current.GetType(), name);
+				if (p == null) return null;
+				current = p.GetValue(current, null);
+			}
+			return current;
+		}
+
+		public Result SetProperty(string path, object value)
+		{
+			string[] names = path.Split('.');
+			object target = names.Length == 1 ? this : GetProperty(string.Join(".", names, 0, names.Length - 1));
+			PropertyInfo p = target == null ? null : FindProperty(target.GetType(), names[names.Length - 1]);
+			if (p == null || !p.CanWrite) return new Result(this, 1, ResultSeverity.Error, "No property " + path, null);
+			p.SetValue(target, NullDefault.ConvertTo(value, p.PropertyType), null);
+			return Result.Success;
+		}
+
+		public static PropertyInfo FindProperty(Type type, string name)
+		{
+			PropertyInfo p = type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+			if (p == null && type.IsInterface)
+				p = type.GetInterfaces().Select(i => i.GetProperty(name)).FirstOrDefault(x => x != null);
+			return p;
+		}
+		#endregion
+
+		#region Persistence
+		protected string ColumnList
+		{
+			get { return string.Join(", ", Map.Columns.Select(c => c.Value.Name).Concat(Map.References.Select(r => r.Value.Column))); }
+		}
+
+		/// <summary>Fills the properties from a row read with ColumnList.</summary>
+		protected void Fill(DataRow row)
+		{
+			foreach (KeyValuePair<PropertyInfo, ColumnAttribute> c in Map.Columns)
+				c.Key.SetValue(this, NullDefault.ConvertTo(row[c.Value.Name], c.Key.PropertyType), null);
+			foreach (KeyValuePair<PropertyInfo, ReferenceAttribute> r in Map.References)
+			{
+				object referenced = ServerApplication.NewComponent(r.Value.Moniker, CurrentUser);
+				object key = row[r.Value.Column];
+				references[r.Key.Name] = referenced;
+				if (!NullDefault.IsNull(key))
+				{
+					SetKeyOf(referenced, key);
+					BusinessComponent business = referenced as BusinessComponent;
+					if (business != null && business.Map.Table != null) business.LoadByKey();
+				}
+			}
+			IsLoaded = true;
+		}
+
+		/// <summary>Loads the row of the key property; Success with IsNoDataFound when there is none.</summary>
+		public virtual Result LoadByKey()
+		{
+			return LoadWhere(Map.KeyColumn.Name + " = @key", new Dictionary<string, object> { { "key", NullDefault.ToDb(Map.KeyProperty.GetValue(this, null)) } });
+		}
+
+		/// <summary>Loads the first row that the condition selects.</summary>
+		protected Result LoadWhere(string condition, Dictionary<string, object> parameters)
+		{
+			try
+			{
+				DataTable table = GetProvider().Query("SELECT " + ColumnList + " FROM " + Map.Table + " WHERE " + condition, parameters);
+				if (table.Rows.Count == 0) return Result.NoDataFound;
+				Fill(table.Rows[0]);
+				return Result.Success;
+			}
+			catch (Exception ex)
+			{
+				return new Result(this, 1, ResultSeverity.SystemError, null, ex);
+			}
+		}
+
+		public virtual Result Load() { return LoadByKey(); }
+
+		protected Dictionary<string, object> ColumnValues(bool withKey)
+		{
+			Dictionary<string, object> values = new Dictionary<string, object>();
+			foreach (KeyValuePair<PropertyInfo, ColumnAttribute> c in Map.Columns)
+			{
+				if (c.Value.Key && c.Value.Generated && !withKey) continue;
+				values[c.Value.Name] = NullDefault.ToDb(c.Key.GetValue(this, null));
+			}
+			foreach (KeyValuePair<PropertyInfo, ReferenceAttribute> r in Map.References)
+			{
+				object referenced;
+				references.TryGetValue(r.Key.Name, out referenced);
+				object key = referenced == null ? null : KeyOf(referenced);
+				values[r.Value.Column] = key is int && (int)key == 0 ? DBNull.Value : NullDefault.ToDb(key);
+			}
+			return values;
+		}
+
+		/// <summary>Inserts the component; a generated key is read back into the key property.</summary>
+		public virtual Result Add()
+		{
+			try
+			{
+				Dictionary<string, object> values = ColumnValues(false);
+				string sql = "INSERT INTO " + Map.Table + " (" + string.Join(", ", values.Keys) + ") VALUES ("
+					+ string.Join(", ", values.Keys.Select(k => "@" + k)) + ")";
+				if (Map.KeyColumn.Generated)
+				{
+					object key = GetProvider().Scalar(sql + " RETURNING " + Map.KeyColumn.Name, values);
+					Map.KeyProperty.SetValue(this, NullDefault.ConvertTo(key, Map.KeyProperty.PropertyType), null);
+				}
+				else
+				{
+					GetProvider().Execute(sql, values);
+				}
+				IsLoaded = true;
+				return Result.Success;
+			}
+			catch (Exception ex)
+			{
+				return new Result(this, 1, ResultSeverity.SystemError, null, ex);
+			}
+		}
+
+		public virtual Result Update()
+		{
+			try
+			{
+				Dictionary<string, object> values = ColumnValues(true);
+				string sql = "UPDATE " + Map.Table + " SET " + string.Join(", ", values.Keys.Where(k => k != Map.KeyColumn.Name).Select(k => k + " = @" + k))
+					+ " WHERE " + Map.KeyColumn.Name + " = @" + Map.KeyColumn.Name;
+				if (GetProvider().Execute(sql, values) == 0) return Result.NoDataFound;
+				return Result.Success;
+			}
+			catch (Exception ex)
+			{
+				return new Result(this, 1, ResultSeverity.SystemError, null, ex);
+			}
+		}
+
+		public virtual Result Delete()
+		{
+			try
+			{
+				int count = GetProvider().Execute("DELETE FROM " + Map.Table + " WHERE " + Map.KeyColumn.Name + " = @key",
+					new Dictionary<string, object> { { "key", NullDefault.ToDb(Map.KeyProperty.GetValue(this, null)) } });
+				return count == 0 ? Result.NoDataFound : Result.Success;
+			}
+			catch (Exception ex)
+			{
+				return new Result(this, 1, ResultSeverity.SystemError, null, ex);
+			}
+		}
+
+		/// <summary>True when a row of this table matches the condition.</summary>
+		protected bool Exists(string table, string condition, Dictionary<string, object> parameters)
+		{
+			return GetProvider().Scalar("SELECT 1 FROM " + table + " WHERE " + condition + " LIMIT 1", parameters) != null;
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,39 @@
+// Stand-in for the framework's signed-in user (Welririx.Core.Security): the user comes from the host's settings,
+// and GetProvider() is that user's database session.
+using System;
+using Welririx.Core.Data;
+using Welririx.Hosting;
+
+namespace Welririx.Core.Security
+{
+	public class User
+	{
+		DataProvider provider;
+
+		/// <summary>The user the host signed in last.</summary>
+		public static User Current { get; set; }
+
+		public string Name { get; set; }
+		public string Employee { get; set; }
+		public string Rights { get; set; }
+
+		public User(string name, string employee, string rights)
+		{
+			Name = name;
+			Employee = employee;
+			Rights = rights;
+		}
+
+		/// <summary>The user of the host's settings.</summary>
+		public static User FromSettings()
+		{
+			return new User(HostSettings.UserName, HostSettings.Employee, HostSettings.Rights);
+		}
+
+		public DataProvider GetProvider()
+		{
+			if (provider == null) provider = new DataProvider(HostSettings.ConnectionString);
+			return provider;
+		}
+	}
+}

@@ -1,0 +1,426 @@
+// Stand-in for the host application that loads applets and shows their views (not rebuilt): a small applet
+// container that opens applets by moniker, loads their views, binds controls to CompList, runs rules by name,
+// stacks child applets and modal views, and collects what the user would see. The host example and the tests
+// share it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Security;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
+
+namespace Welririx.Hosting
+{
+	/// <summary>A view on the host's stack: an applet's main view or one of its modal views.</summary>
+	public class ViewEntry
+	{
+		public VisualApplet Applet { get; internal set; }
+		public View View { get; internal set; }
+		public bool Modal { get; internal set; }
+		public string Title { get; internal set; }
+	}
+
+	public class AppletHost : IDisposable
+	{
+		readonly List<ViewEntry> stack = new List<ViewEntry>();
+		readonly List<string> messages = new List<string>();
+
+		public AppletHost() : this(User.FromSettings()) { }
+
+		public AppletHost(User user)
+		{
+			User = user;
+			User.Current = user;
+		}
+
+		public User User { get; private set; }
+		/// <summary>The result of the last command.</summary>
+		public Result LastResult { get; private set; }
+		/// <summary>What the last command showed: page messages, validation messages, error and message boxes.</summary>
+		public IList<string> Messages { get { return messages; } }
+		public IList<ViewEntry> Stack { get { return stack; } }
+		public ViewEntry Top { get { return stack.LastOrDefault(); } }
+		public VisualApplet TopApplet { get { return Top == null ? null : Top.Applet; } }
+
+		internal void AddMessage(string message) { messages.Add(message); }
+
+		#region Commands
+		/// <summary>Opens an applet as the application's menu does.</summary>
+		public Result Open(string moniker, params object[] args)
+		{
+			return Command(() => OpenApplet(moniker, null, args ?? new object[] { null }), true);
+		}
+
+		/// <summary>Types a value into a control of the current view.</summary>
+		public Result Set(string id, string value)
+		{
+			return Command(() =>
+			{
+				ControlBase control = Top == null ? null : Top.View.Find(id) as ControlBase;
+				if (control == null) return new Result(this, 1, ResultSeverity.Error, "No control " + id + " on this view", null);
+				control.SetText(value);
+				return Result.Success;
+			}, false);
+		}
+
+		/// <summary>Ticks grid rows, 1-based.</summary>
+		public Result Select(string gridId, params int[] rows)
+		{
+			return Command(() =>
+			{
+				Grid grid = Top == null ? null : Top.View.Find(gridId) as Grid;
+				if (grid == null) return new Result(this, 1, ResultSeverity.Error, "No grid " + gridId + " on this view", null);
+				for (int i = 0; i < grid.State.Rows.Count; i++) grid.State.Rows[i].Selected = rows.Contains(i + 1);
+				return Result.Success;
+			}, false);
+		}
+
+		/// <summary>Presses the button or menu item of the current view that runs the rule.</summary>
+		public Result Rule(string name, params object[] args)
+		{
+			return Command(() =>
+			{
+				if (Top == null) return new Result(this, 1, ResultSeverity.Error, "No view is open", null);
+				bool offered = Top.View.All.Any(c => c.Visible && c.Enabled && (c.Rule == name
+					|| c.ControlAttributes.Any(a => a.Key.EndsWith("Rule", StringComparison.OrdinalIgnoreCase) && a.Value == name)));
+				if (!offered) return new Result(this, 1, ResultSeverity.Error, "This view offers no rule " + name, null);
+				BindIn(Top);
+				return RunRule(Top.Applet, name, args ?? new object[] { null });
+			}, true);
+		}
+
+		/// <summary>Runs a user's command; after a rule, component values go into the bound controls.</summary>
+		Result Command(Func<Result> action, bool bindOut)
+		{
+			messages.Clear();
+			Result result;
+			try { result = action(); }
+			catch (Exception ex) { result = new Result(this, 1, ResultSeverity.SystemError, ex.GetType().Name + ": " + ex.Message, ex); }
+			foreach (ViewEntry entry in stack.ToList()) Settle(entry.Applet);
+			if (bindOut) foreach (ViewEntry entry in stack) BindOut(entry);
+			LastResult = result ?? Result.Success;
+			return LastResult;
+		}
+		#endregion
+
+		#region Applets
+		internal Result OpenChild(VisualApplet parent, string moniker, EventDelegate callback, object[] args)
+		{
+			return OpenApplet(moniker, callback, args);
+		}
+
+		Result OpenApplet(string moniker, EventDelegate callback, object[] args)
+		{
+			Type type = HostSettings.FindType(moniker);
+			if (type == null || !typeof(VisualApplet).IsAssignableFrom(type))
+				return new Result(this, 1, ResultSeverity.Error, "No applet " + moniker, null);
+			VisualApplet applet = (VisualApplet)Activator.CreateInstance(type);
+			applet.Host = this;
+			applet.CompList = new ComponentList(User);
+			applet.Delegate = callback;
+			Result result = applet.RunSetDefaultValues();
+			MethodInfo initView = FindMethod(type, "InitView", args);
+			if (initView == null) return new Result(this, 1, ResultSeverity.Error, type.Name + " has no InitView for these arguments", null);
+			result += Call(applet, initView, args);
+			Settle(applet);
+			return result;
+		}
+
+		/// <summary>The public method of that name whose parameters fit the arguments best.</summary>
+		static MethodInfo FindMethod(Type type, string name, object[] args)
+		{
+			MethodInfo best = null;
+			int bestScore = -1;
+			foreach (MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == name))
+			{
+				ParameterInfo[] parameters = method.GetParameters();
+				if (parameters.Length != args.Length) continue;
+				int score = 0;
+				for (int i = 0; i < args.Length && score >= 0; i++)
+				{
+					Type p = parameters[i].ParameterType;
+					if (args[i] == null) score += p.IsValueType && Nullable.GetUnderlyingType(p) == null ? -1000 : 1;
+					else if (p == args[i].GetType()) score += 3;
+					else if (p.IsInstanceOfType(args[i])) score += p == typeof(object) ? 1 : 2;
+					else score = -1000;
+				}
+				if (score > bestScore) { best = method; bestScore = score; }
+			}
+			return best;
+		}
+
+		Result Call(object target, MethodInfo method, object[] args)
+		{
+			try
+			{
+				object returned = method.Invoke(target, args);
+				return returned as Result ?? Result.Success;
+			}
+			catch (TargetInvocationException ex)
+			{
+				return new Result(this, 1, ResultSeverity.SystemError, ex.InnerException.GetType().Name + ": " + ex.InnerException.Message, ex.InnerException);
+			}
+		}
+
+		/// <summary>Runs a rule: the applet's public method of that name, the arguments converted to its parameters.</summary>
+		Result RunRule(VisualApplet applet, string name, object[] args)
+		{
+			MethodInfo method = FindMethod(applet.GetType(), name, args);
+			if (method == null)
+			{
+				method = applet.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+					.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
+				if (method == null) return new Result(this, 1, ResultSeverity.Error, applet.GetType().Name + " has no rule " + name, null);
+				ParameterInfo[] parameters = method.GetParameters();
+				args = args.Select((a, i) => NullDefault.ConvertTo(a, parameters[i].ParameterType)).ToArray();
+			}
+			Result result = Call(applet, method, args);
+			Settle(applet);
+			return result;
+		}
+
+		/// <summary>Shows the view the applet asked for, then runs its InitialLoad.</summary>
+		void Settle(VisualApplet applet)
+		{
+			while (applet.PendingView != null)
+			{
+				ViewRequest request = applet.PendingView;
+				applet.PendingView = null;
+				ViewEntry entry;
+				if (request.Modal)
+				{
+					entry = new ViewEntry { Applet = applet, Modal = true, Title = request.Title };
+					stack.Add(entry);
+				}
+				else
+				{
+					stack.RemoveAll(e => e.Applet == applet && e.Modal);
+					entry = stack.FirstOrDefault(e => e.Applet == applet);
+					if (entry == null)
+					{
+						entry = new ViewEntry { Applet = applet };
+						stack.Add(entry);
+					}
+				}
+				entry.View = View.Load(request.Url);
+				BindOut(entry);
+				Result result = applet.RunInitialLoad();
+				if (result != null && result.HasFailed) AddMessage("error: " + result.Description);
+			}
+		}
+
+		IEnumerable<ViewEntry> EntriesOf(VisualApplet applet)
+		{
+			return stack.Where(e => e.Applet == applet).Reverse();
+		}
+
+		internal Result CloseTop(VisualApplet applet)
+		{
+			ViewEntry entry = EntriesOf(applet).FirstOrDefault();
+			if (entry == null) return Result.Success;
+			if (entry.Modal) stack.Remove(entry);
+			else Close(applet);
+			return Result.Success;
+		}
+
+		void Close(VisualApplet applet)
+		{
+			stack.RemoveAll(e => e.Applet == applet);
+			applet.RunCleanUp();
+		}
+
+		internal Result CloseModal(VisualApplet applet, string rule, object[] values)
+		{
+			ViewEntry entry = EntriesOf(applet).FirstOrDefault();
+			if (entry == null) return Result.Success;
+			if (entry.Modal) stack.Remove(entry);
+			else Close(applet);
+			if (rule != null)
+			{
+				if (Top == null) return Result.Success;
+				return RunRule(Top.Applet, rule, values);
+			}
+			if (!entry.Modal && applet.Delegate != null)
+			{
+				Result result = applet.Delegate(values) ?? Result.Success;
+				VisualApplet parent = applet.Delegate.Target as VisualApplet;
+				if (parent != null) Settle(parent);
+				return result;
+			}
+			return Result.Success;
+		}
+		#endregion
+
+		#region Controls
+		internal System.Web.UI.Control FindControl(VisualApplet applet, string id)
+		{
+			if (id == null) return null;
+			return EntriesOf(applet).Select(e => e.View == null ? null : e.View.Find(id)).FirstOrDefault(c => c != null);
+		}
+
+		internal IDictionary ControlValues(VisualApplet applet)
+		{
+			Hashtable values = new Hashtable();
+			foreach (ViewEntry entry in EntriesOf(applet).Reverse())
+				foreach (ControlBase control in entry.View.All)
+					values[control.ID] = control.Value;
+			return values;
+		}
+
+		/// <summary>Sets a control's value from the applet; a bound control passes it on to its component.</summary>
+		internal void SetControlValue(VisualApplet applet, string id, string value)
+		{
+			ControlBase control = FindControl(applet, id) as ControlBase;
+			if (control == null) return;
+			control.SetText(value);
+			if (control.Bind != null) WriteBound(applet, control);
+		}
+
+		internal bool ValidateControls(VisualApplet applet)
+		{
+			ViewEntry entry = EntriesOf(applet).FirstOrDefault();
+			if (entry == null) return true;
+			bool valid = true;
+			foreach (ControlBase control in entry.View.All.Where(c => c.Required && c.Visible && c.Enabled && c.IsEmpty))
+			{
+				control.ValidationMessage = (control.Caption ?? control.ID) + " is a required field";
+				AddMessage("validation " + control.ID + ": " + control.ValidationMessage);
+				valid = false;
+			}
+			return valid;
+		}
+		#endregion
+
+		#region Binding
+		/// <summary>Reads a path from a component or data row: "id.path" in CompList, or a path on a row.</summary>
+		public static object ReadPath(object target, string path)
+		{
+			if (target == null || path == null) return null;
+			System.Data.DataRow row = target as System.Data.DataRow;
+			if (row != null) return row.Table.Columns.Contains(path) ? row[path] : null;
+			foreach (string name in path.Split('.'))
+			{
+				if (target == null) return null;
+				PropertyInfo property = BusinessComponent.FindProperty(target.GetType(), name);
+				if (property == null) return null;
+				target = property.GetValue(target, null);
+			}
+			return target;
+		}
+
+		static void SplitBind(string bind, out string id, out string path)
+		{
+			int dot = bind.IndexOf('.');
+			id = dot < 0 ? bind : bind.Substring(0, dot);
+			path = dot < 0 ? null : bind.Substring(dot + 1);
+		}
+
+		/// <summary>Component values go into the view's bound controls.</summary>
+		void BindOut(ViewEntry entry)
+		{
+			if (entry.View == null) return;
+			foreach (ControlBase control in entry.View.All.Where(c => c.Bind != null && !(c is GridColumn)))
+			{
+				string id, path;
+				SplitBind(control.Bind, out id, out path);
+				object component = entry.Applet.CompList.GetByID(id);
+				if (component == null) continue;
+				object value = path == null ? component : ReadPath(component, path);
+				Grid grid = control as Grid;
+				if (grid != null)
+				{
+					if (value is IEnumerable) grid.SetRows((IEnumerable)value, ReadPath);
+				}
+				else control.SetText(ControlBase.Format(value));
+			}
+		}
+
+		/// <summary>Control values go into the bound components before a rule.</summary>
+		void BindIn(ViewEntry entry)
+		{
+			foreach (ControlBase control in entry.View.All.Where(c => c.Bind != null && !(c is Grid) && !(c is GridColumn)))
+				WriteBound(entry.Applet, control);
+		}
+
+		void WriteBound(VisualApplet applet, ControlBase control)
+		{
+			string id, path;
+			SplitBind(control.Bind, out id, out path);
+			if (path == null) return;
+			int last = path.LastIndexOf('.');
+			object target = last < 0 ? applet.CompList.GetByID(id) : ReadPath(applet.CompList.GetByID(id), path.Substring(0, last));
+			PropertyInfo property = target == null ? null : BusinessComponent.FindProperty(target.GetType(), path.Substring(last + 1));
+			if (property == null || !property.CanWrite || property.GetSetMethod() == null) return;
+			try
+			{
+				property.SetValue(target, NullDefault.ConvertTo(control.Text, property.PropertyType), null);
+			}
+			catch (FormatException)
+			{
+				control.ValidationMessage = (control.Caption ?? control.ID) + " is not a valid value";
+				AddMessage("validation " + control.ID + ": " + control.ValidationMessage);
+			}
+		}
+		#endregion
+
+		#region What the user sees
+		/// <summary>The result, messages, top applet and its view, as the example prints them.</summary>
+		public string Describe()
+		{
+			StringBuilder text = new StringBuilder();
+			text.AppendLine("result: " + (LastResult ?? Result.Success));
+			foreach (string message in messages) text.AppendLine(message);
+			if (Top == null) text.AppendLine("applet: (none)");
+			else
+			{
+				text.AppendLine("applet: " + Top.Applet.GetType().FullName);
+				text.AppendLine("view: " + Top.View.Url + (Top.Modal ? " (modal)" : "") + " page: " + Top.View.PageClass
+					+ " title: " + (Top.View.HeaderTitle ?? Top.Title ?? Top.Applet.TabTitle ?? ""));
+			}
+			return text.ToString();
+		}
+
+		/// <summary>The current view: its controls with their values, grids with their rows.</summary>
+		public string Show()
+		{
+			StringBuilder text = new StringBuilder();
+			if (Top == null) return "(no view)" + Environment.NewLine;
+			foreach (ControlBase control in Top.View.All.Where(c => c.Visible))
+			{
+				Grid grid = control as Grid;
+				if (grid != null)
+				{
+					text.AppendLine(grid.ID + ": " + grid.State.Rows.Count + " rows (" + string.Join(" | ", grid.Columns.Select(c => c.Caption ?? c.ID)) + ")");
+					for (int i = 0; i < grid.State.Rows.Count; i++)
+					{
+						GridState.GridRow row = grid.State.Rows[i];
+						text.AppendLine("  " + (row.Selected ? "[x] " : "[ ] ") + (i + 1) + ": " + string.Join(" | ", row.Cells.Select(c => ControlBase.Format(c.Value))));
+					}
+				}
+				else if (control is EditBox || control is DropDownBox || control is CheckBox || control is Label || control is TextTemplate)
+				{
+					if (control is DropDownItem) continue;
+					string shown = control is DropDownBox && ((DropDownBox)control).SelectedIndex >= 0
+						? ((DropDownBox)control).Items[((DropDownBox)control).SelectedIndex].Text + " (" + control.Text + ")" : control.Text;
+					text.AppendLine(control.ID + (control.Enabled ? "" : " (disabled)") + " = " + shown
+						+ (control.ValidationMessage == null ? "" : "   <- " + control.ValidationMessage));
+				}
+				else if (control is Button && control.Rule != null) text.AppendLine("[" + (control.Text ?? control.ID) + "] rule " + control.Rule);
+			}
+			return text.ToString();
+		}
+		#endregion
+
+		public void Dispose()
+		{
+			User.GetProvider().Dispose();
+		}
+	}
+}

@@ -1,0 +1,232 @@
+// Stand-in for the framework's web controls (Welririx.UI.Web.Controls): the controls the views use, holding their
+// values for the stand-in host. They render nothing.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Welririx.Core;
+
+namespace Welririx.UI.Web.Controls
+{
+	/// <summary>Base of the framework's controls: a bind path, a rule, a value as text, and free attributes.</summary>
+	public abstract class ControlBase : System.Web.UI.Control
+	{
+		readonly Dictionary<string, string> attributes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+		bool enabled = true;
+
+		/// <summary>"CompList id.property path" of the value.</summary>
+		public string Bind { get; set; }
+		/// <summary>The rule the control runs when pressed or changed.</summary>
+		public string Rule { get; set; }
+		public virtual string Text { get; set; }
+		public bool Required { get; set; }
+		public string Caption { get; set; }
+		public bool Enabled { get { return enabled; } set { enabled = value; } }
+		public string ValidationMessage { get; set; }
+		public IDictionary<string, string> ControlAttributes { get { return attributes; } }
+
+		/// <summary>The typed value the applet reads.</summary>
+		public virtual object Value { get { return Text; } }
+
+		/// <summary>Sets the value from text, as a user types it.</summary>
+		public virtual void SetText(string text) { Text = text; }
+
+		public virtual bool IsEmpty { get { return string.IsNullOrEmpty(Text); } }
+
+		/// <summary>Formats a value for display: no-value markers are empty, dates ISO, numbers invariant.</summary>
+		public static string Format(object value)
+		{
+			if (NullDefault.IsNull(value)) return "";
+			if (value is DateTime) return ((DateTime)value).ToString(((DateTime)value).TimeOfDay == TimeSpan.Zero ? "yyyy-MM-dd" : "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+			if (value is Enum) return Convert.ToInt32(value, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+			if (value is bool) return (bool)value ? "true" : "false";
+			IFormattable formattable = value as IFormattable;
+			return formattable != null ? formattable.ToString(null, CultureInfo.InvariantCulture) : value.ToString();
+		}
+	}
+
+	public class EditBox : ControlBase
+	{
+		/// <summary>Date, Decimal, Double or Int; anything else is text.</summary>
+		public string DataType { get; set; }
+
+		public override object Value
+		{
+			get
+			{
+				switch ((DataType ?? "").ToLowerInvariant())
+				{
+					case "date": return IsEmpty ? DateTime.MinValue : DateTime.Parse(Text, CultureInfo.InvariantCulture);
+					case "decimal": return IsEmpty ? NullDefault.DecimalDefault : decimal.Parse(Text, CultureInfo.InvariantCulture);
+					case "double": return IsEmpty ? NullDefault.DoubleDefault : double.Parse(Text, CultureInfo.InvariantCulture);
+					case "int": return IsEmpty ? NullDefault.IntDefault : int.Parse(Text, CultureInfo.InvariantCulture);
+					default: return Text ?? "";
+				}
+			}
+		}
+	}
+
+	public class Label : ControlBase { }
+	public class TextTemplate : ControlBase { }
+	public class HTMLComments : ControlBase { }
+	public class Button : ControlBase { }
+	public class NavigationBar : ControlBase { }
+	public class GroupBox : ControlBase { }
+	public class GroupArea : ControlBase { }
+	public class SearchGridLayout : ControlBase { }
+
+	public class CheckBox : ControlBase
+	{
+		public bool Checked { get; set; }
+		public override string Text { get { return Checked ? "true" : "false"; } set { Checked = (bool)NullDefault.ConvertTo(value, typeof(bool)); } }
+		public override object Value { get { return Checked; } }
+	}
+
+	public class DropDownItem : ControlBase
+	{
+		public DropDownItem() { }
+		public DropDownItem(string text, string value, object tag) { Text = text; Value = value; }
+		public new string Value { get; set; }
+	}
+
+	public class DropDownItemCollection : List<DropDownItem> { }
+
+	/// <summary>A list of items of which one is selected; its value is the selected item's value.</summary>
+	public class DropDownBox : ControlBase
+	{
+		readonly DropDownItemCollection items = new DropDownItemCollection();
+		public DropDownItemCollection Items { get { return items; } }
+		public int SelectedIndex { get; set; }
+
+		public DropDownBox() { SelectedIndex = -1; }
+
+		public void AddItem(DropDownItem item) { items.Add(item); }
+
+		public string SelectedValue
+		{
+			get { return SelectedIndex >= 0 && SelectedIndex < items.Count ? items[SelectedIndex].Value : null; }
+		}
+
+		public override string Text
+		{
+			get { return SelectedValue ?? ""; }
+			set
+			{
+				SelectedIndex = items.FindIndex(i => i.Value == value);
+				if (SelectedIndex < 0) SelectedIndex = items.FindIndex(i => i.Text == value);
+			}
+		}
+
+		public override object Value { get { return SelectedValue; } }
+	}
+
+	public class RadioButtonArray : DropDownBox { }
+
+	/// <summary>A column of a grid: its value is the row's property at Bind.</summary>
+	public class GridColumn : ControlBase
+	{
+		/// <summary>Date, Decimal, Double or Int, as for an EditBox.</summary>
+		public string DataType { get; set; }
+	}
+
+	/// <summary>A grid: columns, rows of values, and the user's selection and edits (its GridState).</summary>
+	public class Grid : ControlBase
+	{
+		readonly List<GridColumn> columns = new List<GridColumn>();
+		public List<GridColumn> Columns { get { return columns; } }
+		public bool MultiSelect { get; set; }
+		/// <summary>The row property or column bind whose value is the row's key.</summary>
+		public string KeyField { get; set; }
+		public GridState State { get; private set; }
+
+		public Grid() { State = new GridState(this); }
+
+		public override object Value { get { return State; } }
+		public override bool IsEmpty { get { return State.Rows.Count == 0; } }
+		public override string Text { get { return State.Rows.Count.ToString(CultureInfo.InvariantCulture); } set { } }
+
+		/// <summary>Replaces the rows with the values of the given items (components or data rows).</summary>
+		public void SetRows(IEnumerable items, Func<object, string, object> read)
+		{
+			State.Rows.Clear();
+			State.ClearEdits();
+			foreach (object item in items)
+			{
+				GridState.GridRow row = new GridState.GridRow(State);
+				foreach (GridColumn column in columns)
+					row.Cells.Add(new GridState.GridCell(column, column.Bind == null ? null : read(item, column.Bind)));
+				row.Key = KeyField == null ? null : read(item, KeyField);
+				State.Rows.Add(row);
+			}
+		}
+	}
+
+	/// <summary>The value of a grid: its rows, the selected ones, and the rows added, changed and deleted.</summary>
+	public class GridState
+	{
+		readonly Grid grid;
+		public List<GridRow> Rows { get; private set; }
+		public List<GridRow> AddedRows { get; private set; }
+		public List<GridRow> UpdatedRows { get; private set; }
+		public ArrayList DeletedKeys { get; private set; }
+
+		public GridState(Grid grid)
+		{
+			this.grid = grid;
+			Rows = new List<GridRow>();
+			AddedRows = new List<GridRow>();
+			UpdatedRows = new List<GridRow>();
+			DeletedKeys = new ArrayList();
+		}
+
+		public Grid Grid { get { return grid; } }
+		public List<GridRow> SelectedRows { get { return Rows.Where(r => r.Selected).ToList(); } }
+		public object[] SelectedKeys { get { return SelectedRows.Select(r => r.Key).ToArray(); } }
+		public object SelectedKey { get { return SelectedKeys.FirstOrDefault(); } }
+
+		public void ClearEdits()
+		{
+			AddedRows.Clear();
+			UpdatedRows.Clear();
+			DeletedKeys.Clear();
+		}
+
+		/// <summary>Takes the edits as done: added rows become plain rows.</summary>
+		public void AcceptEdits()
+		{
+			ClearEdits();
+		}
+
+		/// <summary>The host fills bound grids again after each rule, so this only answers.</summary>
+		public Result Refresh(bool keepSelection)
+		{
+			return Result.Success;
+		}
+
+		public class GridRow
+		{
+			readonly GridState state;
+			public GridRow(GridState state) { this.state = state; Cells = new GridCellCollection(); }
+			public object Key { get; set; }
+			public bool Selected { get; set; }
+			public GridCellCollection Cells { get; private set; }
+		}
+
+		public class GridCell
+		{
+			public GridCell(GridColumn column, object value) { Column = column; Value = value; }
+			public GridColumn Column { get; private set; }
+			public object Value { get; set; }
+		}
+
+		/// <summary>The cells of a row, by position, column bind or column ID.</summary>
+		public class GridCellCollection : List<GridCell>
+		{
+			public GridCell this[string name]
+			{
+				get { return this.FirstOrDefault(c => c.Column.Bind == name) ?? this.FirstOrDefault(c => c.Column.ID == name); }
+			}
+		}
+	}
+}

@@ -1,0 +1,32 @@
+// Stand-in for the framework's client commands and event delegate (Welririx.UI.Web.Events): commands an applet
+// sends to its page; the stand-in host carries them out.
+using System;
+using Welririx.Core;
+
+namespace Welririx.UI.Web.Events
+{
+	public delegate Result EventDelegate(params object[] args);
+
+	/// <summary>A command to the page; Apply carries it out on the applet's views.</summary>
+	public abstract class ClientCommand
+	{
+		internal abstract void Apply(Hosting.AppletHost host, VisualApplet applet);
+	}
+
+	public class CmdSetPageLevelMsg : ClientCommand
+	{
+		public string ControlId { get; private set; }
+		public string Message { get; private set; }
+		public bool IsError { get; private set; }
+		public CmdSetPageLevelMsg(string controlId, string message, bool isError) { ControlId = controlId; Message = message; IsError = isError; }
+		internal override void Apply(Hosting.AppletHost host, VisualApplet applet) { host.AddMessage((IsError ? "error: " : "message: ") + Message); }
+	}
+
+	public class CmdSetControlValue : ClientCommand
+	{
+		public string ControlId { get; private set; }
+		public string Value { get; private set; }
+		public CmdSetControlValue(string controlId, string value) { ControlId = controlId; Value = value; }
+		internal override void Apply(Hosting.AppletHost host, VisualApplet applet) { host.SetControlValue(applet, ControlId, Value); }
+	}
+}
