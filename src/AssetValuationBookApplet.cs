@@ -35,6 +35,15 @@ namespace Welririx.AssetManagement.AssetValuation
 
 			return Result.Success;
 		}
+
+		/// <summary>
+		/// Opens the create page for a book the caller made, kept under the book's CompList id.
+		/// </summary>
+		public Result InitView(bool seeded, object book)
+		{
+			CompList.Add(book, m_AssetValuationBook);
+			return CreateNewBookRuleSeeded();
+		}
 		#endregion
 
 		#region InitialLoad

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 
@@ -54,6 +55,20 @@ namespace Welririx.AssetManagement.AssetValuation
 
 		[Column("DEPRECDATEOPT")]
 		public AssetValuationBookDateRestrictions DeprecDateOptions { get; set; }
+
+		#region Delete
+		/// <summary>
+		/// A book that a valuation still uses is not deleted: code 6012.
+		/// </summary>
+		public override Result Delete()
+		{
+			if (Exists("ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE", "BOOKCODE = @code", new Dictionary<string, object> { { "code", Code } }))
+			{
+				return new Result(this, 6012, ResultSeverity.Error, ServerApplication.Strings.LoadLocalString("AssetValuationBook_BookInUse", this, Code), null);
+			}
+			return base.Delete();
+		}
+		#endregion
 	}
 	#endregion
 }

@@ -18,11 +18,12 @@ using Welririx.UI.Web.Events;
 
 namespace Welririx.Hosting
 {
-	/// <summary>A view on the host's stack: an applet's main view or one of its modal views.</summary>
+	/// <summary>A view on the host's stack: an applet's main view (its first) or one of its modal views.</summary>
 	public class ViewEntry
 	{
 		public VisualApplet Applet { get; internal set; }
 		public View View { get; internal set; }
+		public bool Main { get; internal set; }
 		public bool Modal { get; internal set; }
 		public string Title { get; internal set; }
 	}
@@ -193,22 +194,13 @@ namespace Welririx.Hosting
 			{
 				ViewRequest request = applet.PendingView;
 				applet.PendingView = null;
-				ViewEntry entry;
-				if (request.Modal)
+				ViewEntry entry = stack.FirstOrDefault(e => e.Applet == applet);
+				if (entry == null || request.Modal)
 				{
-					entry = new ViewEntry { Applet = applet, Modal = true, Title = request.Title };
+					entry = new ViewEntry { Applet = applet, Main = entry == null, Modal = request.Modal, Title = request.Title };
 					stack.Add(entry);
 				}
-				else
-				{
-					stack.RemoveAll(e => e.Applet == applet && e.Modal);
-					entry = stack.FirstOrDefault(e => e.Applet == applet);
-					if (entry == null)
-					{
-						entry = new ViewEntry { Applet = applet };
-						stack.Add(entry);
-					}
-				}
+				else stack.RemoveAll(e => e.Applet == applet && !e.Main);
 				entry.View = View.Load(request.Url);
 				BindOut(entry);
 				Result result = applet.RunInitialLoad();
@@ -221,12 +213,19 @@ namespace Welririx.Hosting
 			return stack.Where(e => e.Applet == applet).Reverse();
 		}
 
+		/// <summary>The applet's main view.</summary>
+		internal View MainView(VisualApplet applet)
+		{
+			ViewEntry entry = stack.FirstOrDefault(e => e.Applet == applet && e.Main);
+			return entry == null ? null : entry.View;
+		}
+
 		internal Result CloseTop(VisualApplet applet)
 		{
 			ViewEntry entry = EntriesOf(applet).FirstOrDefault();
 			if (entry == null) return Result.Success;
-			if (entry.Modal) stack.Remove(entry);
-			else Close(applet);
+			if (entry.Main) Close(applet);
+			else stack.Remove(entry);
 			return Result.Success;
 		}
 
@@ -240,14 +239,14 @@ namespace Welririx.Hosting
 		{
 			ViewEntry entry = EntriesOf(applet).FirstOrDefault();
 			if (entry == null) return Result.Success;
-			if (entry.Modal) stack.Remove(entry);
-			else Close(applet);
+			if (entry.Main) Close(applet);
+			else stack.Remove(entry);
 			if (rule != null)
 			{
 				if (Top == null) return Result.Success;
 				return RunRule(Top.Applet, rule, values);
 			}
-			if (!entry.Modal && applet.Delegate != null)
+			if (entry.Main && applet.Delegate != null)
 			{
 				Result result = applet.Delegate(values) ?? Result.Success;
 				VisualApplet parent = applet.Delegate.Target as VisualApplet;

@@ -119,6 +119,9 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		public override object Value { get { return SelectedValue; } }
+
+		/// <summary>No selection, or a blank item, is empty.</summary>
+		public override bool IsEmpty { get { return SelectedIndex < 0 || SelectedIndex >= items.Count || string.IsNullOrEmpty(items[SelectedIndex].Text); } }
 	}
 
 	public class RadioButtonArray : DropDownBox { }
