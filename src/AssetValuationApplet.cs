@@ -8,8 +8,6 @@ using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.Entities;
-using Welririx.Core.Validation;
 
 namespace Welririx.AssetManagement.AssetValuation
 {

@@ -179,7 +179,13 @@ namespace Welririx.AssetManagement.AssetValuation
 		}
 		protected override Result AddWhereCriteria(SqlBuilder builder, ref ArrayList componentCollection)
 		{
-			return AddWhereCriteria(builder, ref componentCollection, this.ExcludeControlFilter);
+			DBOperativeCollection wheres = new DBOperativeCollection();
+			Result result = this.AddAssetStatusSearchSearchCriteria(ref wheres);
+			result += this.AddAssetGroupSearchCriteria(ref wheres);
+			result += this.AddValuationGroupSearchCriteria(ref wheres);
+			result += this.AddAssetServiceStatusSearchCriteria(ref wheres);
+			builder.AddWhere(wheres);
+			return result + AddWhereCriteria(builder, ref componentCollection, this.ExcludeControlFilter);
 		}
 
 		private Result AddAssetGroupSearchCriteria(ref DBOperativeCollection wheres)
@@ -212,7 +218,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			if (groupID.Length > 0)
 			{
 				DBSubQuery subQuery = new DBSubQuery();
-				subQuery.AddSelect(new IDOperativeByCommonID("AssetManagement.Assetvaluation", "AssetValuationGroupItem.AssetValuation.ValuationKey"));
+				subQuery.AddSelect(new IDOperativeByCommonID("AssetManagement.AssetValuation", "AssetValuationGroupItem.AssetValuation.ValuationKey"));
 				// Uses the same wildcard rule as the asset group filter: LIKE when the ID contains
 				// "%", otherwise an exact match.
 				if (groupID.Contains("%"))
@@ -240,10 +246,10 @@ namespace Welririx.AssetManagement.AssetValuation
 				IAssetType assetType = base.NewComponent<IAssetType>();
 				assetType.AssetType = Converter.CastToInt(assetTypeMoniker);
 				result += assetType.LoadByKey();
-				// Drops the first seven characters of the trimmed component moniker. The remainder
-				// is split at its last dot: for a remainder "A.B.Table", the table is "Table" and
-				// the product family is "A.B".
-				string assetProductFamily = assetType.ComponentMoniker.Trim().Substring(7);
+				// Drops the "Welririx." prefix (nine characters) of the trimmed component moniker. The
+				// remainder is split at its last dot: for a remainder "A.B.Table", the table is "Table"
+				// and the product family is "A.B".
+				string assetProductFamily = assetType.ComponentMoniker.Trim().Substring(9);
 				string assetTable = assetProductFamily.Substring(assetProductFamily.LastIndexOf('.') + 1);
 				assetProductFamily = assetProductFamily.Remove(assetProductFamily.LastIndexOf('.'));
 				DBSubQuery subQuery = new DBSubQuery();

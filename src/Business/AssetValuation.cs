@@ -1,24 +1,201 @@
 using System;
+using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 
 namespace Welririx.AssetManagement.AssetValuation
 {
+	#region DepreciationMethod
+	/// <summary>
+	/// How a valuation depreciates. Some methods go by two names in different screens;
+	/// DEPRECTYPE 3 is diminishing value (reducing balance).
+	/// </summary>
+	public enum DepreciationMethod
+	{
+		None = 0,
+		Straight = 1,
+		STRAIGHTLINE = Straight,
+		Prime = 2,
+		Diminish = 3,
+		DIMINISHINGVALUE = Diminish,
+		Reducing = 4,
+		NoDepreciation = 5,
+		Custom = 6,
+		NetReducing = 7,
+		StraightRatePrewriteOff = 8,
+		NetReducingRatePrewriteOff = 9,
+		NetReducingRatePostWriteOff = 10
+	}
+	#endregion
+
 	#region IAssetValuation
 	/// <summary>
 	/// An asset's valuation in one book; the module's local strings are loaded through it.
 	/// </summary>
 	public interface IAssetValuation : IComponent
 	{
+		int ValuationKey { get; set; }
+		IAssetType AssetType { get; set; }
+		IAsset Asset { get; set; }
+		IAssetValuationBook BookID { get; set; }
+		DepreciationMethod DepreciationType { get; set; }
+		double DepreciationRate { get; set; }
+		DateTime AcquisitionDate { get; set; }
+		decimal InitialCost { get; set; }
+		decimal AccumulatedDepreciation { get; set; }
+		decimal ProfitLoss { get; set; }
+		decimal WrittenDownValue { get; set; }
+		DateTime ValuationDate { get; set; }
+		DateTime DisposalDate { get; set; }
+		DateTime ToBeSoldDate { get; set; }
+		IValuationDepreciationCollection ValuationDepreciations { get; }
+		Result Update(int runNumberKey);
+		Result RemoveFromValuationGroups();
 	}
 	#endregion
 
 	#region AssetValuation
 	/// <summary>
-	/// Component AssetValuation.
+	/// Component AssetValuation, stored in ASSVALUE.
 	/// </summary>
+	[Table("ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE")]
 	public class AssetValuation : BusinessComponent, IAssetValuation
 	{
+		private IValuationDepreciationCollection m_ValuationDepreciations;
+
+		public AssetValuation()
+		{
+			DepreciationRate = NullDefault.DoubleDefault;
+			ExpectedLife = NullDefault.DoubleDefault;
+			ResidualLife = NullDefault.DoubleDefault;
+			InitialCost = ResidualValue = TaxValuation = InsuranceValuation = NullDefault.DecimalDefault;
+			AccumulatedDepreciation = CapitalExpense = MaintenanceExpense = RevaluedAmount = NullDefault.DecimalDefault;
+			WrittenDownValue = ProfitLoss = DisposalValue = NullDefault.DecimalDefault;
+			RunNumberKey = NullDefault.IntDefault;
+		}
+
+		#region Properties
+		[Column("ASSVALKEY", Key = true, Generated = true)]
+		public int ValuationKey { get; set; }
+
+		[Reference("ASSETTYPE", "Welririx.AssetManagement.AssetType")]
+		public IAssetType AssetType { get { return (IAssetType)GetReference("AssetType"); } set { SetReference("AssetType", value); } }
+
+		[Reference("ASSETKEY", "Welririx.AssetManagement.Asset")]
+		public IAsset Asset { get { return (IAsset)GetReference("Asset"); } set { SetReference("Asset", value); } }
+
+		[Reference("BOOKCODE", "Welririx.AssetManagement.AssetValuation.AssetValuationBook")]
+		public IAssetValuationBook BookID { get { return (IAssetValuationBook)GetReference("BookID"); } set { SetReference("BookID", value); } }
+
+		[Column("DEPRECTYPE")]
+		public DepreciationMethod DepreciationType { get; set; }
+		[Column("DEPRECRATE")]
+		public double DepreciationRate { get; set; }
+		[Column("ACQDATE")]
+		public DateTime AcquisitionDate { get; set; }
+		[Column("ACQTYPE")]
+		public string AcquisitionType { get; set; }
+		[Column("INITCOST")]
+		public decimal InitialCost { get; set; }
+		[Column("RESIDVAL")]
+		public decimal ResidualValue { get; set; }
+		[Column("EXPLIFE")]
+		public double ExpectedLife { get; set; }
+		[Column("RESIDLIFE")]
+		public double ResidualLife { get; set; }
+		[Column("TAXVAL")]
+		public decimal TaxValuation { get; set; }
+		[Column("INSVAL")]
+		public decimal InsuranceValuation { get; set; }
+		[Column("ACCDEPREC")]
+		public decimal AccumulatedDepreciation { get; set; }
+		[Column("CAPTLEXP")]
+		public decimal CapitalExpense { get; set; }
+		[Column("CAPEXPDATE")]
+		public DateTime CapitalExpenditureDate { get; set; }
+		[Column("MAINTEXP")]
+		public decimal MaintenanceExpense { get; set; }
+		[Column("REVALAMT")]
+		public decimal RevaluedAmount { get; set; }
+		[Column("WRITEDNVAL")]
+		public decimal WrittenDownValue { get; set; }
+		[Column("PROFITLOSS")]
+		public decimal ProfitLoss { get; set; }
+		[Column("VALDATE")]
+		public DateTime ValuationDate { get; set; }
+		[Column("DISPDATE")]
+		public DateTime DisposalDate { get; set; }
+		[Column("DISPVAL")]
+		public decimal DisposalValue { get; set; }
+		[Column("DISPDESC")]
+		public string DisposalDescription { get; set; }
+		[Column("TOBESOLDDATE")]
+		public DateTime ToBeSoldDate { get; set; }
+		[Column("HELDSALEDESC")]
+		public string HeldForSaleDescription { get; set; }
+		[Column("COMMENTS")]
+		public string Comments { get; set; }
+		/// <summary>The last valuation run that changed this valuation.</summary>
+		[Column("RUNKEY")]
+		public int RunNumberKey { get; set; }
+
+		public IValuationDepreciationCollection ValuationDepreciations
+		{
+			get
+			{
+				if (m_ValuationDepreciations == null)
+				{
+					m_ValuationDepreciations = (IValuationDepreciationCollection)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.ValuationDepreciationCollection", CurrentUser);
+				}
+				return m_ValuationDepreciations;
+			}
+		}
+		#endregion
+
+		#region Add
+		/// <summary>
+		/// Adds the valuation under a new key; without a written down value it starts at the
+		/// initial cost less the accumulated depreciation.
+		/// </summary>
+		public override Result Add()
+		{
+			if (WrittenDownValue == NullDefault.DecimalDefault && InitialCost != NullDefault.DecimalDefault)
+			{
+				WrittenDownValue = InitialCost - (AccumulatedDepreciation == NullDefault.DecimalDefault ? 0 : AccumulatedDepreciation);
+			}
+			return base.Add();
+		}
+		#endregion
+
+		#region Update
+		/// <summary>
+		/// Stores the valuation with the run that changed it.
+		/// </summary>
+		public Result Update(int runNumberKey)
+		{
+			RunNumberKey = runNumberKey;
+			return Update();
+		}
+		#endregion
+
+		#region RemoveFromValuationGroups
+		/// <summary>
+		/// Takes the valuation out of every valuation group.
+		/// </summary>
+		public Result RemoveFromValuationGroups()
+		{
+			try
+			{
+				GetProvider().Execute("DELETE FROM ASSETMANAGEMENT_ASSETVALUATION.ASSVALGRPASSVALUE WHERE ASSVALKEY = @key",
+					new Dictionary<string, object> { { "key", ValuationKey } });
+				return Result.Success;
+			}
+			catch (Exception ex)
+			{
+				return new Result(this, 1, ResultSeverity.SystemError, null, ex);
+			}
+		}
+		#endregion
 	}
 	#endregion
 }

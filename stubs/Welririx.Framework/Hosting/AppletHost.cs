@@ -39,9 +39,14 @@ namespace Welririx.Hosting
 		{
 			User = user;
 			User.Current = user;
+			Preferences = new Hashtable();
 		}
 
 		public User User { get; private set; }
+		/// <summary>The user's saved preferences.</summary>
+		public Hashtable Preferences { get; private set; }
+		/// <summary>The control whose rule runs now.</summary>
+		internal string PressedControlId { get; private set; }
 		/// <summary>The result of the last command.</summary>
 		public Result LastResult { get; private set; }
 		/// <summary>What the last command showed: page messages, validation messages, error and message boxes.</summary>
@@ -64,9 +69,7 @@ namespace Welririx.Hosting
 		{
 			return Command(() =>
 			{
-				ControlBase control = Top == null ? null : Top.View.Find(id) as ControlBase;
-				if (control == null) return new Result(this, 1, ResultSeverity.Error, "No control " + id + " on this view", null);
-				control.SetText(value);
+				if (Top == null || !SetText(Top.View, id, value)) return new Result(this, 1, ResultSeverity.Error, "No control " + id + " on this view", null);
 				return Result.Success;
 			}, false);
 		}
@@ -89,9 +92,14 @@ namespace Welririx.Hosting
 			return Command(() =>
 			{
 				if (Top == null) return new Result(this, 1, ResultSeverity.Error, "No view is open", null);
-				bool offered = Top.View.All.Any(c => c.Visible && c.Enabled && (c.Rule == name
+				ControlBase offered = Top.View.All.FirstOrDefault(c => c.Visible && c.Enabled && (c.Rule == name
 					|| c.ControlAttributes.Any(a => a.Key.EndsWith("Rule", StringComparison.OrdinalIgnoreCase) && a.Value == name)));
-				if (!offered) return new Result(this, 1, ResultSeverity.Error, "This view offers no rule " + name, null);
+				if (offered == null) return new Result(this, 1, ResultSeverity.Error, "This view offers no rule " + name, null);
+				Grid grid = offered as Grid;
+				string deleteRule;
+				if (grid != null && grid.ControlAttributes.TryGetValue("DeleteRule", out deleteRule) && deleteRule == name) grid.DeleteSelected();
+				PressedControlId = offered.ID;
+				foreach (ViewEntry entry in stack) entry.Applet.RunRetrieveState();
 				BindIn(Top);
 				return RunRule(Top.Applet, name, args ?? new object[] { null });
 			}, true);
@@ -106,6 +114,7 @@ namespace Welririx.Hosting
 			catch (Exception ex) { result = new Result(this, 1, ResultSeverity.SystemError, ex.GetType().Name + ": " + ex.Message, ex); }
 			foreach (ViewEntry entry in stack.ToList()) Settle(entry.Applet);
 			if (bindOut) foreach (ViewEntry entry in stack) BindOut(entry);
+			foreach (VisualApplet applet in stack.Select(e => e.Applet).Distinct()) applet.RunSaveState();
 			LastResult = result ?? Result.Success;
 			return LastResult;
 		}
@@ -114,10 +123,15 @@ namespace Welririx.Hosting
 		#region Applets
 		internal Result OpenChild(VisualApplet parent, string moniker, EventDelegate callback, object[] args)
 		{
-			return OpenApplet(moniker, callback, args);
+			return OpenApplet(moniker, callback, args, parent);
 		}
 
-		Result OpenApplet(string moniker, EventDelegate callback, object[] args)
+		internal IEnumerable<VisualApplet> ChildrenOf(VisualApplet applet)
+		{
+			return stack.Select(e => e.Applet).Where(a => a.Parent == applet).Distinct();
+		}
+
+		Result OpenApplet(string moniker, EventDelegate callback, object[] args, VisualApplet parent = null)
 		{
 			Type type = HostSettings.FindType(moniker);
 			if (type == null || !typeof(VisualApplet).IsAssignableFrom(type))
@@ -126,6 +140,7 @@ namespace Welririx.Hosting
 			applet.Host = this;
 			applet.CompList = new ComponentList(User);
 			applet.Delegate = callback;
+			applet.Parent = parent;
 			Result result = applet.RunSetDefaultValues();
 			MethodInfo initView = FindMethod(type, "InitView", args);
 			if (initView == null) return new Result(this, 1, ResultSeverity.Error, type.Name + " has no InitView for these arguments", null);
@@ -224,13 +239,14 @@ namespace Welririx.Hosting
 		{
 			ViewEntry entry = EntriesOf(applet).FirstOrDefault();
 			if (entry == null) return Result.Success;
-			if (entry.Main) Close(applet);
+			if (entry.Main) CloseApplet(applet);
 			else stack.Remove(entry);
 			return Result.Success;
 		}
 
-		void Close(VisualApplet applet)
+		internal void CloseApplet(VisualApplet applet)
 		{
+			foreach (VisualApplet child in ChildrenOf(applet).ToList()) CloseApplet(child);
 			stack.RemoveAll(e => e.Applet == applet);
 			applet.RunCleanUp();
 		}
@@ -239,7 +255,7 @@ namespace Welririx.Hosting
 		{
 			ViewEntry entry = EntriesOf(applet).FirstOrDefault();
 			if (entry == null) return Result.Success;
-			if (entry.Main) Close(applet);
+			if (entry.Main) CloseApplet(applet);
 			else stack.Remove(entry);
 			if (rule != null)
 			{
@@ -249,8 +265,7 @@ namespace Welririx.Hosting
 			if (entry.Main && applet.Delegate != null)
 			{
 				Result result = applet.Delegate(values) ?? Result.Success;
-				VisualApplet parent = applet.Delegate.Target as VisualApplet;
-				if (parent != null) Settle(parent);
+				if (applet.Parent != null) Settle(applet.Parent);
 				return result;
 			}
 			return Result.Success;
@@ -262,6 +277,56 @@ namespace Welririx.Hosting
 		{
 			if (id == null) return null;
 			return EntriesOf(applet).Select(e => e.View == null ? null : e.View.Find(id)).FirstOrDefault(c => c != null);
+		}
+
+		/// <summary>The ID of the applet's first control whose ID contains the name; a "grid!column" name stays as it is.</summary>
+		internal string ControlIdContaining(VisualApplet applet, string name)
+		{
+			if (name == null || name.Contains("!")) return name;
+			return EntriesOf(applet).SelectMany(e => e.View.All).Select(c => c.ID).FirstOrDefault(id => id.Contains(name));
+		}
+
+		/// <summary>A control's value; "grid!column" is that column's cell in the grid's row being added.</summary>
+		internal object GetControlValue(VisualApplet applet, string id)
+		{
+			if (id == null) return null;
+			string[] parts = id.Split('!');
+			ControlBase control = FindControl(applet, parts[0]) as ControlBase;
+			if (control == null) return null;
+			if (parts.Length == 1) return control.Value;
+			GridState.GridCell cell = ((Grid)control).Cell(parts[1], null, false);
+			return cell == null ? null : cell.Value;
+		}
+
+		/// <summary>Types text into a control of a view; "grid!column" or "grid!column#row" types into a grid cell.</summary>
+		static bool SetText(View view, string id, string text)
+		{
+			string[] parts = id.Split('!');
+			ControlBase control = view.Find(parts[0]) as ControlBase;
+			if (control == null) return false;
+			if (parts.Length == 1) control.SetText(text);
+			else
+			{
+				string[] cell = parts[1].Split('#');
+				((Grid)control).SetCell(cell[0], cell.Length > 1 ? (int?)int.Parse(cell[1]) : null, text);
+			}
+			return true;
+		}
+
+		internal void SetControlAttribute(VisualApplet applet, string id, string attribute, string value)
+		{
+			ControlBase control = FindControl(applet, id) as ControlBase;
+			if (control == null) return;
+			PropertyInfo property = control.GetType().GetProperty(attribute, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+			if (property != null && property.CanWrite) property.SetValue(control, NullDefault.ConvertTo(value, property.PropertyType), null);
+			else control.ControlAttributes[attribute] = value;
+		}
+
+		internal void SetValidationMessage(VisualApplet applet, string id, string message)
+		{
+			ControlBase control = FindControl(applet, id == null ? null : id.Split('!')[0]) as ControlBase;
+			if (control != null && !id.Contains("!")) control.ValidationMessage = message;
+			AddMessage("validation " + id + ": " + message);
 		}
 
 		internal IDictionary ControlValues(VisualApplet applet)
@@ -276,10 +341,10 @@ namespace Welririx.Hosting
 		/// <summary>Sets a control's value from the applet; a bound control passes it on to its component.</summary>
 		internal void SetControlValue(VisualApplet applet, string id, string value)
 		{
-			ControlBase control = FindControl(applet, id) as ControlBase;
-			if (control == null) return;
-			control.SetText(value);
-			if (control.Bind != null) WriteBound(applet, control);
+			ViewEntry entry = EntriesOf(applet).FirstOrDefault(e => e.View.Find(id == null ? null : id.Split('!')[0]) != null);
+			if (entry == null || !SetText(entry.View, id, value)) return;
+			ControlBase control = entry.View.Find(id) as ControlBase;
+			if (control != null && control.Bind != null) WriteBound(applet, control);
 		}
 
 		internal bool ValidateControls(VisualApplet applet)
@@ -335,7 +400,7 @@ namespace Welririx.Hosting
 				Grid grid = control as Grid;
 				if (grid != null)
 				{
-					if (value is IEnumerable) grid.SetRows((IEnumerable)value, ReadPath);
+					if (value is IEnumerable && (grid.State.Refreshed || !grid.State.HasEdits)) grid.SetRows((IEnumerable)value, ReadPath);
 				}
 				else control.SetText(ControlBase.Format(value));
 			}
@@ -359,7 +424,7 @@ namespace Welririx.Hosting
 			if (property == null || !property.CanWrite || property.GetSetMethod() == null) return;
 			try
 			{
-				property.SetValue(target, NullDefault.ConvertTo(control.Text, property.PropertyType), null);
+				property.SetValue(target, NullDefault.ConvertTo(control.IsEmpty ? "" : control.Text, property.PropertyType), null);
 			}
 			catch (FormatException)
 			{
@@ -375,6 +440,8 @@ namespace Welririx.Hosting
 		{
 			StringBuilder text = new StringBuilder();
 			text.AppendLine("result: " + (LastResult ?? Result.Success));
+			Exception ex = LastResult == null ? null : LastResult.Exception;
+			if (ex != null && ex.TargetSite != null) text.AppendLine("  raised in " + ex.TargetSite.DeclaringType + "." + ex.TargetSite.Name);
 			foreach (string message in messages) text.AppendLine(message);
 			if (Top == null) text.AppendLine("applet: (none)");
 			else
@@ -384,6 +451,12 @@ namespace Welririx.Hosting
 					+ " title: " + (Top.View.HeaderTitle ?? Top.Title ?? Top.Applet.TabTitle ?? ""));
 			}
 			return text.ToString();
+		}
+
+		static string Rules(ControlBase control)
+		{
+			return string.Concat(control.ControlAttributes.Where(a => a.Key.EndsWith("Rule", StringComparison.OrdinalIgnoreCase))
+				.Select(a => " [" + a.Key + " " + a.Value + "]")) + (control.Rule != null && !(control is Button) ? " [rule " + control.Rule + "]" : "");
 		}
 
 		/// <summary>The current view: its controls with their values, grids with their rows.</summary>
@@ -396,7 +469,7 @@ namespace Welririx.Hosting
 				Grid grid = control as Grid;
 				if (grid != null)
 				{
-					text.AppendLine(grid.ID + ": " + grid.State.Rows.Count + " rows (" + string.Join(" | ", grid.Columns.Select(c => c.Caption ?? c.ID)) + ")");
+					text.AppendLine(grid.ID + ": " + grid.State.Rows.Count + " rows (" + string.Join(" | ", grid.Columns.Select(c => (c.Caption ?? c.ID) + Rules(c))) + ")" + Rules(grid));
 					for (int i = 0; i < grid.State.Rows.Count; i++)
 					{
 						GridState.GridRow row = grid.State.Rows[i];
@@ -405,10 +478,9 @@ namespace Welririx.Hosting
 				}
 				else if (control is EditBox || control is DropDownBox || control is CheckBox || control is Label || control is TextTemplate)
 				{
-					if (control is DropDownItem) continue;
 					string shown = control is DropDownBox && ((DropDownBox)control).SelectedIndex >= 0
 						? ((DropDownBox)control).Items[((DropDownBox)control).SelectedIndex].Text + " (" + control.Text + ")" : control.Text;
-					text.AppendLine(control.ID + (control.Enabled ? "" : " (disabled)") + " = " + shown
+					text.AppendLine(control.ID + (control.Enabled ? "" : " (disabled)") + (control.Required ? " *" : "") + " = " + shown + Rules(control)
 						+ (control.ValidationMessage == null ? "" : "   <- " + control.ValidationMessage));
 				}
 				else if (control is Button && control.Rule != null) text.AppendLine("[" + (control.Text ?? control.ID) + "] rule " + control.Rule);

@@ -97,11 +97,13 @@ namespace Welririx.Hosting
 				Type type = HostSettings.FindType(typeName);
 				if (type == null) throw new TypeLoadException("No control class " + typeName);
 				System.Web.UI.Control control = (System.Web.UI.Control)Activator.CreateInstance(Concrete(type));
+				if (child.HasAttribute("id")) control.ID = child.GetAttribute("id");
+				if (control.ID != null) Controls.Add(control);
+				AddChildren(control, child, prefixes);
 				foreach (XmlAttribute attribute in child.Attributes)
 				{
 					string name = attribute.LocalName;
-					if (name.Equals("runat", StringComparison.OrdinalIgnoreCase)) continue;
-					if (name.Equals("id", StringComparison.OrdinalIgnoreCase)) { control.ID = attribute.Value; continue; }
+					if (name.Equals("runat", StringComparison.OrdinalIgnoreCase) || name.Equals("id", StringComparison.OrdinalIgnoreCase)) continue;
 					PropertyInfo property = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
 						.Where(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase) && p.CanWrite)
 						.OrderBy(p => p.DeclaringType == type ? 0 : 1).FirstOrDefault();
@@ -113,8 +115,6 @@ namespace Welririx.Hosting
 				if (parent is DropDownBox && control is DropDownItem) ((DropDownBox)parent).Items.Add((DropDownItem)control);
 				else if (parent is Grid && control is GridColumn) ((Grid)parent).Columns.Add((GridColumn)control);
 				else parent.Controls.Add(control);
-				if (control.ID != null) Controls.Add(control);
-				AddChildren(control, child, prefixes);
 			}
 		}
 

@@ -106,6 +106,7 @@ namespace Welririx.UI.Web.Controls
 		public string SelectedValue
 		{
 			get { return SelectedIndex >= 0 && SelectedIndex < items.Count ? items[SelectedIndex].Value : null; }
+			set { Text = value; }
 		}
 
 		public override string Text
@@ -125,6 +126,25 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	public class RadioButtonArray : DropDownBox { }
+
+	/// <summary>Holds a user control of another part of the application (a budget number, say); shows nothing here.</summary>
+	public class UserControlContainer : ControlBase { }
+
+	/// <summary>A from-to search range, typed as "from..to"; either end may be empty.</summary>
+	public class SearchRange : ControlBase
+	{
+		/// <summary>Date, Decimal, Double or Int, as for an EditBox.</summary>
+		public string DataType { get; set; }
+		public object From { get { return End(0); } }
+		public object To { get { return End(1); } }
+		public override bool IsEmpty { get { return NullDefault.IsNull(From) && NullDefault.IsNull(To); } }
+
+		object End(int index)
+		{
+			string[] ends = (Text ?? "").Split(new[] { ".." }, StringSplitOptions.None);
+			return new EditBox { DataType = DataType, Text = index < ends.Length ? ends[index].Trim() : "" }.Value;
+		}
+	}
 
 	/// <summary>A column of a grid: its value is the row's property at Bind.</summary>
 	public class GridColumn : ControlBase
@@ -154,6 +174,7 @@ namespace Welririx.UI.Web.Controls
 		{
 			State.Rows.Clear();
 			State.ClearEdits();
+			State.Refreshed = false;
 			foreach (object item in items)
 			{
 				GridState.GridRow row = new GridState.GridRow(State);
@@ -161,6 +182,55 @@ namespace Welririx.UI.Web.Controls
 					row.Cells.Add(new GridState.GridCell(column, column.Bind == null ? null : read(item, column.Bind)));
 				row.Key = KeyField == null ? null : read(item, KeyField);
 				State.Rows.Add(row);
+			}
+		}
+
+		/// <summary>The value of a column's cell as typed: by the column's DataType; empty gives the type's empty value.</summary>
+		static object Parse(GridColumn column, string text)
+		{
+			EditBox box = new EditBox { DataType = column.DataType, Text = text };
+			object value = box.Value;
+			return value is int && (int)value == NullDefault.IntDefault ? 0 : value is decimal && (decimal)value == NullDefault.DecimalDefault ? 0m : value;
+		}
+
+		/// <summary>A column's cell in the given row (1-based), or in the row being added, made when asked.</summary>
+		public GridState.GridCell Cell(string columnId, int? row, bool create)
+		{
+			GridState.GridRow target;
+			if (row.HasValue) target = State.Rows[row.Value - 1];
+			else
+			{
+				target = State.AddedRows.LastOrDefault();
+				if (target == null && create)
+				{
+					target = new GridState.GridRow(State);
+					int temporaryKey = -1 - State.Rows.Count(r => r.Key is int && (int)r.Key < 0);
+					foreach (GridColumn column in columns)
+						target.Cells.Add(new GridState.GridCell(column, column.Bind != null && column.Bind == KeyField ? temporaryKey : Parse(column, "")));
+					target.Key = temporaryKey;
+					State.Rows.Add(target);
+					State.AddedRows.Add(target);
+				}
+			}
+			return target == null ? null : target.Cells[columnId];
+		}
+
+		/// <summary>Types into a cell: of the given row (which then counts as updated), else of the row being added.</summary>
+		public void SetCell(string columnId, int? row, string text)
+		{
+			GridState.GridCell cell = Cell(columnId, row, true);
+			cell.Value = Parse(cell.Column, text);
+			GridState.GridRow edited = row.HasValue ? State.Rows[row.Value - 1] : null;
+			if (edited != null && !State.AddedRows.Contains(edited) && !State.UpdatedRows.Contains(edited)) State.UpdatedRows.Add(edited);
+		}
+
+		/// <summary>Deletes the selected rows: their keys go to DeletedKeys.</summary>
+		public void DeleteSelected()
+		{
+			foreach (GridState.GridRow row in State.SelectedRows)
+			{
+				State.DeletedKeys.Add(row.Key);
+				State.Rows.Remove(row);
 			}
 		}
 	}
@@ -195,15 +265,21 @@ namespace Welririx.UI.Web.Controls
 			DeletedKeys.Clear();
 		}
 
-		/// <summary>Takes the edits as done: added rows become plain rows.</summary>
-		public void AcceptEdits()
+		public bool HasEdits { get { return AddedRows.Count > 0 || UpdatedRows.Count > 0 || DeletedKeys.Count > 0; } }
+
+		/// <summary>Set when the applet took the edits: the host then fills the grid again from its binding.</summary>
+		internal bool Refreshed { get; set; }
+
+		/// <summary>Takes the edits as done; the grid shows its bound rows again after the rule.</summary>
+		public Result AcceptEdits()
 		{
-			ClearEdits();
+			Refreshed = true;
+			return Result.Success;
 		}
 
-		/// <summary>The host fills bound grids again after each rule, so this only answers.</summary>
 		public Result Refresh(bool keepSelection)
 		{
+			Refreshed = true;
 			return Result.Success;
 		}
 

@@ -30,3 +30,15 @@ namespace Welririx.UI.Web.Events
 		internal override void Apply(Hosting.AppletHost host, VisualApplet applet) { host.SetControlValue(applet, ControlId, Value); }
 	}
 }
+
+namespace Welririx.UI.Web.Events
+{
+	public class CmdSetControlAttribute : ClientCommand
+	{
+		public string ControlId { get; private set; }
+		public string Attribute { get; private set; }
+		public string Value { get; private set; }
+		public CmdSetControlAttribute(string controlId, string attribute, string value) { ControlId = controlId; Attribute = attribute; Value = value; }
+		internal override void Apply(Hosting.AppletHost host, VisualApplet applet) { host.SetControlAttribute(applet, ControlId, Attribute, Value); }
+	}
+}

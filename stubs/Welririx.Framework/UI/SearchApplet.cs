@@ -67,7 +67,8 @@ namespace Welririx.Search
 			return view.All.OfType<Grid>().FirstOrDefault(g => g.Columns.Any(c => c.Bind != null));
 		}
 
-		string Family { get { return GetType().Namespace.Substring("Welririx.".Length); } }
+		/// <summary>The family of the searched classes: the applet's own namespace.</summary>
+		protected virtual string Family { get { return GetType().Namespace.Substring("Welririx.".Length); } }
 
 		/// <summary>Runs the search into the result grid.</summary>
 		public Result PerformSearch()
@@ -109,6 +110,13 @@ namespace Welririx.Search
 				if (control.Bind == null || control is Grid || control is GridColumn || control is Label || control is TextTemplate) continue;
 				if (control.IsEmpty || !control.Enabled || (filter != null && !filter(control.ID))) continue;
 				Type type = QueryContext.PropertyType(Family, control.Bind);
+				SearchRange range = control as SearchRange;
+				if (range != null)
+				{
+					if (!NullDefault.IsNull(range.From)) builder.AddWhere(new IDOperativeByCommonID(Family, control.Bind, ComparisonOperator.GreaterThanOrEqual, range.From));
+					if (!NullDefault.IsNull(range.To)) builder.AddWhere(new IDOperativeByCommonID(Family, control.Bind, ComparisonOperator.LessThanOrEqual, range.To));
+					continue;
+				}
 				object value = NullDefault.ConvertTo(control.Text, type);
 				bool like = value is string && ((string)value).Contains("%");
 				builder.AddWhere(new IDOperativeByCommonID(Family, control.Bind, like ? ComparisonOperator.Like : ComparisonOperator.Equal, value));

@@ -51,6 +51,7 @@ namespace Welririx.UI.Web
 		internal AppletHost Host;
 		internal ViewRequest PendingView;
 		internal EventDelegate Delegate;
+		internal VisualApplet Parent;
 		internal string TabTitle;
 		internal readonly string InstanceId = "applet" + (++instances);
 
@@ -76,10 +77,44 @@ namespace Welririx.UI.Web
 		protected virtual Result InitialLoad() { return Result.Success; }
 		protected virtual Result SetDefaultValues() { return Result.Success; }
 		protected virtual void CleanUpStateSettings() { }
+		/// <summary>Keeps the applet's fields in state at the end of each request.</summary>
+		protected virtual void SaveStateSettings() { }
+		/// <summary>Takes the applet's fields back from state at the start of each later request.</summary>
+		protected virtual Result RetrieveStateSettings() { return Result.Success; }
 
 		internal Result RunSetDefaultValues() { return SetDefaultValues(); }
 		internal Result RunInitialLoad() { return InitialLoad(); }
 		internal void RunCleanUp() { CleanUpStateSettings(); }
+		internal void RunSaveState() { SaveStateSettings(); }
+		internal Result RunRetrieveState() { return RetrieveStateSettings(); }
+
+		/// <summary>Closes the applet's children and clears its state.</summary>
+		public void CleanUpApplet()
+		{
+			CancelChildApplets();
+			CleanUpStateSettings();
+		}
+		#endregion
+
+		#region Child applets
+		/// <summary>The child applets this one opened that are still open.</summary>
+		internal IEnumerable<VisualApplet> Children { get { return Host.ChildrenOf(this); } }
+
+		/// <summary>Checks the open child applets' views; the first failure is returned.</summary>
+		public Result ValidateChildApplets()
+		{
+			Result result = Result.Success;
+			foreach (VisualApplet child in Children.ToList())
+				if (!child.ValidatePageControls()) result += new Result(this, 1, ResultSeverity.Error, child.GetType().Name + " has invalid values", null);
+			return result;
+		}
+
+		/// <summary>Closes the open child applets.</summary>
+		public Result CancelChildApplets()
+		{
+			foreach (VisualApplet child in Children.ToList()) Host.CloseApplet(child);
+			return Result.Success;
+		}
 		#endregion
 
 		#region Views
@@ -89,7 +124,7 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
-		public void SetViewTabTitle(string title) { TabTitle = title; }
+		public Result SetViewTabTitle(string title) { TabTitle = title; return Result.Success; }
 
 		public Result OpenWindow(string url, int width, int height) { return SetViewPage(url); }
 		public Result OpenWindow(string url) { return SetViewPage(url); }
@@ -121,8 +156,14 @@ namespace Welririx.UI.Web
 		#endregion
 
 		#region Components
-		public object NewComponent(string moniker) { return ServerApplication.NewComponent(moniker, CurrentUser); }
-		public object NewComponent(string moniker, User user) { return ServerApplication.NewComponent(moniker, user); }
+		public IComponent NewComponent(string moniker) { return ServerApplication.NewComponent(moniker, CurrentUser) as IComponent; }
+		public IComponent NewComponent(string moniker, User user) { return ServerApplication.NewComponent(moniker, user) as IComponent; }
+
+		/// <summary>A component of the class that an interface IX names: X in the interface's namespace.</summary>
+		public T NewComponent<T>() where T : class
+		{
+			return ServerApplication.NewComponent(typeof(T).Namespace + "." + typeof(T).Name.Substring(1), CurrentUser) as T;
+		}
 		#endregion
 
 		#region Controls
@@ -138,8 +179,74 @@ namespace Welririx.UI.Web
 			return control == null ? null : control.Value;
 		}
 
+		/// <summary>The value of the first control whose ID contains the name ("grid!column" names a grid cell); "" when none.</summary>
+		public object GetControlValueContaining(string name)
+		{
+			return Host.GetControlValue(this, Host.ControlIdContaining(this, name)) ?? "";
+		}
+
+		public T GetControlValueContaining<T>(string name)
+		{
+			object value = Host.GetControlValue(this, Host.ControlIdContaining(this, name));
+			return value is T ? (T)value : default(T);
+		}
+
+		public T GetControlValContaining<T>(string name) { return GetControlValueContaining<T>(name); }
+
+		public Result SetControlValue(string id, object value)
+		{
+			Host.SetControlValue(this, id, ControlBase.Format(value));
+			return Result.Success;
+		}
+
+		public Result SetControlValueContaining(string name, object value)
+		{
+			return SetControlValue(Host.ControlIdContaining(this, name), value);
+		}
+
+		/// <summary>Sets a control property (Required, Visible, Enabled, Text, SelectedValue, ...) or attribute.</summary>
+		public Result SetControlAttribute(string id, string attribute, object value)
+		{
+			Host.SetControlAttribute(this, id, attribute, value == null ? null : ControlBase.Format(value));
+			return Result.Success;
+		}
+
+		public Result EnableControl(string id, bool enable)
+		{
+			return SetControlAttribute(id, "Enabled", enable);
+		}
+
+		public Result SetValidationMessage(string id, string message)
+		{
+			Host.SetValidationMessage(this, id, message);
+			return Result.Success;
+		}
+
 		/// <summary>Checks the required controls of the top view; each empty one gets a validation message.</summary>
 		public bool ValidatePageControls() { return Host.ValidateControls(this); }
+		#endregion
+
+		#region Popups
+		/// <summary>Opens the generic search over a component class; the chosen row's field goes into the control that asked.</summary>
+		public Result SystemPopupSearch(string moniker, string field)
+		{
+			string target = Host.PressedControlId;
+			return CallChildApplet("Welririx.Search.GenericSearchApplet",
+				delegate(object[] items) { return items.Length > 0 ? SetControlValue(target, items[0]) : Result.Success; },
+				moniker, field, false);
+		}
+
+		/// <summary>Opens the generic search over a component class; the callback gets the grid's state.</summary>
+		public Result OpenGenericSearchWindow(EventDelegate callback, bool modal, bool initialSearch, string moniker, string keyField, string title)
+		{
+			return CallChildApplet("Welririx.Search.GenericSearchApplet", callback, moniker, keyField, true);
+		}
+
+		/// <summary>Opens another applet as the application's menu does.</summary>
+		public Result OpenApplet(string moniker, object[] args)
+		{
+			return CallChildApplet(moniker, null, args);
+		}
 		#endregion
 
 		#region Strings
@@ -166,10 +273,22 @@ namespace Welririx.UI.Web
 			Host.AddMessage("error box: " + ex.Message);
 			return Result.Success;
 		}
+
+		public Result OpenMessageBox(string message)
+		{
+			Host.AddMessage("message box: " + message);
+			return Result.Success;
+		}
 		#endregion
+
+		/// <summary>The user's saved preferences.</summary>
+		public Hashtable Preferences { get { return Host.Preferences; } }
 	}
 
-	public abstract class ChildVisualApplet : VisualApplet { }
+	public abstract class ChildVisualApplet : VisualApplet
+	{
+		public virtual Result InitView(object key) { return InitView(); }
+	}
 
 	public abstract class ContainedVisualApplet : VisualApplet { }
 

@@ -22,6 +22,7 @@ namespace Welririx.Core.Business
 
 	public interface IComponent : IReadOnlyComponent
 	{
+		Result Load();
 		Result Add();
 		Result Update();
 		Result Delete();
@@ -31,12 +32,20 @@ namespace Welririx.Core.Business
 		Result SetProperty(string path, object value);
 		ComponentBatchFlags BatchFlags { get; set; }
 		bool IsLoaded { get; }
+		string TablesProductFamily { get; }
 	}
 
 	public abstract class BusinessComponent : IComponent
 	{
 		readonly Dictionary<string, object> references = new Dictionary<string, object>();
 		User user;
+
+		/// <summary>A generated int key starts as "no value" until Add gives it one.</summary>
+		protected BusinessComponent()
+		{
+			if (Map.KeyColumn != null && Map.KeyColumn.Generated && Map.KeyProperty.PropertyType == typeof(int))
+				Map.KeyProperty.SetValue(this, NullDefault.IntDefault, null);
+		}
 
 		public User CurrentUser
 		{
@@ -45,6 +54,9 @@ namespace Welririx.Core.Business
 		}
 
 		public ComponentBatchFlags BatchFlags { get; set; }
+
+		/// <summary>The family of the class's tables: its namespace without "Welririx.".</summary>
+		public string TablesProductFamily { get { return GetType().Namespace.Substring("Welririx.".Length); } }
 		public bool IsLoaded { get; protected set; }
 
 		protected ComponentMap Map { get { return ComponentMap.For(GetType()); } }
@@ -115,10 +127,11 @@ namespace Welririx.Core.Business
 			return Result.Success;
 		}
 
+		/// <summary>A public property by name, else one of the type's interfaces' properties (explicitly implemented).</summary>
 		public static PropertyInfo FindProperty(Type type, string name)
 		{
 			PropertyInfo p = type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-			if (p == null && type.IsInterface)
+			if (p == null)
 				p = type.GetInterfaces().Select(i => i.GetProperty(name)).FirstOrDefault(x => x != null);
 			return p;
 		}
@@ -139,7 +152,7 @@ namespace Welririx.Core.Business
 			{
 				object referenced = ServerApplication.NewComponent(r.Value.Moniker, CurrentUser);
 				object key = row[r.Value.Column];
-				references[r.Key.Name] = referenced;
+				references[ComponentMap.NameOf(r.Key)] = referenced;
 				if (!NullDefault.IsNull(key))
 				{
 					SetKeyOf(referenced, key);
@@ -179,13 +192,13 @@ namespace Welririx.Core.Business
 			Dictionary<string, object> values = new Dictionary<string, object>();
 			foreach (KeyValuePair<PropertyInfo, ColumnAttribute> c in Map.Columns)
 			{
-				if (c.Value.Key && c.Value.Generated && !withKey) continue;
+				if ((c.Value.Key && c.Value.Generated && !withKey) || c.Value.ReadOnly) continue;
 				values[c.Value.Name] = NullDefault.ToDb(c.Key.GetValue(this, null));
 			}
 			foreach (KeyValuePair<PropertyInfo, ReferenceAttribute> r in Map.References)
 			{
 				object referenced;
-				references.TryGetValue(r.Key.Name, out referenced);
+				references.TryGetValue(ComponentMap.NameOf(r.Key), out referenced);
 				object key = referenced == null ? null : KeyOf(referenced);
 				values[r.Value.Column] = key is int && (int)key == 0 ? DBNull.Value : NullDefault.ToDb(key);
 			}

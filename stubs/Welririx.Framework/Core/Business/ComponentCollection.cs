@@ -2,12 +2,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Security;
 
 namespace Welririx.Core.Business
 {
-	public abstract class ComponentCollection : IEnumerable
+	public abstract class ComponentCollection : IComponent, IEnumerable
 	{
 		protected readonly List<object> Items = new List<object>();
 		User user;
@@ -36,5 +37,29 @@ namespace Welririx.Core.Business
 		}
 
 		public void Clear() { Items.Clear(); }
+
+		#region The collection as a component: each operation on every item
+		public ComponentBatchFlags BatchFlags { get; set; }
+		public bool IsLoaded { get; protected set; }
+		public string TablesProductFamily { get { return ItemMoniker.Substring("Welririx.".Length, ItemMoniker.LastIndexOf('.') - "Welririx.".Length); } }
+
+		Result Each(Func<IComponent, Result> action)
+		{
+			Result result = Result.Success;
+			foreach (IComponent item in Items) result += action(item);
+			return result;
+		}
+
+		public virtual Result LoadByKey() { return Each(i => i.LoadByKey()); }
+		public virtual Result Load() { return Each(i => i.Load()); }
+		public virtual Result Add() { return Each(i => i.Add()); }
+		public virtual Result Update() { return Each(i => i.Update()); }
+		public virtual Result Delete() { return Each(i => i.Delete()); }
+		public Result BeginTransaction() { return GetProvider().BeginTransaction(); }
+		public Result CommitTransaction() { return GetProvider().Commit(); }
+		public Result RollBackTransaction() { return GetProvider().Rollback(); }
+		public object GetProperty(string path) { return Hosting.AppletHost.ReadPath(this, path); }
+		public Result SetProperty(string path, object value) { return new Result(this, 1, ResultSeverity.Error, "A collection has no property " + path, null); }
+		#endregion
 	}
 }

@@ -22,6 +22,8 @@ namespace Welririx.Core.Business
 		public string Name { get; private set; }
 		public bool Key { get; set; }
 		public bool Generated { get; set; }
+		/// <summary>Read from a column that another property stores.</summary>
+		public bool ReadOnly { get; set; }
 		public ColumnAttribute(string name) { Name = name; }
 	}
 
@@ -57,7 +59,7 @@ namespace Welririx.Core.Business
 					map.Table = table == null ? null : table.Name;
 					map.Columns = new List<KeyValuePair<PropertyInfo, ColumnAttribute>>();
 					map.References = new List<KeyValuePair<PropertyInfo, ReferenceAttribute>>();
-					foreach (PropertyInfo p in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+					foreach (PropertyInfo p in type.GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
 					{
 						ColumnAttribute column = (ColumnAttribute)p.GetCustomAttributes(typeof(ColumnAttribute), true).FirstOrDefault();
 						if (column != null)
@@ -74,9 +76,15 @@ namespace Welririx.Core.Business
 			}
 		}
 
+		/// <summary>A property's name; an explicit interface implementation goes by its interface member's name.</summary>
+		public static string NameOf(PropertyInfo property)
+		{
+			return property.Name.Substring(property.Name.LastIndexOf('.') + 1);
+		}
+
 		public ReferenceAttribute ReferenceOf(string property)
 		{
-			return References.Where(r => r.Key.Name == property).Select(r => r.Value).FirstOrDefault();
+			return References.Where(r => NameOf(r.Key) == property).Select(r => r.Value).FirstOrDefault();
 		}
 	}
 }

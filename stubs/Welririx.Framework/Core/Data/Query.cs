@@ -20,7 +20,8 @@ namespace Welririx.Core.Data
 		internal abstract string ToSql(QueryContext query);
 	}
 
-	/// <summary>A value named by common ID: family "AssetManagement.AssetValuation", path "AssetValuation.BookID.Code".</summary>
+	/// <summary>A value named by common ID: family "AssetManagement.AssetValuation", path "AssetValuation.BookID.Code".
+	/// A comparison with no value (null, empty, a no-value marker) filters nothing.</summary>
 	public class IDOperativeByCommonID : DBOperative
 	{
 		public string Family { get; private set; }
@@ -48,7 +49,7 @@ namespace Welririx.Core.Data
 			if (!comparison) return column;
 			DBSubQuery sub = Value as DBSubQuery;
 			if (sub != null) return column + (Operator == ComparisonOperator.In ? " IN " : " = ") + sub.ToSql(query);
-			if (Value == null || Value is DBNull) return column + (Operator == ComparisonOperator.NotEqual ? " IS NOT NULL" : " IS NULL");
+			if (NullDefault.IsNull(Value)) return "TRUE";
 			if (Operator == ComparisonOperator.In)
 				return column + " IN (" + string.Join(", ", ((IEnumerable)Value).Cast<object>().Select(query.Parameter)) + ")";
 			return column + QueryContext.Sql(Operator) + query.Parameter(Value);
@@ -247,7 +248,7 @@ namespace Welririx.Core.Data
 				alias = nextAlias;
 			}
 			ComponentMap last = ComponentMap.For(type);
-			KeyValuePair<PropertyInfo, ColumnAttribute> column = last.Columns.FirstOrDefault(c => c.Key.Name == property);
+			KeyValuePair<PropertyInfo, ColumnAttribute> column = last.Columns.FirstOrDefault(c => ComponentMap.NameOf(c.Key) == property);
 			if (column.Value != null) return alias + "." + column.Value.Name;
 			ReferenceAttribute fk = last.ReferenceOf(property);
 			if (fk != null) return alias + "." + fk.Column;
@@ -267,7 +268,8 @@ namespace Welririx.Core.Data
 				foreach (KeyValuePair<PropertyInfo, ReferenceAttribute> r in ComponentMap.For(current.Key).References)
 				{
 					Type next = HostSettings.FindType(r.Value.Moniker);
-					if (next != null) queue.Enqueue(new KeyValuePair<Type, string>(next, current.Value.Length == 0 ? r.Key.Name : current.Value + "." + r.Key.Name));
+					string name = ComponentMap.NameOf(r.Key);
+					if (next != null) queue.Enqueue(new KeyValuePair<Type, string>(next, current.Value.Length == 0 ? name : current.Value + "." + name));
 				}
 			}
 			throw new ArgumentException(root.Name + " reaches no " + target.Name);

@@ -1,0 +1,19 @@
+-- A small sample of the stand-in asset register: asset types, assets, an asset group, capacities.
+INSERT INTO ASSETMANAGEMENT.ASSETTYPE VALUES
+	(100, 'Roadway', 'Welririx.AssetManagement.Roadway.RoadwayAsset', true, 'ROADWAY'),
+	(200, 'Building', 'Welririx.AssetManagement.Buildings.Building', true, 'BUILDINGS');
+
+INSERT INTO ASSETMANAGEMENT.SERVICESTATUS VALUES ('INS', 'In service'), ('OUT', 'Out of service');
+
+INSERT INTO ASSETMANAGEMENT.ASSET (ASSETKEY, ASSETID, DESCRIPTION, ASSETTYPE, EXPIREDATE, SERVICESTATUS) VALUES
+	(1, 'RD-001', 'Main Road', 100, NULL, NULL),
+	(2, 'RD-002', 'Old Bridge Road', 100, '2020-06-30', NULL),
+	(3, 'BL-001', 'Town Hall', 200, NULL, 'INS'),
+	(4, 'BL-002', 'Depot', 200, NULL, 'OUT');
+SELECT setval('ASSETMANAGEMENT.ASSET_ASSETKEY_seq', 4);
+
+INSERT INTO ASSETMANAGEMENT.ASSETGROUP (GROUPKEY, GROUPID, DESCRIPTION) VALUES (1, 'CIVIC', 'Civic buildings');
+SELECT setval('ASSETMANAGEMENT.ASSETGROUP_GROUPKEY_seq', 1);
+INSERT INTO ASSETMANAGEMENT.ASSETGROUPITEM (GROUPKEY, ASSETKEY) VALUES (1, 3), (1, 4);
+
+INSERT INTO ASSETMANAGEMENT.CAPACITY VALUES ('FULL', 'Full capacity'), ('HALF', 'Half capacity');
