@@ -54,6 +54,20 @@ namespace AssetValuation.Tests
 			Assert.Equal(new[] { 4 }, Found());
 		}
 
+		[Theory]
+		[InlineData("BookLookupPopup", "gdSearch", "ebBookID", "B1")]
+		[InlineData("OnAssetGroupPopup", "gdResults", "ebAssetGroup", "CIVIC")]
+		[InlineData("OnValuationGroupPopup", "gdResults", "ebAssetValGrp", "G1")]
+		public void PopupsFillTheirFields(string popup, string grid, string field, string expected)
+		{
+			Ok(Host.Rule(popup));
+			Ok(Host.Rule("Search"));
+			Host.Select(grid, 1);
+			Ok(Host.Rule("OnSelect"));
+			Assert.Equal("/AssetValuationLookup.ascx", View);
+			Assert.Equal(expected, Value(field));
+		}
+
 		[Fact]
 		public void RoadwayTypeDisablesTheLocationFields()
 		{

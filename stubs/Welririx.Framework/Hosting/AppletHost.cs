@@ -5,7 +5,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -51,9 +50,7 @@ namespace Welririx.Hosting
 		public Result LastResult { get; private set; }
 		/// <summary>What the last command showed: page messages, validation messages, error and message boxes.</summary>
 		public IList<string> Messages { get { return messages; } }
-		public IList<ViewEntry> Stack { get { return stack; } }
 		public ViewEntry Top { get { return stack.LastOrDefault(); } }
-		public VisualApplet TopApplet { get { return Top == null ? null : Top.Applet; } }
 
 		internal void AddMessage(string message) { messages.Add(message); }
 
@@ -121,17 +118,13 @@ namespace Welririx.Hosting
 		#endregion
 
 		#region Applets
-		internal Result OpenChild(VisualApplet parent, string moniker, EventDelegate callback, object[] args)
-		{
-			return OpenApplet(moniker, callback, args, parent);
-		}
-
 		internal IEnumerable<VisualApplet> ChildrenOf(VisualApplet applet)
 		{
 			return stack.Select(e => e.Applet).Where(a => a.Parent == applet).Distinct();
 		}
 
-		Result OpenApplet(string moniker, EventDelegate callback, object[] args, VisualApplet parent = null)
+		/// <summary>Opens an applet above the others; a child applet gets its caller and the caller's delegate.</summary>
+		internal Result OpenApplet(string moniker, EventDelegate callback, object[] args, VisualApplet parent = null)
 		{
 			Type type = HostSettings.FindType(moniker);
 			if (type == null || !typeof(VisualApplet).IsAssignableFrom(type))

@@ -151,7 +151,7 @@ namespace Welririx.UI.Web
 
 		public Result CallChildApplet(string moniker, EventDelegate callback, params object[] args)
 		{
-			return Host.OpenChild(this, moniker, callback, args ?? new object[] { null });
+			return Host.OpenApplet(moniker, callback, args ?? new object[] { null }, this);
 		}
 		#endregion
 
