@@ -230,11 +230,18 @@ namespace Welririx.Hosting
 
 		internal Result CloseTop(VisualApplet applet)
 		{
+			PopTop(applet);
+			return Result.Success;
+		}
+
+		/// <summary>Closes the applet's top view: a modal view alone, the main view with the applet.</summary>
+		ViewEntry PopTop(VisualApplet applet)
+		{
 			ViewEntry entry = EntriesOf(applet).FirstOrDefault();
-			if (entry == null) return Result.Success;
+			if (entry == null) return null;
 			if (entry.Main) CloseApplet(applet);
 			else stack.Remove(entry);
-			return Result.Success;
+			return entry;
 		}
 
 		internal void CloseApplet(VisualApplet applet)
@@ -246,10 +253,8 @@ namespace Welririx.Hosting
 
 		internal Result CloseModal(VisualApplet applet, string rule, object[] values)
 		{
-			ViewEntry entry = EntriesOf(applet).FirstOrDefault();
+			ViewEntry entry = PopTop(applet);
 			if (entry == null) return Result.Success;
-			if (entry.Main) CloseApplet(applet);
-			else stack.Remove(entry);
 			if (rule != null)
 			{
 				if (Top == null) return Result.Success;

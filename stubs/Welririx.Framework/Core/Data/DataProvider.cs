@@ -89,36 +89,34 @@ namespace Welririx.Core.Data
 			return command;
 		}
 
-		/// <summary>Runs a statement; a failure inside a transaction rolls it back, as PostgreSQL aborts it.</summary>
-		public int Execute(string sql, IEnumerable<KeyValuePair<string, object>> parameters)
+		/// <summary>Runs a command; a database error rolls the transaction back, as PostgreSQL aborts it.</summary>
+		T Run<T>(string sql, IEnumerable<KeyValuePair<string, object>> parameters, Func<NpgsqlCommand, T> run)
 		{
 			try
 			{
-				using (NpgsqlCommand command = Command(sql, parameters)) return command.ExecuteNonQuery();
+				using (NpgsqlCommand command = Command(sql, parameters)) return run(command);
 			}
 			catch (PostgresException) { Rollback(); throw; }
+		}
+
+		public int Execute(string sql, IEnumerable<KeyValuePair<string, object>> parameters)
+		{
+			return Run(sql, parameters, c => c.ExecuteNonQuery());
 		}
 
 		public object Scalar(string sql, IEnumerable<KeyValuePair<string, object>> parameters)
 		{
-			try
-			{
-				using (NpgsqlCommand command = Command(sql, parameters)) return command.ExecuteScalar();
-			}
-			catch (PostgresException) { Rollback(); throw; }
+			return Run(sql, parameters, c => c.ExecuteScalar());
 		}
 
 		public DataTable Query(string sql, IEnumerable<KeyValuePair<string, object>> parameters)
 		{
-			try
+			return Run(sql, parameters, c =>
 			{
 				DataTable table = new DataTable();
-				using (NpgsqlCommand command = Command(sql, parameters))
-				using (NpgsqlDataReader reader = command.ExecuteReader())
-					table.Load(reader);
+				using (NpgsqlDataReader reader = c.ExecuteReader()) table.Load(reader);
 				return table;
-			}
-			catch (PostgresException) { Rollback(); throw; }
+			});
 		}
 
 		public void Dispose()
