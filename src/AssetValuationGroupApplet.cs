@@ -1,10 +1,7 @@
 using System;
 using System.Data;
-using Welririx.Collections;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.CommonApplets;
-using Search = Welririx.AssetManagement.AssetSearch;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;

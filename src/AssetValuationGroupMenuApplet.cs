@@ -8,15 +8,10 @@ using System.Web.UI.HtmlControls;
 
 using Welririx.Core.Business;
 using Welririx.Core;
-using Welririx.Core.ServerApplication;
-using Welririx.Core.ServerApplication.BusinessProcess;
-using Welririx.Core.DataReply;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Foundation.Web.UI;
 
-using Folder = Welririx.Core.ServerApplication.Folder;
 
 namespace Welririx.AssetManagement.AssetValuation
 {
@@ -114,7 +109,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			// against it.
 			IAssetValuation oAVDepr = (IAssetValuation)this.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
 			string sDefaultMessage =  "";
-			Strings.LoadLocalString(ref sDefaultMessage, oAVDepr, "AssetValuationGroupMenuApplet_AddMessage");
+			ServerApplication.Strings.LoadLocalString(ref sDefaultMessage, oAVDepr, "AssetValuationGroupMenuApplet_AddMessage");
 			string sAppletMessage = sDefaultMessage;
 			oResult = this.CallChildApplet("Welririx.AssetManagement.AssetValuation.AssetDepreciationApplet", null, new object[]{false, //bModal
 																				       false, //bZoom

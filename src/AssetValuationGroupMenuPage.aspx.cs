@@ -8,13 +8,9 @@ using System.Web.UI.HtmlControls;
 
 using Welririx.Core.Business;
 using Welririx.Core;
-using Welririx.Core.ServerApplication;
-using Welririx.Core.ServerApplication.BusinessProcess;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Foundation.Web.UI;
 
-using Folder = Welririx.Core.ServerApplication.Folder;
 
 namespace Welririx.AssetManagement.AssetValuation
 {

@@ -9,10 +9,6 @@ using System.Web.UI.HtmlControls;
 using Welririx.Core.Business;
 using Welririx.UI.Web.Controls;
 using Welririx.Core;
-using Welririx.Core.ServerApplication;
-using Welririx.Core.ServerApplication.BusinessProcess;
-using Welririx.Extensions.Converter;
-using Welririx.Foundation.Web.UI;
 
 namespace Welririx.AssetManagement.AssetValuation
 {

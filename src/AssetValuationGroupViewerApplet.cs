@@ -9,14 +9,10 @@ using System.Web.UI.HtmlControls;
 
 using Welririx.Core.Business;
 using Welririx.Core;
-using Welririx.Core.ServerApplication;
-using Welririx.Core.ServerApplication.BusinessProcess;
-using Welririx.Core.DataReply;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 
-using Folder = Welririx.Core.ServerApplication.Folder;
 
 namespace Welririx.AssetManagement.AssetValuation
 {

@@ -5,10 +5,8 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.ComponentModel;
 
-using Welririx.CollectionBase;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.DataAccess;
 using Welririx.Core.Security;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;

@@ -49,6 +49,9 @@ namespace AssetValuationHost
 				case "rule":
 					host.Rule(words[1], words.Skip(2).Select(Argument).ToArray());
 					break;
+				case "answer":
+					host.Answer(words[1]);
+					break;
 				case "show":
 					return host.Show();
 				default:

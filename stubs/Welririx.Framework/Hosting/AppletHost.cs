@@ -95,10 +95,29 @@ namespace Welririx.Hosting
 				Grid grid = offered as Grid;
 				string deleteRule;
 				if (grid != null && grid.ControlAttributes.TryGetValue("DeleteRule", out deleteRule) && deleteRule == name) grid.DeleteSelected();
+				if (grid != null && grid.ControlAttributes.TryGetValue("AfterDeleteRule", out deleteRule) && deleteRule == name) DeleteBoundRows(Top.Applet, grid);
+				if (grid != null && grid.ControlAttributes.TryGetValue("RearrangeRule", out deleteRule) && deleteRule == name) WriteBoundRows(Top.Applet, grid);
 				PressedControlId = offered.ID;
 				foreach (ViewEntry entry in stack) entry.Applet.RunRetrieveState();
 				BindIn(Top);
 				return RunRule(Top.Applet, name, args ?? new object[] { null });
+			}, true);
+		}
+
+		/// <summary>Answers the open message box: its delegate gets the pressed button's text.</summary>
+		public Result Answer(string button)
+		{
+			return Command(() =>
+			{
+				CmdShowMessageBox.MessageBoxButton pressed;
+				if (box == null) return new Result(this, 1, ResultSeverity.Error, "No message box is open", null);
+				if (!Enum.TryParse(button, true, out pressed) || (box.Buttons & pressed) == 0) return new Result(this, 1, ResultSeverity.Error, "The message box has no button " + button, null);
+				MessageBox answered = box;
+				box = null;
+				if (answered.Callback == null) return Result.Success;
+				Result result = answered.Callback(pressed.ToString()) ?? Result.Success;
+				Settle(answered.Applet);
+				return result;
 			}, true);
 		}
 
@@ -186,11 +205,18 @@ namespace Welririx.Hosting
 			{
 				method = applet.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
 					.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
+				MethodInfo withParams = applet.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+					.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(object[]));
+				if (method == null && withParams != null) return Settled(applet, Call(applet, withParams, new object[] { args }));
 				if (method == null) return new Result(this, 1, ResultSeverity.Error, applet.GetType().Name + " has no rule " + name, null);
 				ParameterInfo[] parameters = method.GetParameters();
 				args = args.Select((a, i) => NullDefault.ConvertTo(a, parameters[i].ParameterType)).ToArray();
 			}
-			Result result = Call(applet, method, args);
+			return Settled(applet, Call(applet, method, args));
+		}
+
+		Result Settled(VisualApplet applet, Result result)
+		{
 			Settle(applet);
 			return result;
 		}
@@ -267,6 +293,24 @@ namespace Welririx.Hosting
 				return result;
 			}
 			return Result.Success;
+		}
+		#endregion
+
+		#region Message boxes
+		class MessageBox
+		{
+			public VisualApplet Applet;
+			public EventDelegate Callback;
+			public CmdShowMessageBox.MessageBoxButton Buttons;
+		}
+
+		MessageBox box;
+
+		/// <summary>Shows a message box with buttons; it stays open until the user answers it.</summary>
+		internal void OpenMessageBox(VisualApplet applet, string message, EventDelegate callback, CmdShowMessageBox.MessageBoxButton buttons)
+		{
+			box = new MessageBox { Applet = applet, Callback = callback, Buttons = buttons };
+			AddMessage("message box: " + message + " [" + buttons.ToString().Replace(", ", "/") + "]");
 		}
 		#endregion
 
@@ -402,6 +446,36 @@ namespace Welririx.Hosting
 				}
 				else control.SetText(ControlBase.Format(value));
 			}
+		}
+
+		/// <summary>A grid's delete: the ticked rows leave the grid and their items the bound collection.</summary>
+		void DeleteBoundRows(VisualApplet applet, Grid grid)
+		{
+			grid.DeleteSelected();
+			string id, path;
+			SplitBind(grid.Bind ?? "", out id, out path);
+			ComponentCollection items = ReadPath(applet.CompList.GetByID(id), path) as ComponentCollection;
+			if (items == null) return;
+			foreach (object item in items.Cast<object>().Where(i => grid.State.DeletedKeys.Contains(ReadPath(i, grid.KeyField))).ToList()) items.Remove(item);
+		}
+
+		/// <summary>A grid's rearrange popup: the changed cells (the new order) go into the bound collection's items.</summary>
+		void WriteBoundRows(VisualApplet applet, Grid grid)
+		{
+			string id, path;
+			SplitBind(grid.Bind ?? "", out id, out path);
+			IEnumerable items = ReadPath(applet.CompList.GetByID(id), path) as IEnumerable;
+			if (items == null) return;
+			foreach (GridState.GridRow row in grid.State.UpdatedRows)
+			{
+				object item = items.Cast<object>().FirstOrDefault(i => Equals(ReadPath(i, grid.KeyField), row.Key));
+				foreach (GridState.GridCell cell in row.Cells.Where(c => item != null && c.Column.Bind != null))
+				{
+					PropertyInfo property = BusinessComponent.FindProperty(item.GetType(), cell.Column.Bind);
+					if (property != null && property.CanWrite) property.SetValue(item, NullDefault.ConvertTo(cell.Value, property.PropertyType), null);
+				}
+			}
+			grid.State.AcceptEdits();
 		}
 
 		/// <summary>Control values go into the bound components before a rule.</summary>

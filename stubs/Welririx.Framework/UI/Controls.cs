@@ -169,9 +169,10 @@ namespace Welririx.UI.Web.Controls
 		public override bool IsEmpty { get { return State.Rows.Count == 0; } }
 		public override string Text { get { return State.Rows.Count.ToString(CultureInfo.InvariantCulture); } set { } }
 
-		/// <summary>Replaces the rows with the values of the given items (components or data rows).</summary>
+		/// <summary>Replaces the rows with the values of the given items (components or data rows); rows that stay keep their ticks.</summary>
 		public void SetRows(IEnumerable items, Func<object, string, object> read)
 		{
+			List<object> ticked = State.SelectedKeys.Where(k => k != null).ToList();
 			State.Rows.Clear();
 			State.ClearEdits();
 			State.Refreshed = false;
@@ -181,6 +182,7 @@ namespace Welririx.UI.Web.Controls
 				foreach (GridColumn column in columns)
 					row.Cells.Add(new GridState.GridCell(column, column.Bind == null ? null : read(item, column.Bind)));
 				row.Key = KeyField == null ? null : read(item, KeyField);
+				row.Selected = row.Key != null && ticked.Contains(row.Key);
 				State.Rows.Add(row);
 			}
 		}

@@ -22,6 +22,11 @@ namespace Welririx.UI.Web.Events
 		internal override void Apply(Hosting.AppletHost host, VisualApplet applet) { host.AddMessage((IsError ? "error: " : "message: ") + Message); }
 	}
 
+	public class CmdUpdateRecordSuccess : ClientCommand
+	{
+		internal override void Apply(Hosting.AppletHost host, VisualApplet applet) { host.AddMessage("message: the record was updated"); }
+	}
+
 	public class CmdSetControlValue : ClientCommand
 	{
 		public string ControlId { get; private set; }
@@ -40,5 +45,17 @@ namespace Welririx.UI.Web.Events
 		public string Value { get; private set; }
 		public CmdSetControlAttribute(string controlId, string attribute, string value) { ControlId = controlId; Attribute = attribute; Value = value; }
 		internal override void Apply(Hosting.AppletHost host, VisualApplet applet) { host.SetControlAttribute(applet, ControlId, Attribute, Value); }
+	}
+}
+
+namespace Welririx.UI.Web.Controls
+{
+	/// <summary>The kinds and buttons of a message box.</summary>
+	public class CmdShowMessageBox
+	{
+		public enum MessageBoxType { OK, Question, Warning }
+
+		[Flags]
+		public enum MessageBoxButton { OK = 1, Yes = 2, No = 4 }
 	}
 }

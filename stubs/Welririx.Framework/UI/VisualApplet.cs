@@ -64,6 +64,7 @@ namespace Welririx.UI.Web
 		public ComponentList CompList { get; internal set; }
 		public User CurrentUser { get { return Host.User; } }
 		public Context VContext { get; private set; }
+		public Context Context { get { return VContext; } }
 		public AppletPage Page { get; private set; }
 		/// <summary>The delegate of the applet that called this one; null when the application opened it.</summary>
 		public EventDelegate ParentDelegate { get { return Delegate; } }
@@ -279,6 +280,17 @@ namespace Welririx.UI.Web
 			Host.AddMessage("message box: " + message);
 			return Result.Success;
 		}
+
+		public Result OpenMessageBox(string message, CmdShowMessageBox.MessageBoxType type) { return OpenMessageBox(message); }
+
+		public Result OpenMessageBox(string message, CmdShowMessageBox.MessageBoxButton buttons) { return OpenMessageBox(message, CmdShowMessageBox.MessageBoxType.OK, null, buttons); }
+
+		/// <summary>A message box with buttons: the host's answer passes the pressed button's text ("Yes") to the delegate.</summary>
+		public Result OpenMessageBox(string message, CmdShowMessageBox.MessageBoxType type, EventDelegate callback, CmdShowMessageBox.MessageBoxButton buttons)
+		{
+			Host.OpenMessageBox(this, message, callback, buttons);
+			return Result.Success;
+		}
 		#endregion
 
 		/// <summary>The user's saved preferences.</summary>
@@ -303,5 +315,19 @@ namespace Welririx.UI.Web
 			SaveStateValue("InfoViewerBind", bindId);
 			return Result.Success;
 		}
+
+		/// <summary>Next: the record after the shown one, by key, is loaded into the bound component.</summary>
+		public virtual Result InfoNextButtonClicked(object val, bool windowClosed) { return Move(true); }
+
+		public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed) { return Move(false); }
+
+		Result Move(bool forward)
+		{
+			BusinessComponent component = CompList.GetByID((string)GetStateValue("InfoViewerBind")) as BusinessComponent;
+			return component == null ? Result.NoDataFound : component.LoadNeighbour(forward);
+		}
+
+		/// <summary>Called when the rearrange popup closes; the grid's bound items hold the new order.</summary>
+		public virtual Result GridRearrangeClosed(params object[] args) { return Result.Success; }
 	}
 }

@@ -187,6 +187,17 @@ namespace Welririx.Core.Business
 
 		public virtual Result Load() { return LoadByKey(); }
 
+		/// <summary>Loads the row with the next (or previous) key; NoDataFound past the last one.</summary>
+		public Result LoadNeighbour(bool forward)
+		{
+			object next = GetProvider().Scalar("SELECT " + Map.KeyColumn.Name + " FROM " + Map.Table + " WHERE " + Map.KeyColumn.Name + (forward ? " > " : " < ")
+				+ "@key ORDER BY " + Map.KeyColumn.Name + (forward ? "" : " DESC") + " LIMIT 1",
+				new Dictionary<string, object> { { "key", NullDefault.ToDb(Map.KeyProperty.GetValue(this, null)) } });
+			if (next == null) return Result.NoDataFound;
+			SetKeyOf(this, next);
+			return LoadByKey();
+		}
+
 		protected Dictionary<string, object> ColumnValues(bool withKey)
 		{
 			Dictionary<string, object> values = new Dictionary<string, object>();

@@ -37,6 +37,7 @@ namespace Welririx.Core.Business
 		}
 
 		public void Clear() { Items.Clear(); }
+		internal void Remove(object item) { Items.Remove(item); }
 
 		#region The collection as a component: each operation on every item
 		public ComponentBatchFlags BatchFlags { get; set; }
