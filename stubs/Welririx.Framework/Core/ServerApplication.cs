@@ -62,6 +62,8 @@ namespace Welririx.Core
 		/// <summary>Today's date, as the application server sees it.</summary>
 		public static DateTime GetDateToday() { return DateTime.Today; }
 
+		public static Data.SchemaLoader GetSchemaLoader(Data.DataProvider provider) { return new Data.SchemaLoader(); }
+
 		/// <summary>Creates a component by its class name for the given user.</summary>
 		public static object NewComponent(string moniker, Security.User user)
 		{

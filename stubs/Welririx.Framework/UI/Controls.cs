@@ -187,6 +187,18 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
+		/// <summary>Shows the items (components or data rows) as the grid's rows.</summary>
+		public Result AddData(IEnumerable items)
+		{
+			SetRows(items, Hosting.AppletHost.ReadPath);
+			return Result.Success;
+		}
+
+		public Result AddData(System.Data.DataTable table, bool append)
+		{
+			return AddData(table.Rows);
+		}
+
 		/// <summary>The value of a column's cell as typed: by the column's DataType; empty gives the type's empty value.</summary>
 		static object Parse(GridColumn column, string text)
 		{

@@ -16,9 +16,6 @@ namespace Welririx.Core.Data
 	}
 
 	public class DBParameterCollection : List<DBParameter> { }
-
-	/// <summary>A data source; the module only creates one.</summary>
-	public class DataSource { }
 }
 
 namespace Welririx.Core

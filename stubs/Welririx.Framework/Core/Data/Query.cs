@@ -12,7 +12,7 @@ using Welririx.Hosting;
 
 namespace Welririx.Core.Data
 {
-	public enum ComparisonOperator { Equal, NotEqual, Like, In, GreaterThan, GreaterThanOrEqual, LessThan, LessThanOrEqual }
+	public enum ComparisonOperator { Equal, NotEqual, Like, In, EqualToList, GreaterThan, GreaterThanOrEqual, LessThan, LessThanOrEqual }
 
 	/// <summary>One criterion or selected value of a query.</summary>
 	public abstract class DBOperative
@@ -50,7 +50,7 @@ namespace Welririx.Core.Data
 			DBSubQuery sub = Value as DBSubQuery;
 			if (sub != null) return column + (Operator == ComparisonOperator.In ? " IN " : " = ") + sub.ToSql(query);
 			if (NullDefault.IsNull(Value)) return "TRUE";
-			if (Operator == ComparisonOperator.In)
+			if (Operator == ComparisonOperator.In || Operator == ComparisonOperator.EqualToList)
 				return column + " IN (" + string.Join(", ", ((IEnumerable)Value).Cast<object>().Select(query.Parameter)) + ")";
 			return column + QueryContext.Sql(Operator) + query.Parameter(Value);
 		}
@@ -78,6 +78,9 @@ namespace Welririx.Core.Data
 	/// <summary>Criteria joined by AND; Add&lt;T&gt; takes a predicate on a component interface reached from the query's class.</summary>
 	public class DBOperativeCollection : List<DBOperative>
 	{
+		/// <summary>Of selected values: each distinct row once.</summary>
+		public bool IsDistinctSelection { get; set; }
+
 		public void Add<T>(Expression<Func<T, bool>> predicate)
 		{
 			Add(new PredicateOperative(typeof(T), predicate.Body, predicate.Parameters[0]));
@@ -276,13 +279,13 @@ namespace Welririx.Core.Data
 		}
 
 		/// <summary>Runs a query for the given columns (common ID paths) under the criteria; columns are named by path.</summary>
-		public static DataTable Select(DataProvider provider, Type root, string family, IEnumerable<string> columns, DBOperativeCollection criteria)
+		public static DataTable Select(DataProvider provider, Type root, string family, IEnumerable<string> columns, DBOperativeCollection criteria, bool distinct = false)
 		{
 			QueryContext query = new QueryContext(root);
 			string select = string.Join(", ", columns.Select(c => query.Column(family, c) + " AS \"" + c + "\""));
 			string where = criteria.ToSql(query);
-			string sql = "SELECT " + select + query.From + (where.Length > 0 ? " WHERE " + where : "")
-				+ " ORDER BY " + query.rootAlias + "." + ComponentMap.For(root).KeyColumn.Name;
+			string sql = "SELECT " + (distinct ? "DISTINCT " : "") + select + query.From + (where.Length > 0 ? " WHERE " + where : "")
+				+ " ORDER BY " + (distinct ? "1" : query.rootAlias + "." + ComponentMap.For(root).KeyColumn.Name);
 			return provider.Query(sql, query.Parameters);
 		}
 	}
