@@ -16,7 +16,6 @@ using Welririx.Core.BatchProcessing.BatchManager;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Navigation;
 using Welririx.Resources;
 using Welririx.AssetManagement;
 using System.Collections.Generic;

@@ -5,16 +5,11 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Utils;
 using Welririx.UI.Web;
-using Welririx.UI.Web.Rules;
 using Welririx.UI.Web.Events;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Formats;
-using Welririx.Core.Globalization;
-using Welririx.Core.Utils;
 
 
 namespace Welririx.AssetManagement.AssetValuation {
