@@ -49,6 +49,9 @@ namespace AssetValuationHost
 				case "rule":
 					host.Rule(words[1], words.Skip(2).Select(Argument).ToArray());
 					break;
+				case "batch":
+					host.Batch();
+					break;
 				case "show":
 					return host.Show();
 				default:

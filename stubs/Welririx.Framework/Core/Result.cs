@@ -6,11 +6,11 @@ namespace Welririx.Core
 	public enum ResultSeverity { Success = 0, Information = 1, Warning = 2, Error = 3, Critical = 4, SystemError = 5, FatalError = 6 }
 
 	/// <summary>Framework error codes used with Result.</summary>
-	public enum SystemError : long { ErrorAddingToDatabase = 1001 }
+	public enum SystemError : long { ErrorAddingToDatabase = 1001, UndefinedErrorMsg = 1002 }
 
 	public class Result
 	{
-		public long Code { get; private set; }
+		public int Code { get; private set; }
 		public ResultSeverity Severity { get; private set; }
 		public string Description { get; private set; }
 		public Exception Exception { get; private set; }
@@ -22,10 +22,12 @@ namespace Welririx.Core
 		public Result(long code, ResultSeverity severity, Exception ex) : this(null, code, severity, null, ex) { }
 		public Result(long code, ResultSeverity severity, string description, Exception ex) : this(null, code, severity, description, ex) { }
 		public Result(SystemError code, ResultSeverity severity, string description) : this(null, (long)code, severity, description, null) { }
+		public Result(SystemError code, ResultSeverity severity, Exception ex) : this(null, (long)code, severity, null, ex) { }
+		public Result(object source, long code, ResultSeverity severity, Exception ex) : this(source, code, severity, null, ex) { }
 		public Result(object source, long code, ResultSeverity severity, string description, Exception ex)
 		{
 			Source = source;
-			Code = code;
+			Code = (int)code;
 			Severity = severity;
 			Exception = ex;
 			Description = description ?? (ex != null ? ex.Message : null);
@@ -52,5 +54,12 @@ namespace Welririx.Core
 		{
 			return Severity + (Code != 0 ? " " + Code : "") + (IsNoDataFound ? " (no data found)" : "") + (string.IsNullOrEmpty(Description) ? "" : ": " + Description);
 		}
+	}
+
+	/// <summary>A failure thrown as an exception; Result says what failed.</summary>
+	public class ResultException : Exception
+	{
+		public ResultException(Result result) : base(result.Description) { Result = result; }
+		public Result Result { get; private set; }
 	}
 }

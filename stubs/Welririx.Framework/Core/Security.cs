@@ -36,4 +36,10 @@ namespace Welririx.Core.Security
 			return provider;
 		}
 	}
+
+	/// <summary>The framework's user service: the signed-in user.</summary>
+	public static class UserSecurityService
+	{
+		public static User CurrentUser { get { return User.Current; } }
+	}
 }

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using Welririx.Core;
+using Welririx.Core.BatchProcessing;
 using Welririx.Core.Business;
 using Welririx.Core.Security;
 using Welririx.UI.Web;
@@ -99,6 +100,18 @@ namespace Welririx.Hosting
 				foreach (ViewEntry entry in stack) entry.Applet.RunRetrieveState();
 				BindIn(Top);
 				return RunRule(Top.Applet, name, args ?? new object[] { null });
+			}, true);
+		}
+
+		/// <summary>The batch manager runs the tasks that are due; each outcome is shown.</summary>
+		public Result Batch()
+		{
+			return Command(() =>
+			{
+				IList<ISchedule> run = BatchManagerProxy.RunDueSchedules(User);
+				if (run.Count == 0) AddMessage("batch: no task is due");
+				foreach (ISchedule schedule in run) AddMessage("batch: task " + schedule.Task.TaskKey + " " + schedule.Task.TaskName + ": " + schedule.Outcome);
+				return Result.Success;
 			}, true);
 		}
 

@@ -7,18 +7,13 @@ using System.Web;
 using System.Web.UI.HtmlControls;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.DataAccess;
 using Welririx.Core.Security;
 using Welririx.AssetManagement.AssetValuation;
-using Welririx.CommonApplets;
 using Welririx.Resources;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
-using Entity = Welririx.Entity;
-using Collection = Welririx.CollectionBase;
 using System.Xml.Serialization;
-using Welririx.FieldNames;
 using System.Web.UI;
 
 

@@ -30,6 +30,7 @@ namespace Welririx.Core.Business
 		Result CommitTransaction();
 		Result RollBackTransaction();
 		Result SetProperty(string path, object value);
+		Result CheckInDatabase();
 		ComponentBatchFlags BatchFlags { get; set; }
 		bool IsLoaded { get; }
 		string TablesProductFamily { get; }
@@ -186,6 +187,20 @@ namespace Welririx.Core.Business
 		}
 
 		public virtual Result Load() { return LoadByKey(); }
+
+		/// <summary>Success when the component's row is stored, NoDataFound when not; nothing is read into it.</summary>
+		public virtual Result CheckInDatabase()
+		{
+			try
+			{
+				return Exists(Map.Table, Map.KeyColumn.Name + " = @key", new Dictionary<string, object> { { "key", NullDefault.ToDb(Map.KeyProperty.GetValue(this, null)) } })
+					? Result.Success : Result.NoDataFound;
+			}
+			catch (Exception ex)
+			{
+				return new Result(this, 1, ResultSeverity.SystemError, null, ex);
+			}
+		}
 
 		protected Dictionary<string, object> ColumnValues(bool withKey)
 		{

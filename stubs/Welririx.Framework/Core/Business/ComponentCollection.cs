@@ -55,6 +55,7 @@ namespace Welririx.Core.Business
 		public virtual Result Add() { return Each(i => i.Add()); }
 		public virtual Result Update() { return Each(i => i.Update()); }
 		public virtual Result Delete() { return Each(i => i.Delete()); }
+		public virtual Result CheckInDatabase() { return Each(i => i.CheckInDatabase()); }
 		public Result BeginTransaction() { return GetProvider().BeginTransaction(); }
 		public Result CommitTransaction() { return GetProvider().Commit(); }
 		public Result RollBackTransaction() { return GetProvider().Rollback(); }
