@@ -14,14 +14,11 @@ using Welririx.AssetManagement;
 using Welririx.AssetManagement.AssetValuation;
 using Welririx.UI.Web.Controls;
 using Welririx.Core.BatchProcessing;
-using Welririx.Core.BatchProcessing.Business;
 
 namespace Welririx.AssetManagement.AssetValuation
 {
 	/// <summary>
-	/// Code-behind for the run number viewer page. The designer method below binds it to the
-	/// valuation group viewer applet, not the run viewer applet in this file, so changing that
-	/// moniker changes which applet drives the page.
+	/// Code-behind for the run number viewer page, driven by the run viewer applet in this file.
 	/// </summary>
 	public class AssetValuationRunNumberViewerPage : Welririx.UI.Web.Controls.InfoViewerPage
 	{
@@ -74,7 +71,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		/// </summary>
 		private void InitializeComponent()
 		{
-            this.Applet = "Welririx.AssetManagement.AssetValuationGroupViewerApplet";
+            this.Applet = "Welririx.AssetManagement.AssetValuation.AssetValuationRunViewerApplet";
 			this.Load += new System.EventHandler(this.Page_Load);
 
 		}

@@ -42,11 +42,15 @@ namespace Welririx.AssetManagement.AssetValuation
 		double DepreciationRate { get; set; }
 		DateTime AcquisitionDate { get; set; }
 		decimal InitialCost { get; set; }
+		decimal RevaluedAmount { get; set; }
+		decimal ResidualValue { get; set; }
+		double ExpectedLife { get; set; }
 		decimal AccumulatedDepreciation { get; set; }
 		decimal ProfitLoss { get; set; }
 		decimal WrittenDownValue { get; set; }
 		DateTime ValuationDate { get; set; }
 		DateTime DisposalDate { get; set; }
+		decimal DisposalValue { get; set; }
 		DateTime ToBeSoldDate { get; set; }
 		IValuationDepreciationCollection ValuationDepreciations { get; }
 		Result Update(int runNumberKey);
@@ -169,12 +173,25 @@ namespace Welririx.AssetManagement.AssetValuation
 
 		#region Update
 		/// <summary>
-		/// Stores the valuation with the run that changed it.
+		/// Stores the valuation with the run that changed it; its stored values from before are kept as a
+		/// ValuationHistory row of that run.
 		/// </summary>
 		public Result Update(int runNumberKey)
 		{
-			RunNumberKey = runNumberKey;
-			return Update();
+			AssetValuation stored = new AssetValuation { CurrentUser = CurrentUser, ValuationKey = ValuationKey };
+			Result result = stored.LoadByKey();
+			if (result.IsSuccess && !result.IsNoDataFound)
+			{
+				ValuationHistory history = (ValuationHistory)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.ValuationHistory", CurrentUser);
+				history.Keep(stored, runNumberKey);
+				result = history.Add();
+			}
+			if (result.IsSuccess)
+			{
+				RunNumberKey = runNumberKey;
+				result += Update();
+			}
+			return result;
 		}
 		#endregion
 

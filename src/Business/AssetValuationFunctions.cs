@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Security;
+using Welririx.Resources;
 
 namespace Welririx.AssetManagement.AssetValuation
 {
@@ -15,6 +17,10 @@ namespace Welririx.AssetManagement.AssetValuation
 		public string IsDepreciationHeldForSale { get; set; }
 		/// <summary>"Y" when the calculation runs to the disposal date.</summary>
 		public string IsDepreciationForDisposal { get; set; }
+		/// <summary>The date the calculation ran through, and the valuation's values at that date.</summary>
+		public DateTime CalculatedThroughDate { get; set; }
+		public decimal AccumulatedDepreciation { get; set; }
+		public decimal WrittenDownValue { get; set; }
 	}
 	#endregion
 
@@ -54,17 +60,17 @@ namespace Welririx.AssetManagement.AssetValuation
 	#region AssetValuationFunctions
 	/// <summary>
 	/// The module's shared rules: validation, valuation runs, valuation values, accounting periods and
-	/// depreciation. The disposal depreciation parts come with the depreciation calculation.
+	/// depreciation.
 	/// </summary>
 	public class AssetValuationFunctions
 	{
 		public AssetValuationFunctions(User user)
 		{
 			Validation = new ValidationFunctions(user);
-			Run = new RunFunctions();
+			Run = new RunFunctions(user);
 			AssetValuation = new ValuationFunctions();
-			Period = new PeriodFunctions();
-			Depreciation = new DepreciationFunctions();
+			Period = new PeriodFunctions(user);
+			Depreciation = new DepreciationFunctions(user);
 		}
 
 		public ValidationFunctions Validation { get; private set; }
@@ -108,17 +114,54 @@ namespace Welririx.AssetManagement.AssetValuation
 		}
 		#endregion
 
+		#region Values
+		/// <summary>A decimal value, 0 when it has none.</summary>
+		internal static decimal Value(decimal value)
+		{
+			return value == NullDefault.DecimalDefault ? 0 : value;
+		}
+
+		/// <summary>The cost a valuation depreciates from: its revalued amount, else its initial cost.</summary>
+		internal static decimal Cost(IAssetValuation valuation)
+		{
+			return valuation.RevaluedAmount != NullDefault.DecimalDefault ? valuation.RevaluedAmount : Value(valuation.InitialCost);
+		}
+		#endregion
+
 		#region Run
 		public class RunFunctions
 		{
+			private readonly User m_User;
+
+			public RunFunctions(User user) { m_User = user; }
+
+			/// <summary>
+			/// A new, not yet added run of the type to the date, for the group (none for one valuation), started at start;
+			/// CompleteValuationRun marks its end.
+			/// </summary>
 			public IAssetValuationRun StartValuationRun(DateTime runDate, IAssetValuationGroup group, AssValRunType runType, DateTime start, DateTime end)
 			{
-				throw new NotImplementedException("Valuation runs come with the depreciation calculation.");
+				IAssetValuationRun run = (IAssetValuationRun)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationRun", m_User);
+				run.RevalDepreDate = runDate;
+				if (group != null)
+				{
+					run.AssValGrpKey = group;
+				}
+				run.RunType = runType;
+				run.InitialRunddttm = start;
+				run.StatusComplete = AssetValuationRunStatus.Running;
+				return run;
 			}
 
-			public Result CompleteValuationRun(IAssetValuationRun run, int count, int status)
+			/// <summary>
+			/// Marks the run complete with the numbers of depreciations and valuations it wrote; the caller stores it.
+			/// </summary>
+			public Result CompleteValuationRun(IAssetValuationRun run, int depreciations, int valuations)
 			{
-				throw new NotImplementedException("Valuation runs come with the depreciation calculation.");
+				run.Depreciations = depreciations;
+				run.Valuations = valuations;
+				run.StatusComplete = AssetValuationRunStatus.Complete;
+				return Result.Success;
 			}
 		}
 		#endregion
@@ -126,14 +169,29 @@ namespace Welririx.AssetManagement.AssetValuation
 		#region AssetValuation
 		public class ValuationFunctions
 		{
+			/// <summary>
+			/// Gives the valuation the values a depreciation calculation ended with.
+			/// </summary>
 			public Result SetAssetValuationValues(AssetValuationCalculationParameters parameters, IAssetValuation valuation)
 			{
-				throw new NotImplementedException("Valuation values come with the depreciation calculation.");
+				valuation.AccumulatedDepreciation = parameters.AccumulatedDepreciation;
+				valuation.WrittenDownValue = parameters.WrittenDownValue;
+				valuation.ValuationDate = parameters.CalculatedThroughDate;
+				return Result.Success;
 			}
 
+			/// <summary>
+			/// For a disposed valuation: the written down value at disposal is its cost less its accumulated
+			/// depreciation, and the profit or loss is the disposal value less that written down value.
+			/// </summary>
 			public Result SetProfitLossWdvOnDisposal(IAssetValuation valuation)
 			{
-				throw new NotImplementedException("Disposal values come with the depreciation calculation.");
+				if (valuation.DisposalDate > DateTime.MinValue)
+				{
+					valuation.WrittenDownValue = Cost(valuation) - Value(valuation.AccumulatedDepreciation);
+					valuation.ProfitLoss = Value(valuation.DisposalValue) - valuation.WrittenDownValue;
+				}
+				return Result.Success;
 			}
 		}
 		#endregion
@@ -141,9 +199,60 @@ namespace Welririx.AssetManagement.AssetValuation
 		#region Period
 		public class PeriodFunctions
 		{
+			private readonly User m_User;
+
+			public PeriodFunctions(User user) { m_User = user; }
+
+			/// <summary>
+			/// Every accounting period, in date order.
+			/// </summary>
+			public IAccountingPeriodCollection GetAllAccountingPeriods()
+			{
+				IAccountingPeriodCollection periods = (IAccountingPeriodCollection)ServerApplication.NewComponent("Welririx.Resources.AccountingPeriodCollection", m_User);
+				Result result = periods.GetAllAccountingPeriods();
+				if (result.HasFailed)
+				{
+					throw new DepreciationCriticalException(result);
+				}
+				return periods;
+			}
+
+			/// <summary>
+			/// The end of the accounting period that holds the date; a date no period holds throws a DepreciationException.
+			/// </summary>
 			public DateTime GetAccountPeriodEndDateByDate(DateTime date)
 			{
-				throw new NotImplementedException("Accounting periods come with the depreciation calculation.");
+				return PeriodOf(date, GetAllAccountingPeriods()).EndDate;
+			}
+
+			/// <summary>
+			/// The last day of the fiscal year that holds the date, from the periods.
+			/// </summary>
+			internal DateTime GetFiscalYearEndDateByDate(DateTime date, IAccountingPeriodCollection periods)
+			{
+				int year = PeriodOf(date, periods).FiscalYear;
+				DateTime end = date;
+				foreach (IAccountingPeriod period in periods)
+				{
+					if (period.FiscalYear == year && period.EndDate > end)
+					{
+						end = period.EndDate;
+					}
+				}
+				return end;
+			}
+
+			private IAccountingPeriod PeriodOf(DateTime date, IAccountingPeriodCollection periods)
+			{
+				foreach (IAccountingPeriod period in periods)
+				{
+					if (period.StartDate <= date.Date && date.Date <= period.EndDate)
+					{
+						return period;
+					}
+				}
+				throw new DepreciationException(new Result(this, 1, ResultSeverity.Error,
+					ServerApplication.Strings.LoadLocalString("AssetValuationFunctions_NoAccountingPeriod", this, date.ToString("yyyy-MM-dd")), null));
 			}
 		}
 		#endregion
@@ -151,9 +260,112 @@ namespace Welririx.AssetManagement.AssetValuation
 		#region Depreciation
 		public class DepreciationFunctions
 		{
+			private readonly User m_User;
+
+			public DepreciationFunctions(User user) { m_User = user; }
+
+			/// <summary>
+			/// The depreciation accumulated lifeUsedYrs years after acquisition. Straight line (Straight, Prime) takes
+			/// (cost less residual value) over the expected life; diminishing value (Diminish, Reducing) takes the rate
+			/// in percent of the written down value. Both go by the year, a part year prorated by days over
+			/// ValuationDepreciation.DaysInAYear, and never below the residual value; any other method gives nothing.
+			/// </summary>
+			public decimal CalculateDepreciationAmount(IAssetValuation valuation, decimal cost, decimal rate, decimal lifeUsedYrs, decimal expLifeYrs, decimal residual)
+			{
+				decimal depreciable = Math.Max(cost - residual, 0);
+				decimal years = Math.Max(lifeUsedYrs, 0);
+				decimal amount = 0;
+				switch (valuation.DepreciationType)
+				{
+					case DepreciationMethod.Straight:
+					case DepreciationMethod.Prime:
+						if (expLifeYrs > 0)
+						{
+							amount = depreciable * Math.Min(years, expLifeYrs) / expLifeYrs;
+						}
+						break;
+					case DepreciationMethod.Diminish:
+					case DepreciationMethod.Reducing:
+						decimal writtenDown = cost;
+						for (int year = 1; year <= years; year++)
+						{
+							writtenDown -= writtenDown * rate / 100;
+						}
+						writtenDown -= writtenDown * rate / 100 * (years - Math.Floor(years));
+						amount = cost - writtenDown;
+						break;
+				}
+				return Math.Round(Math.Min(Math.Max(amount, 0), depreciable), 2);
+			}
+
+			/// <summary>
+			/// Fills the collection with the valuation's depreciations from the day after its last stored one (else
+			/// from its acquisition date) through config.CalculatedThroughDate, one for each fiscal year, and leaves
+			/// the date and the values they end with in the parameters.
+			/// </summary>
 			public void GetCalculatedDepreciations(IAssetValuation valuation, AssetDepreciationBatchConfig config, IValuationDepreciationCollection depreciations, AssetValuationCalculationParameters parameters)
 			{
-				throw new NotImplementedException("The depreciation calculation comes with its own issue.");
+				decimal cost = Cost(valuation);
+				decimal residual = Value(valuation.ResidualValue);
+				decimal rate = config.DepreciationRate == NullDefault.DoubleDefault ? 0 : (decimal)config.DepreciationRate;
+				decimal life = valuation.ExpectedLife == NullDefault.DoubleDefault ? 0 : (decimal)valuation.ExpectedLife;
+				decimal accumulated = Value(valuation.AccumulatedDepreciation);
+
+				DateTime from = GetLastDepreciationDate(valuation).AddDays(1);
+				if (from == DateTime.MinValue.AddDays(1))
+				{
+					from = valuation.AcquisitionDate;
+				}
+				decimal before = from == valuation.AcquisitionDate ? 0 : CalculateDepreciationAmount(valuation, cost, rate, LifeUsed(valuation, from.AddDays(-1)), life, residual);
+
+				PeriodFunctions periodFunctions = new PeriodFunctions(m_User);
+				IAccountingPeriodCollection periods = periodFunctions.GetAllAccountingPeriods();
+				while (from <= config.CalculatedThroughDate)
+				{
+					DateTime through = periodFunctions.GetFiscalYearEndDateByDate(from, periods);
+					if (through > config.CalculatedThroughDate)
+					{
+						through = config.CalculatedThroughDate;
+					}
+					decimal after = CalculateDepreciationAmount(valuation, cost, rate, LifeUsed(valuation, through), life, residual);
+					decimal amount = Math.Min(after - before, Math.Max(cost - residual - accumulated, 0));
+					if (amount > 0)
+					{
+						accumulated += amount;
+						IValuationDepreciation depreciation = (IValuationDepreciation)depreciations.NewChild();
+						depreciation.CalculatedThroughDate = through;
+						depreciation.CalculatedDepreciationAmount = amount;
+						depreciation.AccumulatedDepreciation = accumulated;
+						depreciation.WrittenDownValue = cost - accumulated;
+					}
+					before = after;
+					from = through.AddDays(1);
+				}
+				parameters.CalculatedThroughDate = config.CalculatedThroughDate;
+				parameters.AccumulatedDepreciation = accumulated;
+				parameters.WrittenDownValue = cost - accumulated;
+			}
+
+			/// <summary>
+			/// The years from the acquisition date through the date, the date included.
+			/// </summary>
+			private static decimal LifeUsed(IAssetValuation valuation, DateTime through)
+			{
+				return ((through.Date - valuation.AcquisitionDate.Date).Days + 1) / ValuationDepreciation.DaysInAYear;
+			}
+
+			/// <summary>
+			/// The date of the valuation's last stored depreciation; MinValue when it has none.
+			/// </summary>
+			private DateTime GetLastDepreciationDate(IAssetValuation valuation)
+			{
+				if (valuation.ValuationKey == NullDefault.IntDefault)
+				{
+					return DateTime.MinValue;
+				}
+				object last = m_User.GetProvider().Scalar("SELECT MAX(DEPRECDATE) FROM ASSETMANAGEMENT_ASSETVALUATION.ASSDEPRE WHERE ASSVALKEY = @key",
+					new Dictionary<string, object> { { "key", valuation.ValuationKey } });
+				return last is DateTime ? (DateTime)last : DateTime.MinValue;
 			}
 		}
 		#endregion

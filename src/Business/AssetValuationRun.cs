@@ -14,6 +14,17 @@ namespace Welririx.AssetManagement.AssetValuation
 	}
 	#endregion
 
+	#region AssetValuationRunStatus
+	/// <summary>
+	/// Whether a valuation run is still going or has completed.
+	/// </summary>
+	public enum AssetValuationRunStatus
+	{
+		Running = 1,
+		Complete = 2
+	}
+	#endregion
+
 	#region IAssetValuationRun
 	/// <summary>
 	/// A valuation run: one batch of depreciations, revaluations or disposals.
@@ -21,6 +32,16 @@ namespace Welririx.AssetManagement.AssetValuation
 	public interface IAssetValuationRun : IComponent
 	{
 		int AssetValuationRunNumberKey { get; set; }
+		IAssetValuationGroup AssValGrpKey { get; set; }
+		AssValRunType RunType { get; set; }
+		AssetValuationRunStatus StatusComplete { get; set; }
+		DateTime RevalDepreDate { get; set; }
+		DateTime ScheduledDate { get; set; }
+		DateTime InitialRunddttm { get; set; }
+		DateTime JournalDTTM { get; set; }
+		int Depreciations { get; set; }
+		int Valuations { get; set; }
+		int Revaluations { get; set; }
 	}
 	#endregion
 
@@ -34,11 +55,38 @@ namespace Welririx.AssetManagement.AssetValuation
 		[Column("RUNKEY", Key = true, Generated = true)]
 		public int AssetValuationRunNumberKey { get; set; }
 
+		/// <summary>The group the run is for; none for a run of one valuation.</summary>
+		[Reference("GROUPKEY", "Welririx.AssetManagement.AssetValuation.AssetValuationGroup")]
+		public IAssetValuationGroup AssValGrpKey { get { return (IAssetValuationGroup)GetReference("AssValGrpKey"); } set { SetReference("AssValGrpKey", value); } }
+
+		/// <summary>The date the run revalues or depreciates to.</summary>
 		[Column("RUNDATE")]
-		public DateTime RunDate { get; set; }
+		public DateTime RevalDepreDate { get; set; }
 
 		[Column("RUNTYPE")]
 		public AssValRunType RunType { get; set; }
+
+		[Column("STATUS")]
+		public AssetValuationRunStatus StatusComplete { get; set; }
+
+		[Column("SCHEDDATE")]
+		public DateTime ScheduledDate { get; set; }
+
+		/// <summary>When the run started.</summary>
+		[Column("STARTDTTM")]
+		public DateTime InitialRunddttm { get; set; }
+
+		/// <summary>When the run's journal entries were generated.</summary>
+		[Column("JOURNALDATE")]
+		public DateTime JournalDTTM { get; set; }
+
+		/// <summary>The numbers of depreciations, valuations and revaluations the run wrote.</summary>
+		[Column("DEPRECCOUNT")]
+		public int Depreciations { get; set; }
+		[Column("VALCOUNT")]
+		public int Valuations { get; set; }
+		[Column("REVALCOUNT")]
+		public int Revaluations { get; set; }
 	}
 	#endregion
 }

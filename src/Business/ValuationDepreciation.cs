@@ -12,6 +12,10 @@ namespace Welririx.AssetManagement.AssetValuation
 	{
 		IAssetValuation Valuation { get; set; }
 		IAssetValuationRun AssetValuationRun { get; set; }
+		DateTime CalculatedThroughDate { get; set; }
+		decimal CalculatedDepreciationAmount { get; set; }
+		decimal AccumulatedDepreciation { get; set; }
+		decimal WrittenDownValue { get; set; }
 	}
 	#endregion
 
@@ -22,6 +26,9 @@ namespace Welririx.AssetManagement.AssetValuation
 	[Table("ASSETMANAGEMENT_ASSETVALUATION.ASSDEPRE")]
 	public class ValuationDepreciation : BusinessComponent, IValuationDepreciation
 	{
+		/// <summary>The days of a year that depreciation is prorated over.</summary>
+		public const decimal DaysInAYear = 365m;
+
 		[Column("RECLNO", Key = true, Generated = true)]
 		public int DepreciationKey { get; set; }
 
@@ -33,6 +40,16 @@ namespace Welririx.AssetManagement.AssetValuation
 
 		[Column("DEPRECDATE")]
 		public DateTime CalculatedThroughDate { get; set; }
+
+		/// <summary>The depreciation of the period that ends at CalculatedThroughDate.</summary>
+		[Column("DEPRECAMT")]
+		public decimal CalculatedDepreciationAmount { get; set; }
+
+		/// <summary>The valuation's accumulated depreciation and written down value after this depreciation.</summary>
+		[Column("ACCDEPREC")]
+		public decimal AccumulatedDepreciation { get; set; }
+		[Column("WRITEDNVAL")]
+		public decimal WrittenDownValue { get; set; }
 	}
 	#endregion
 
@@ -41,6 +58,7 @@ namespace Welririx.AssetManagement.AssetValuation
 	{
 		int Count { get; }
 		void Clear();
+		object NewChild();
 	}
 	#endregion
 

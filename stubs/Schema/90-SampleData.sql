@@ -20,3 +20,9 @@ INSERT INTO ASSETMANAGEMENT.CAPACITY VALUES ('FULL', 'Full capacity'), ('HALF', 
 
 -- The batch manager server of the host's settings (Welririx.BatchServer).
 INSERT INTO CORE_BATCHPROCESSING.SERVER (NAME, PORT, PATH) VALUES ('LOCAL', '', '');
+
+-- Fiscal years 2018-2030 (calendar years), each of twelve monthly accounting periods.
+INSERT INTO RESOURCES.FISCALYEAR SELECT y, make_date(y, 1, 1), make_date(y, 12, 31) FROM generate_series(2018, 2030) y;
+INSERT INTO RESOURCES.ACCPERIOD (FISCALYEAR, PERIOD, STARTDATE, ENDDATE)
+	SELECT y, m, make_date(y, m, 1), (make_date(y, m, 1) + interval '1 month' - interval '1 day')::date
+	FROM generate_series(2018, 2030) y, generate_series(1, 12) m;
