@@ -52,6 +52,9 @@ namespace AssetValuationHost
 				case "answer":
 					host.Answer(words[1]);
 					break;
+				case "batch":
+					host.Batch();
+					break;
 				case "show":
 					return host.Show();
 				default:

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using Welririx.Core;
+using Welririx.Core.BatchProcessing;
 using Welririx.Core.Business;
 using Welririx.Core.Security;
 using Welririx.UI.Web;
@@ -118,6 +119,18 @@ namespace Welririx.Hosting
 				Result result = answered.Callback(pressed.ToString()) ?? Result.Success;
 				Settle(answered.Applet);
 				return result;
+			}, true);
+		}
+
+		/// <summary>The batch manager runs the tasks that are due; each outcome is shown.</summary>
+		public Result Batch()
+		{
+			return Command(() =>
+			{
+				IList<ISchedule> run = BatchManagerProxy.RunDueSchedules(User);
+				if (run.Count == 0) AddMessage("batch: no task is due");
+				foreach (ISchedule schedule in run) AddMessage("batch: task " + schedule.Task.TaskKey + " " + schedule.Task.TaskName + ": " + schedule.Outcome);
+				return Result.Success;
 			}, true);
 		}
 
