@@ -12,7 +12,6 @@ using Welririx.Core.Security;
 using Welririx.Core.Business;
 using Welririx.Core.ConfigurationNew;
 using Welririx.Core.BatchProcessing;
-using Welririx.Core.BatchProcessing.BatchManager;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Security;
 using Welririx.Resources;
@@ -31,9 +33,28 @@ namespace Welririx.AssetManagement.AssetValuation
 	[Serializable]
 	public class AssetDepreciationBatchConfig
 	{
+		/// <summary>No rate: each valuation depreciates by its own.</summary>
+		public AssetDepreciationBatchConfig()
+		{
+			DepreciationRate = NullDefault.DoubleDefault;
+		}
+
 		public double DepreciationRate { get; set; }
 		public DateTime CalculatedThroughDate { get; set; }
 		public DateTime EffectiveDate { get; set; }
+		public int SelectedAssetValuationGroupKey { get; set; }
+		/// <summary>The books whose valuations depreciate, comma separated.</summary>
+		public string SelectedAssetValuationBookCodes { get; set; }
+		/// <summary>The run the depreciations are written under; -1: the group has no run.</summary>
+		public int AssetValuationRunKey { get; set; }
+	}
+
+	/// <summary>
+	/// The condition of the task ValuationDepreciation: one config for each group.
+	/// </summary>
+	public class AssetDepreciationCollectionBatchConfig
+	{
+		public AssetDepreciationBatchConfig[] configs;
 	}
 	#endregion
 
@@ -111,6 +132,28 @@ namespace Welririx.AssetManagement.AssetValuation
 				}
 				return Result.Success;
 			}
+
+			/// <summary>
+			/// Whether the book's valuations may depreciate through the date: a book of past dates only refuses a
+			/// future date, and no valuation of the book may have a depreciation on or after it. checkError says why.
+			/// </summary>
+			public bool IsValidCalculatedThroughDate(DateTime calculatedThroughDate, IAssetValuationBook book, ref string checkError)
+			{
+				if (book.DeprecDateOptions == AssetValuationBookDateRestrictions.pastOnly && calculatedThroughDate.Date > ServerApplication.GetDateToday())
+				{
+					checkError = ServerApplication.Strings.LoadLocalString("AssetDepreciationApplet_FutureCalculatedThroughDate", book, book.Code);
+					return false;
+				}
+				DataTable later = m_User.GetProvider().Query("SELECT DISTINCT D.ASSVALKEY FROM ASSETMANAGEMENT_ASSETVALUATION.ASSDEPRE D JOIN ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE V ON V.ASSVALKEY = D.ASSVALKEY"
+					+ " WHERE V.BOOKCODE = @book AND D.DEPRECDATE >= @through ORDER BY D.ASSVALKEY", new Dictionary<string, object> { { "book", book.Code }, { "through", calculatedThroughDate.Date } });
+				if (later.Rows.Count > 0)
+				{
+					checkError = string.Format(ServerApplication.Strings.LoadLocalString("InvalidCalculatedThroughDate", book),
+						string.Join(",", later.Rows.Cast<DataRow>().Select(r => r[0].ToString())));
+					return false;
+				}
+				return true;
+			}
 		}
 		#endregion
 
@@ -139,6 +182,14 @@ namespace Welririx.AssetManagement.AssetValuation
 			/// A new, not yet added run of the type to the date, for the group (none for one valuation), started at start;
 			/// CompleteValuationRun marks its end.
 			/// </summary>
+			/// <summary>
+			/// A new depreciation run of the group to the date.
+			/// </summary>
+			public IAssetValuationRun StartValuationRun(DateTime runDate, IAssetValuationGroup group)
+			{
+				return StartValuationRun(runDate, group, AssValRunType.Depreciation, DateTime.Now, DateTime.Now);
+			}
+
 			public IAssetValuationRun StartValuationRun(DateTime runDate, IAssetValuationGroup group, AssValRunType runType, DateTime start, DateTime end)
 			{
 				IAssetValuationRun run = (IAssetValuationRun)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationRun", m_User);

@@ -10,7 +10,8 @@ namespace Welririx.AssetManagement.AssetValuation
 	/// </summary>
 	public enum AssValRunType
 	{
-		Disposal = 1
+		Disposal = 1,
+		Depreciation = 2
 	}
 	#endregion
 
@@ -42,6 +43,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		int Depreciations { get; set; }
 		int Valuations { get; set; }
 		int Revaluations { get; set; }
+		object PrimaryKey { get; }
 	}
 	#endregion
 
@@ -87,6 +89,36 @@ namespace Welririx.AssetManagement.AssetValuation
 		public int Valuations { get; set; }
 		[Column("REVALCOUNT")]
 		public int Revaluations { get; set; }
+
+		/// <summary>The run key, once the run is added.</summary>
+		public object PrimaryKey { get { return AssetValuationRunNumberKey; } }
+	}
+	#endregion
+
+	#region IAssetValuationRunCollection
+	public interface IAssetValuationRunCollection : System.Collections.IEnumerable
+	{
+		Welririx.Core.Data.DataProvider GetProvider();
+		Result Add(IAssetValuationRun run);
+	}
+	#endregion
+
+	#region AssetValuationRunCollection
+	/// <summary>
+	/// Runs started together, such as one for each group of a depreciation.
+	/// </summary>
+	public class AssetValuationRunCollection : ComponentCollection, IAssetValuationRunCollection
+	{
+		protected override string ItemMoniker
+		{
+			get { return "Welririx.AssetManagement.AssetValuation.AssetValuationRun"; }
+		}
+
+		public Result Add(IAssetValuationRun run)
+		{
+			Items.Add(run);
+			return Result.Success;
+		}
 	}
 	#endregion
 }
