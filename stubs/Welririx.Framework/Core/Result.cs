@@ -3,7 +3,7 @@ using System;
 
 namespace Welririx.Core
 {
-	public enum ResultSeverity { Success = 0, Information = 1, Warning = 2, Error = 3, Critical = 4, SystemError = 5, FatalError = 6 }
+	public enum ResultSeverity { Success = 0, Information = 1, Warning = 2, Error = 3, Critical = 4, SystemError = 5, FatalError = 6, ValidationError = 7 }
 
 	/// <summary>Framework error codes used with Result.</summary>
 	public enum SystemError : long { ErrorAddingToDatabase = 1001 }

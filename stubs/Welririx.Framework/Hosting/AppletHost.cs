@@ -25,6 +25,8 @@ namespace Welririx.Hosting
 		public bool Main { get; internal set; }
 		public bool Modal { get; internal set; }
 		public string Title { get; internal set; }
+		/// <summary>The container of the view below that shows this one; null for a view of its own.</summary>
+		public UserControlContainer Container { get; internal set; }
 	}
 
 	public class AppletHost : IDisposable
@@ -67,6 +69,7 @@ namespace Welririx.Hosting
 			return Command(() =>
 			{
 				if (Top == null || !SetText(Top.View, id, value)) return new Result(this, 1, ResultSeverity.Error, "No control " + id + " on this view", null);
+				((ControlBase)Top.View.Find(id.Split('!')[0])).ValidationMessage = null;
 				return Result.Success;
 			}, false);
 		}
@@ -89,18 +92,20 @@ namespace Welririx.Hosting
 			return Command(() =>
 			{
 				if (Top == null) return new Result(this, 1, ResultSeverity.Error, "No view is open", null);
-				ControlBase offered = Top.View.All.FirstOrDefault(c => c.Visible && c.Enabled && (c.Rule == name
+				Func<ViewEntry, ControlBase> offering = e => e.View.All.FirstOrDefault(c => c.Visible && c.Enabled && (c.Rule == name
 					|| c.ControlAttributes.Any(a => a.Key.EndsWith("Rule", StringComparison.OrdinalIgnoreCase) && a.Value == name)));
-				if (offered == null) return new Result(this, 1, ResultSeverity.Error, "This view offers no rule " + name, null);
+				ViewEntry owner = Shown().FirstOrDefault(e => offering(e) != null);
+				if (owner == null) return new Result(this, 1, ResultSeverity.Error, "This view offers no rule " + name, null);
+				ControlBase offered = offering(owner);
 				Grid grid = offered as Grid;
 				string deleteRule;
 				if (grid != null && grid.ControlAttributes.TryGetValue("DeleteRule", out deleteRule) && deleteRule == name) grid.DeleteSelected();
-				if (grid != null && grid.ControlAttributes.TryGetValue("AfterDeleteRule", out deleteRule) && deleteRule == name) DeleteBoundRows(Top.Applet, grid);
-				if (grid != null && grid.ControlAttributes.TryGetValue("RearrangeRule", out deleteRule) && deleteRule == name) WriteBoundRows(Top.Applet, grid);
+				if (grid != null && grid.ControlAttributes.TryGetValue("AfterDeleteRule", out deleteRule) && deleteRule == name) DeleteBoundRows(owner.Applet, grid);
+				if (grid != null && grid.ControlAttributes.TryGetValue("RearrangeRule", out deleteRule) && deleteRule == name) WriteBoundRows(owner.Applet, grid);
 				PressedControlId = offered.ID;
 				foreach (ViewEntry entry in stack) entry.Applet.RunRetrieveState();
-				BindIn(Top);
-				return RunRule(Top.Applet, name, args ?? new object[] { null });
+				foreach (ViewEntry entry in Shown()) BindIn(entry);
+				return RunRule(owner.Applet, name, args ?? new object[] { null });
 			}, true);
 		}
 
@@ -119,6 +124,13 @@ namespace Welririx.Hosting
 				Settle(answered.Applet);
 				return result;
 			}, true);
+		}
+
+		/// <summary>The top view and the views whose containers show it, the innermost first.</summary>
+		IEnumerable<ViewEntry> Shown()
+		{
+			for (ViewEntry entry = Top; entry != null; entry = entry.Container == null ? null : stack.LastOrDefault(e => e.View.Controls.Contains(entry.Container)))
+				yield return entry;
 		}
 
 		/// <summary>Runs a user's command; after a rule, component values go into the bound controls.</summary>
@@ -145,20 +157,31 @@ namespace Welririx.Hosting
 		/// <summary>Opens an applet above the others; a child applet gets its caller and the caller's delegate.</summary>
 		internal Result OpenApplet(string moniker, EventDelegate callback, object[] args, VisualApplet parent = null)
 		{
-			Type type = HostSettings.FindType(moniker);
-			if (type == null || !typeof(VisualApplet).IsAssignableFrom(type))
-				return new Result(this, 1, ResultSeverity.Error, "No applet " + moniker, null);
-			VisualApplet applet = (VisualApplet)Activator.CreateInstance(type);
-			applet.Host = this;
-			applet.CompList = new ComponentList(User);
-			applet.Delegate = callback;
-			applet.Parent = parent;
-			Result result = applet.RunSetDefaultValues();
+			VisualApplet applet;
+			Result result = CreateApplet(moniker, callback, parent, out applet);
+			if (applet == null) return result;
+			Type type = applet.GetType();
 			MethodInfo initView = FindMethod(type, "InitView", args);
 			if (initView == null) return new Result(this, 1, ResultSeverity.Error, type.Name + " has no InitView for these arguments", null);
 			result += Call(applet, initView, args);
 			Settle(applet);
 			return result;
+		}
+
+		/// <summary>Creates an applet by moniker for the caller and gives it its defaults; its view comes with its InitView.</summary>
+		internal Result CreateApplet(string moniker, EventDelegate callback, VisualApplet parent, out VisualApplet applet)
+		{
+			Type type = HostSettings.FindType(moniker);
+			applet = null;
+			if (type == null || !typeof(VisualApplet).IsAssignableFrom(type))
+				return new Result(this, 1, ResultSeverity.Error, "No applet " + moniker, null);
+			applet = (VisualApplet)Activator.CreateInstance(type);
+			applet.Host = this;
+			applet.CompList = new ComponentList(User);
+			applet.Delegate = callback;
+			applet.Parent = parent;
+			applet.OpenedFrom = PressedControlId;
+			return applet.RunSetDefaultValues();
 		}
 
 		/// <summary>The public method of that name whose parameters fit the arguments best.</summary>
@@ -222,7 +245,7 @@ namespace Welririx.Hosting
 		}
 
 		/// <summary>Shows the view the applet asked for, then runs its InitialLoad.</summary>
-		void Settle(VisualApplet applet)
+		internal void Settle(VisualApplet applet)
 		{
 			while (applet.PendingView != null)
 			{
@@ -231,7 +254,7 @@ namespace Welririx.Hosting
 				ViewEntry entry = stack.FirstOrDefault(e => e.Applet == applet);
 				if (entry == null || request.Modal)
 				{
-					entry = new ViewEntry { Applet = applet, Main = entry == null, Modal = request.Modal, Title = request.Title };
+					entry = new ViewEntry { Applet = applet, Main = entry == null, Modal = request.Modal, Title = request.Title, Container = request.Container };
 					stack.Add(entry);
 				}
 				else stack.RemoveAll(e => e.Applet == applet && !e.Main);
@@ -288,6 +311,7 @@ namespace Welririx.Hosting
 			}
 			if (entry.Main && applet.Delegate != null)
 			{
+				PressedControlId = applet.OpenedFrom;
 				Result result = applet.Delegate(values) ?? Result.Success;
 				if (applet.Parent != null) Settle(applet.Parent);
 				return result;
@@ -536,7 +560,7 @@ namespace Welririx.Hosting
 		{
 			StringBuilder text = new StringBuilder();
 			if (Top == null) return "(no view)" + Environment.NewLine;
-			foreach (ControlBase control in Top.View.All.Where(c => c.Visible))
+			foreach (ControlBase control in Shown().Reverse().SelectMany(e => e.View.All).Where(c => c.Visible))
 			{
 				Grid grid = control as Grid;
 				if (grid != null)

@@ -21,6 +21,8 @@ namespace Welririx.UI.Web
 		public IDictionary ControlValues { get { return applet.Host.ControlValues(applet); } }
 		public string InstanceId { get { return applet.InstanceId; } }
 		public User CurrentUser { get { return applet.CurrentUser; } }
+		/// <summary>The control whose rule runs; in a child's callback, the one whose rule opened the child.</summary>
+		public string SourceID { get { return applet.Host.PressedControlId; } }
 	}
 
 	/// <summary>The page as the applet sees it: it takes commands.</summary>
@@ -41,6 +43,8 @@ namespace Welririx.UI.Web
 		public string Url;
 		public bool Modal;
 		public string Title;
+		/// <summary>The container of the caller's view that shows this view.</summary>
+		public UserControlContainer Container;
 	}
 
 	public abstract class VisualApplet
@@ -53,6 +57,8 @@ namespace Welririx.UI.Web
 		internal EventDelegate Delegate;
 		internal VisualApplet Parent;
 		internal string TabTitle;
+		/// <summary>The control whose rule opened this applet.</summary>
+		internal string OpenedFrom;
 		internal readonly string InstanceId = "applet" + (++instances);
 
 		protected VisualApplet()
@@ -302,7 +308,25 @@ namespace Welririx.UI.Web
 		public virtual Result InitView(object key) { return InitView(); }
 	}
 
-	public abstract class ContainedVisualApplet : VisualApplet { }
+	public abstract class ContainedVisualApplet : VisualApplet
+	{
+		/// <summary>Shows the applet's view in the caller's container.</summary>
+		public virtual Result InitViewEx(object key, UserControlContainer ucc)
+		{
+			PendingView = new ViewRequest { Url = PageUrl, Container = ucc };
+			return Result.Success;
+		}
+
+		/// <summary>Shows the applet's view in the caller's container of that ID.</summary>
+		public Result InitViewEx(object key, string id)
+		{
+			PendingView = new ViewRequest { Url = PageUrl, Container = Host.FindControl(Parent, id) as UserControlContainer };
+			return Result.Success;
+		}
+
+		/// <summary>Checks the view when the caller's OK is pressed.</summary>
+		public virtual Result OnValidate() { return Result.Success; }
+	}
 
 	public abstract class InfoViewerApplet : VisualApplet
 	{
