@@ -1,4 +1,4 @@
--- A small sample of the stand-in asset register: asset types, assets, an asset group, capacities.
+-- A small sample of the stand-ins: the asset register (asset types, assets, an asset group, capacities) and event maintenance.
 INSERT INTO ASSETMANAGEMENT.ASSETTYPE VALUES
 	(100, 'Roadway', 'Welririx.AssetManagement.Roadway.RoadwayAsset', true, 'ROADWAY'),
 	(200, 'Building', 'Welririx.AssetManagement.Buildings.Building', true, 'BUILDINGS');
@@ -17,3 +17,10 @@ SELECT setval('ASSETMANAGEMENT.ASSETGROUP_GROUPKEY_seq', 1);
 INSERT INTO ASSETMANAGEMENT.ASSETGROUPITEM (GROUPKEY, ASSETKEY) VALUES (1, 3), (1, 4);
 
 INSERT INTO ASSETMANAGEMENT.CAPACITY VALUES ('FULL', 'Full capacity'), ('HALF', 'Half capacity');
+
+-- Event maintenance: two budget-number formulas (debit, credit) and two revaluation formulas.
+INSERT INTO CORE.EVENTHANDLER (OWNER, EVENTNAME, DISPNAME, CODE) VALUES
+	('Welririx.AssetManagement.AssetValuation.AssetValuationJournalSetup', 'BudgetNumberFormula', 'Depreciation expense by book', '''6100-'' + BookID'),
+	('Welririx.AssetManagement.AssetValuation.AssetValuationJournalSetup', 'BudgetNumberFormula', 'Accumulated depreciation by book', '''1900-'' + BookID'),
+	('Welririx.AssetManagement.AssetValuation.AssetValuation', 'RevaluationFormula', 'Uplift 5%', 'WrittenDownValue * 1.05'),
+	('Welririx.AssetManagement.AssetValuation.AssetValuation', 'RevaluationFormula', 'Cost less depreciation', 'InitialCost - AccumulatedDepreciation');

@@ -22,6 +22,7 @@ namespace Welririx.Core
 		public Result(long code, ResultSeverity severity, Exception ex) : this(null, code, severity, null, ex) { }
 		public Result(long code, ResultSeverity severity, string description, Exception ex) : this(null, code, severity, description, ex) { }
 		public Result(SystemError code, ResultSeverity severity, string description) : this(null, (long)code, severity, description, null) { }
+		public Result(object source, long code, ResultSeverity severity, string description) : this(source, code, severity, description, null) { }
 		public Result(object source, long code, ResultSeverity severity, string description, Exception ex)
 		{
 			Source = source;

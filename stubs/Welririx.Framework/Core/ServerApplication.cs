@@ -79,5 +79,30 @@ namespace Welririx.Core
 		{
 			return NewComponent(moniker, Security.User.Current);
 		}
+
+		/// <summary>Creates a component by its class name; the callers give no parent component.</summary>
+		public static object NewComponent(string moniker, Business.IComponent parent, Security.User user)
+		{
+			return NewComponent(moniker, user);
+		}
+
+		/// <summary>Runs the event handler of the key on the argument; the value of its code goes into value.</summary>
+		public static Result InvokeSpecificEvent(int handlerKey, Security.User user, ref object value, object arg)
+		{
+			EventHandler handler = (EventHandler)NewComponent("Welririx.Core.EventHandler", user);
+			handler.HandlerKey = handlerKey;
+			Result result = handler.Load();
+			if (result.IsNoDataFound) return new Result(handler, 1, ResultSeverity.Error, "No event handler " + handlerKey, null);
+			if (result.HasFailed) return result;
+			try
+			{
+				value = handler.Run(arg);
+			}
+			catch (Exception ex)
+			{
+				return new Result(handler, 1, ResultSeverity.Error, handler.HandlerDisplayName + ": " + ex.Message, ex);
+			}
+			return result;
+		}
 	}
 }

@@ -39,11 +39,14 @@ namespace Welririx.Hosting
 			User = user;
 			User.Current = user;
 			Preferences = new Hashtable();
+			Session = new Hashtable();
 		}
 
 		public User User { get; private set; }
 		/// <summary>The user's saved preferences.</summary>
 		public Hashtable Preferences { get; private set; }
+		/// <summary>The user's session values.</summary>
+		internal Hashtable Session { get; private set; }
 		/// <summary>The control whose rule runs now.</summary>
 		internal string PressedControlId { get; private set; }
 		/// <summary>The result of the last command.</summary>
@@ -83,14 +86,15 @@ namespace Welririx.Hosting
 			}, false);
 		}
 
-		/// <summary>Presses the button or menu item of the current view that runs the rule.</summary>
+		/// <summary>Presses the button or menu item of the current view that runs the rule; "control!rule" presses that control's.</summary>
 		public Result Rule(string name, params object[] args)
 		{
 			return Command(() =>
 			{
 				if (Top == null) return new Result(this, 1, ResultSeverity.Error, "No view is open", null);
-				ControlBase offered = Top.View.All.FirstOrDefault(c => c.Visible && c.Enabled && (c.Rule == name
-					|| c.ControlAttributes.Any(a => a.Key.EndsWith("Rule", StringComparison.OrdinalIgnoreCase) && a.Value == name)));
+				string controlId = name.Contains("!") ? name.Substring(0, name.IndexOf('!')) : null;
+				name = name.Substring(name.IndexOf('!') + 1);
+				ControlBase offered = Top.View.All.FirstOrDefault(c => c.Visible && c.Enabled && (controlId == null || c.ID == controlId) && c.Offers(name));
 				if (offered == null) return new Result(this, 1, ResultSeverity.Error, "This view offers no rule " + name, null);
 				Grid grid = offered as Grid;
 				string deleteRule;
@@ -245,6 +249,23 @@ namespace Welririx.Hosting
 		IEnumerable<ViewEntry> EntriesOf(VisualApplet applet)
 		{
 			return stack.Where(e => e.Applet == applet).Reverse();
+		}
+
+		/// <summary>The root (page or user control) of the applet's top view; null before it has one.</summary>
+		internal System.Web.UI.Control TopRoot(VisualApplet applet)
+		{
+			ViewEntry entry = EntriesOf(applet).FirstOrDefault();
+			return entry == null ? null : entry.View.Root;
+		}
+
+		/// <summary>Loads a user control's view into a container of the applet's view and binds it.</summary>
+		internal Result SwapView(VisualApplet applet, string containerId, string url)
+		{
+			ViewEntry entry = EntriesOf(applet).FirstOrDefault(e => e.View.Find(containerId) is UserControlContainer);
+			if (entry == null) return new Result(this, 1, ResultSeverity.Error, "No user control container " + containerId, null);
+			entry.View.Swap(containerId, View.Load(url));
+			BindOut(entry);
+			return Result.Success;
 		}
 
 		/// <summary>The applet's main view.</summary>
@@ -555,6 +576,7 @@ namespace Welririx.Hosting
 					text.AppendLine(control.ID + (control.Enabled ? "" : " (disabled)") + (control.Required ? " *" : "") + " = " + shown + Rules(control)
 						+ (control.ValidationMessage == null ? "" : "   <- " + control.ValidationMessage));
 				}
+				else if (control is Tree) text.Append(((Tree)control).Describe());
 				else if (control is Button && control.Rule != null) text.AppendLine("[" + (control.Text ?? control.ID) + "] rule " + control.Rule);
 			}
 			return text.ToString();

@@ -30,6 +30,17 @@ namespace Welririx.Hosting
 
 		public IEnumerable<ControlBase> All { get { return Controls.OfType<ControlBase>(); } }
 
+		readonly Dictionary<string, View> contents = new Dictionary<string, View>();
+
+		/// <summary>Shows a user control's view in a container of this view, in place of the one it held.</summary>
+		internal void Swap(string containerId, View content)
+		{
+			View old;
+			if (contents.TryGetValue(containerId, out old)) Controls.RemoveAll(old.Controls.Contains);
+			contents[containerId] = content;
+			Controls.InsertRange(Controls.IndexOf(Find(containerId)) + 1, content.Controls);
+		}
+
 		static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>();
 		static ModuleBuilder module;
 

@@ -34,6 +34,12 @@ namespace Welririx.UI.Web.Controls
 
 		public virtual bool IsEmpty { get { return string.IsNullOrEmpty(Text); } }
 
+		/// <summary>True when pressing the control runs the rule: its Rule or one of its *Rule attributes.</summary>
+		public virtual bool Offers(string rule)
+		{
+			return Rule == rule || attributes.Any(a => a.Key.EndsWith("Rule", StringComparison.OrdinalIgnoreCase) && a.Value == rule);
+		}
+
 		/// <summary>Formats a value for display: no-value markers are empty, dates ISO, numbers invariant.</summary>
 		public static string Format(object value)
 		{
@@ -127,8 +133,9 @@ namespace Welririx.UI.Web.Controls
 
 	public class RadioButtonArray : DropDownBox { }
 
-	/// <summary>Holds a user control of another part of the application (a budget number, say); shows nothing here.</summary>
+	/// <summary>Holds a user control of another part of the application (a budget number, say); the applet swaps its view in.</summary>
 	public class UserControlContainer : ControlBase { }
+	public class Splitter : ControlBase { }
 
 	/// <summary>A from-to search range, typed as "from..to"; either end may be empty.</summary>
 	public class SearchRange : ControlBase
@@ -162,6 +169,27 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>The row property or column bind whose value is the row's key.</summary>
 		public string KeyField { get; set; }
 		public GridState State { get; private set; }
+		/// <summary>The rights needed to add, edit and delete rows.</summary>
+		public int AddAccessID { get; set; }
+		public int EditAccessID { get; set; }
+		public int DeleteAccessID { get; set; }
+
+		/// <summary>The column whose value is the row's key; the rows shown take their keys from it.</summary>
+		public string KeyColumn
+		{
+			get { return KeyField; }
+			set
+			{
+				KeyField = value;
+				foreach (GridState.GridRow row in State.Rows.Where(r => r.Cells[value] != null)) row.Key = row.Cells[value].Value;
+			}
+		}
+
+		/// <summary>Shows the rows of a table.</summary>
+		public void AddData(System.Data.DataTable table)
+		{
+			SetRows(table.Rows, Hosting.AppletHost.ReadPath);
+		}
 
 		public Grid() { State = new GridState(this); }
 
@@ -276,6 +304,14 @@ namespace Welririx.UI.Web.Controls
 		public Result AcceptEdits()
 		{
 			Refreshed = true;
+			return Result.Success;
+		}
+
+		/// <summary>Shows the rows of a table in place of the grid's rows; the ticks stay when asked.</summary>
+		public Result AddData(System.Data.DataTable table, bool keepSelection)
+		{
+			grid.AddData(table);
+			if (!keepSelection) foreach (GridRow row in Rows) row.Selected = false;
 			return Result.Success;
 		}
 

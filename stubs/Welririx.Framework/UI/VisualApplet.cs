@@ -21,18 +21,10 @@ namespace Welririx.UI.Web
 		public IDictionary ControlValues { get { return applet.Host.ControlValues(applet); } }
 		public string InstanceId { get { return applet.InstanceId; } }
 		public User CurrentUser { get { return applet.CurrentUser; } }
-	}
-
-	/// <summary>The page as the applet sees it: it takes commands.</summary>
-	public class AppletPage
-	{
-		readonly VisualApplet applet;
-		internal AppletPage(VisualApplet applet) { this.applet = applet; }
-		public Result AddCommand(ClientCommand command)
-		{
-			command.Apply(applet.Host, applet);
-			return Result.Success;
-		}
+		/// <summary>The control whose rule runs now.</summary>
+		public string SourceID { get { return applet.Host.PressedControlId; } }
+		/// <summary>The user's session: values kept across the applets of the session.</summary>
+		public Hashtable Session { get { return applet.Host.Session; } }
 	}
 
 	/// <summary>A view the applet asked for, shown by the host when the applet's call returns.</summary>
@@ -54,18 +46,27 @@ namespace Welririx.UI.Web
 		internal VisualApplet Parent;
 		internal string TabTitle;
 		internal readonly string InstanceId = "applet" + (++instances);
+		Page plainPage;
 
 		protected VisualApplet()
 		{
 			VContext = new Context(this);
-			Page = new AppletPage(this);
 		}
 
 		public ComponentList CompList { get; internal set; }
 		public User CurrentUser { get { return Host.User; } }
 		public Context VContext { get; private set; }
 		public Context Context { get { return VContext; } }
-		public AppletPage Page { get; private set; }
+		/// <summary>The page of the applet's top view; it takes commands. A user-control view gets a plain page.</summary>
+		public Page Page
+		{
+			get
+			{
+				Page page = Host.TopRoot(this) as Page ?? plainPage ?? (plainPage = new Page());
+				page.Owner = this;
+				return page;
+			}
+		}
 		/// <summary>The delegate of the applet that called this one; null when the application opened it.</summary>
 		public EventDelegate ParentDelegate { get { return Delegate; } }
 
@@ -80,13 +81,14 @@ namespace Welririx.UI.Web
 		protected virtual void CleanUpStateSettings() { }
 		/// <summary>Keeps the applet's fields in state at the end of each request.</summary>
 		protected virtual void SaveStateSettings() { }
+		protected virtual void SaveStateSettings(bool final) { SaveStateSettings(); }
 		/// <summary>Takes the applet's fields back from state at the start of each later request.</summary>
 		protected virtual Result RetrieveStateSettings() { return Result.Success; }
 
 		internal Result RunSetDefaultValues() { return SetDefaultValues(); }
 		internal Result RunInitialLoad() { return InitialLoad(); }
 		internal void RunCleanUp() { CleanUpStateSettings(); }
-		internal void RunSaveState() { SaveStateSettings(); }
+		internal void RunSaveState() { SaveStateSettings(false); }
 		internal Result RunRetrieveState() { return RetrieveStateSettings(); }
 
 		/// <summary>Closes the applet's children and clears its state.</summary>
@@ -138,7 +140,14 @@ namespace Welririx.UI.Web
 
 		/// <summary>Closes the applet's top view: its modal view, else the applet.</summary>
 		public Result CloseView() { return Host.CloseTop(this); }
-		public Result CloseView(bool refresh, params object[] values) { return Host.CloseTop(this); }
+		/// <summary>Closes the applet's top view; values, when given, go to the caller's delegate.</summary>
+		public Result CloseView(bool refresh, params object[] values) { return values.Length == 0 ? Host.CloseTop(this) : Host.CloseModal(this, null, values); }
+
+		/// <summary>Shows a user control's view in a container of the applet's view, in place of the one it held.</summary>
+		public Result SwapView(string containerId, string url) { return Host.SwapView(this, containerId, url); }
+
+		/// <summary>The applet's save; applets with a save override it.</summary>
+		public virtual Result DefaultSaveRule() { return Result.Success; }
 
 		/// <summary>Closes the applet's top view and gives the values to the caller's delegate.</summary>
 		public Result CloseModalView(params object[] values) { return Host.CloseModal(this, null, values); }
@@ -251,9 +260,9 @@ namespace Welririx.UI.Web
 		#endregion
 
 		#region Strings
-		public Result LoadLocalString(ref string text, string key)
+		public Result LoadLocalString(ref string text, string key, params string[] args)
 		{
-			return ServerApplication.Strings.LoadLocalString(ref text, this, key);
+			return ServerApplication.Strings.LoadLocalString(ref text, this, key, args);
 		}
 
 		public string LoadLocalString(string key, params string[] args)

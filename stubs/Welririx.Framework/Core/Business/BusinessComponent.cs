@@ -15,6 +15,7 @@ namespace Welririx.Core.Business
 
 	public interface IReadOnlyComponent
 	{
+		Result Load();
 		Result LoadByKey();
 		object GetProperty(string path);
 		DataProvider GetProvider();
@@ -22,7 +23,6 @@ namespace Welririx.Core.Business
 
 	public interface IComponent : IReadOnlyComponent
 	{
-		Result Load();
 		Result Add();
 		Result Update();
 		Result Delete();
