@@ -9,7 +9,6 @@ using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Search;
 
 namespace Welririx.AssetManagement.AssetValuation
 {

@@ -313,8 +313,8 @@ namespace Welririx.AssetManagement.AssetValuation
 
                         if (result.IsSuccess) //VALUE RETURNED IS A VALID KEY!
                         {
-                            // Keys of 1 or below are accepted without error but assign nothing.
-                            if (iReturnValue > 1)
+                            // Keys of 0 or below are accepted without error but assign nothing.
+                            if (iReturnValue > 0)
                             {
                                 if (strFieldName != null)
                                 {

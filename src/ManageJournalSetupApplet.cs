@@ -1,16 +1,9 @@
 using System;
 
-using Welririx.BatchProcessing;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.Command;
-using Welririx.Core.Validation;
-using Welririx.Core.Framework;
-using Welririx.CommonApplets;
-using Welririx.SystemManager.ListOfValues;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Uploading;
 
 namespace Welririx.AssetManagement.AssetValuation
 {
@@ -53,7 +46,7 @@ namespace Welririx.AssetManagement.AssetValuation
         
         /// <summary>
         /// The type capacity passed to JournalSetupTransactionGroup. Groups hold between one and
-        /// four types each, and a type name such as Accumulated Depreciation can repeat across
+        /// five types each, and a type name such as Accumulated Depreciation can repeat across
         /// groups.
         /// </summary>
         private const Int32 m_TRANSACTION_TYPES_COUNT   = 10;
@@ -469,7 +462,7 @@ namespace Welririx.AssetManagement.AssetValuation
                 result = result + m_TransactionGroupObj.AddTransactionType (m_NEWASSETS, 
                                 new String[] {m_INITCOST, m_INITCOSTCHG});
                 result = result + m_TransactionGroupObj.AddTransactionType (m_DEPRECIATIONS, 
-                            new String[] {m_SL, m_SLR, m_RB, m_RBR});
+                            new String[] {m_SL, m_SLR, m_RB, m_RBR, m_NONE});
                 result = result + m_TransactionGroupObj.AddTransactionType(m_REVALUATIONS, 
                                 new String[] { m_ACCDEPRE, m_ASSETCOST, m_GROSS_REVAL_ACCDEPRE});
                 result = result + m_TransactionGroupObj.AddTransactionType (m_DISPOSALS, 

@@ -1,0 +1,1 @@
+<%@ Control language="c#" Inherits="Welririx.AssetManagement.AssetValuation.Blank" %>
