@@ -1,4 +1,4 @@
--- A small sample of the stand-in asset register: asset types, assets, an asset group, capacities.
+-- A small sample of the stand-ins: the asset register (asset types, assets, an asset group, capacities) and event maintenance.
 INSERT INTO ASSETMANAGEMENT.ASSETTYPE VALUES
 	(100, 'Roadway', 'Welririx.AssetManagement.Roadway.RoadwayAsset', true, 'ROADWAY'),
 	(200, 'Building', 'Welririx.AssetManagement.Buildings.Building', true, 'BUILDINGS');
@@ -26,3 +26,10 @@ INSERT INTO RESOURCES.FISCALYEAR SELECT y, make_date(y, 1, 1), make_date(y, 12, 
 INSERT INTO RESOURCES.ACCPERIOD (FISCALYEAR, PERIOD, STARTDATE, ENDDATE)
 	SELECT y, m, make_date(y, m, 1), (make_date(y, m, 1) + interval '1 month' - interval '1 day')::date
 	FROM generate_series(2018, 2030) y, generate_series(1, 12) m;
+
+-- Event maintenance: two budget-number formulas (debit, credit) and two revaluation formulas.
+INSERT INTO CORE.EVENTHANDLER (OWNER, EVENTNAME, DISPNAME, CODE) VALUES
+	('Welririx.AssetManagement.AssetValuation.AssetValuationJournalSetup', 'BudgetNumberFormula', 'Depreciation expense by book', '''6100-'' + BookID'),
+	('Welririx.AssetManagement.AssetValuation.AssetValuationJournalSetup', 'BudgetNumberFormula', 'Accumulated depreciation by book', '''1900-'' + BookID'),
+	('Welririx.AssetManagement.AssetValuation.AssetValuation', 'RevaluationFormula', 'Uplift 5%', 'WrittenDownValue * 1.05'),
+	('Welririx.AssetManagement.AssetValuation.AssetValuation', 'RevaluationFormula', 'Cost less depreciation', 'InitialCost - AccumulatedDepreciation');

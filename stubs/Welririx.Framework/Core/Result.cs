@@ -24,6 +24,7 @@ namespace Welririx.Core
 		public Result(SystemError code, ResultSeverity severity, string description) : this(null, (long)code, severity, description, null) { }
 		public Result(SystemError code, ResultSeverity severity, Exception ex) : this(null, (long)code, severity, null, ex) { }
 		public Result(object source, long code, ResultSeverity severity, Exception ex) : this(source, code, severity, null, ex) { }
+		public Result(object source, long code, ResultSeverity severity, string description) : this(source, code, severity, description, null) { }
 		public Result(object source, long code, ResultSeverity severity, string description, Exception ex)
 		{
 			Source = source;
