@@ -124,7 +124,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 				IAssetValuationGroupCollection assValKeyList =(IAssetValuationGroupCollection)ServerApplication.NewComponent( "Welririx.AssetManagement.AssetValuation.AssetValuationGroupCollection", CurrentUser.UserInfo );
 				assValKeyList.Add( (IComponent)assVal ); 
 				CompList.Add( m_BoundAssetGroupCollection, (IComponent)assValKeyList );
-				CompList.Add( (IComponent)assVal, m_BoundAssetGroupCollection );
+				CompList.Add( (IComponent)assVal, m_BoundAssetGroup );
 				if( result.IsSuccess )
 				{
 					SetViewPage( PagePath +"/Depreciation/AssetDepreciationApplet.aspx" );
@@ -342,8 +342,8 @@ public class AssetDepreciationApplet : ChildVisualApplet
 				string valuations_in_error = "";
 				int invalid_count = 0;
 
-				// Counts the group's valuations whose acquisition date is on or before the
-				// calculated through date; their keys are joined into valuations_in_error, e.g.
+				// Counts the group's valuations acquired after the calculated through date, which
+				// cannot depreciate to it; their keys are joined into valuations_in_error, e.g.
 				// "12,15".
 				result += this.CheckCalcThruAndAcquisitionDate(assValGroup, config.configs[i], ref valuations_in_error,ref invalid_count);
 				
@@ -367,6 +367,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 					if (result.IsSuccess)
 					{
 						config.configs[i].AssetValuationRunKey = (int)assValRun.PrimaryKey;
+						this.SaveStateValue( m_ResultAVRunKeys, assValRun.PrimaryKey.ToString() );
 						result += assValRunCol.Add( assValRun );
 					}
 				}
@@ -531,7 +532,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 		OptColJoin.Add(new IDOperativeByCommonID("AssetManagement.AssetValuation", "AssetValuationGroupItem.AssetValuation.ValuationKey"));
 
 		OptColJoinOn.Add(new IDOperativeByCommonID("AssetManagement.AssetValuation", "AssetValuationGroupItem.AssetValuationGroup.AssetValuationGroupKey", ComparisonOperator.Equal , assetValGroup.AssetValuationGroupKey));
-		OptColJoinOn.Add(new IDOperativeByCommonID("AssetManagement.AssetValuation", "AssetValuationGroupItem.AssetValuation.AcquisitionDate", ComparisonOperator.LessThanOrEqual, batchConfig.CalculatedThroughDate));
+		OptColJoinOn.Add(new IDOperativeByCommonID("AssetManagement.AssetValuation", "AssetValuationGroupItem.AssetValuation.AcquisitionDate", ComparisonOperator.GreaterThan, batchConfig.CalculatedThroughDate));
 		
 
 
@@ -675,7 +676,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 		Result result = Result.Success;
 
 		IAssetValuationGroup assValGroup =  (IAssetValuationGroup)this.CompList.GetByID( m_BoundAssetGroup );
-		result = this.CallChildApplet("Welririx.AssetManagement.AssetValuation.AssetValuationGroupViewerApplet",null,assValGroup.AssetValuationGroupKey,assValGroup.AssetValuationGroupKey);
+		result = this.CallChildApplet("Welririx.AssetManagement.AssetValuation.AssetValuationGroupViewerApplet",null,assValGroup.AssetValuationGroupKey);
 
 		return result;
 	}

@@ -46,6 +46,7 @@ namespace Welririx.AssetManagement
 		int AssetKey { get; set; }
 		string AssetID { get; set; }
 		DateTime? ExpireDate { get; set; }
+		IAssetType AssetType { get; set; }
 	}
 
 	[Table("ASSETMANAGEMENT.ASSET")]

@@ -12,6 +12,8 @@ namespace Welririx.Core.Security
 
 		/// <summary>The user the host signed in last.</summary>
 		public static User Current { get; set; }
+		/// <summary>The user as the framework's calls that take user information expect it.</summary>
+		public User UserInfo { get { return this; } }
 
 		public string Name { get; set; }
 		public string Employee { get; set; }

@@ -219,6 +219,9 @@ namespace Welririx.UI.Web
 		}
 
 		/// <summary>Sets a control property (Required, Visible, Enabled, Text, SelectedValue, ...) or attribute.</summary>
+		/// <summary>As below; the attribute's client-side (lower-case) name is not needed here.</summary>
+		public Result SetControlAttribute(string id, string attribute, string clientAttribute, object value) { return SetControlAttribute(id, attribute, value); }
+
 		public Result SetControlAttribute(string id, string attribute, object value)
 		{
 			Host.SetControlAttribute(this, id, attribute, value == null ? null : ControlBase.Format(value));

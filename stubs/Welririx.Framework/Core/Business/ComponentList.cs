@@ -28,6 +28,8 @@ namespace Welririx.Core.Business
 			return Result.Success;
 		}
 
+		public Result Add(string id, IComponent component) { return Add((object)component, id); }
+
 		public Result Add(string moniker, string id)
 		{
 			return Add(ServerApplication.NewComponent(moniker, user), id);
