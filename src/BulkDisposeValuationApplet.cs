@@ -12,8 +12,6 @@ using Welririx.Core;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
 using Welririx.Core.Business;
-using Welririx.Core.AccessControl;
-using Welririx.Core.Interfaces;
 using Label = Welririx.UI.Web.Controls.Label;
 
 namespace Welririx.AssetManagement.AssetValuation

@@ -54,6 +54,8 @@ namespace Welririx.AssetManagement.AssetValuation
 		DateTime ToBeSoldDate { get; set; }
 		IValuationDepreciationCollection ValuationDepreciations { get; }
 		Result Update(int runNumberKey);
+		Welririx.Resources.IBudgetNumber DisposalBudgetKey { get; set; }
+		Result CalculateDepreciationsAndUpdate();
 		Result RemoveFromValuationGroups();
 	}
 	#endregion
@@ -133,6 +135,9 @@ namespace Welririx.AssetManagement.AssetValuation
 		public decimal DisposalValue { get; set; }
 		[Column("DISPDESC")]
 		public string DisposalDescription { get; set; }
+		/// <summary>The budget number the disposal proceeds go to.</summary>
+		[Reference("DISPBUDGETKEY", "Welririx.Resources.BudgetNumber")]
+		public Welririx.Resources.IBudgetNumber DisposalBudgetKey { get { return (Welririx.Resources.IBudgetNumber)GetReference("DisposalBudgetKey"); } set { SetReference("DisposalBudgetKey", value); } }
 		[Column("TOBESOLDDATE")]
 		public DateTime ToBeSoldDate { get; set; }
 		[Column("HELDSALEDESC")]
@@ -190,6 +195,56 @@ namespace Welririx.AssetManagement.AssetValuation
 			{
 				RunNumberKey = runNumberKey;
 				result += Update();
+			}
+			return result;
+		}
+		#endregion
+
+		#region CalculateDepreciationsAndUpdate
+		/// <summary>
+		/// For a disposal: depreciates the valuation through its disposal date (its held-for-sale date when that comes
+		/// first) under a Disposal run, and stores it with its values and profit or loss at disposal.
+		/// </summary>
+		public Result CalculateDepreciationsAndUpdate()
+		{
+			AssetValuationFunctions functions = new AssetValuationFunctions(CurrentUser);
+			AssetValuationCalculationParameters parameters = new AssetValuationCalculationParameters();
+			AssetDepreciationBatchConfig config = new AssetDepreciationBatchConfig();
+			config.DepreciationRate = DepreciationRate;
+			config.CalculatedThroughDate = ToBeSoldDate > DateTime.MinValue && ToBeSoldDate < DisposalDate ? ToBeSoldDate : DisposalDate;
+			IValuationDepreciationCollection depreciations = (IValuationDepreciationCollection)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.ValuationDepreciationCollection", CurrentUser);
+			Result result;
+			try
+			{
+				config.EffectiveDate = functions.Period.GetAccountPeriodEndDateByDate(config.CalculatedThroughDate);
+				functions.Depreciation.GetCalculatedDepreciations(this, config, depreciations, parameters);
+			}
+			catch (DepreciationException ex)
+			{
+				return ex.InnerResult;
+			}
+			catch (DepreciationCriticalException ex)
+			{
+				return ex.InnerResult;
+			}
+			IAssetValuationRun run = functions.Run.StartValuationRun(config.CalculatedThroughDate, null, AssValRunType.Disposal, DateTime.Now, DateTime.Now);
+			result = run.Add();
+			foreach (IValuationDepreciation depreciation in depreciations)
+			{
+				depreciation.Valuation = this;
+				depreciation.AssetValuationRun = run;
+				result += depreciation.Add();
+			}
+			if (depreciations.Count > 0)
+			{
+				result += functions.AssetValuation.SetAssetValuationValues(parameters, this);
+			}
+			result += functions.AssetValuation.SetProfitLossWdvOnDisposal(this);
+			result += functions.Run.CompleteValuationRun(run, depreciations.Count, 1);
+			result += run.Update();
+			if (result.IsSuccess)
+			{
+				result += Update(run.AssetValuationRunNumberKey);
 			}
 			return result;
 		}

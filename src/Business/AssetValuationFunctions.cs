@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Welririx.Core;
+using Welririx.Core.Data;
 using Welririx.Core.Security;
 using Welririx.Resources;
 
@@ -153,6 +154,57 @@ namespace Welririx.AssetManagement.AssetValuation
 					return false;
 				}
 				return true;
+			}
+		}
+		#endregion
+
+		#region Counts of a selection of valuations
+		/// <summary>
+		/// The number of books the valuations (by key) are in.
+		/// </summary>
+		public Result GetValuationBooks(System.Collections.ArrayList valuationKeys, DataProvider provider, out int count)
+		{
+			return CountOf("SELECT COUNT(DISTINCT V.BOOKCODE) FROM ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE V WHERE V.ASSVALKEY = ANY(@keys)", valuationKeys, provider, out count);
+		}
+
+		/// <summary>
+		/// The number of work orders on the valuations' assets that are not completed.
+		/// </summary>
+		public Result GetOpenWorkOrders(System.Collections.ArrayList valuationKeys, DataProvider provider, out int count)
+		{
+			return CountOf("SELECT COUNT(*) FROM WORKMANAGEMENT.WORKORDER W WHERE W.COMPLETEDATE IS NULL AND W.ASSETKEY IN " + AssetsOf, valuationKeys, provider, out count);
+		}
+
+		/// <summary>
+		/// The number of inspections of the valuations' assets that are not completed.
+		/// </summary>
+		public Result GetOpenInspections(System.Collections.ArrayList valuationKeys, DataProvider provider, out int count)
+		{
+			return CountOf("SELECT COUNT(*) FROM INSPECTIONS.INSPECTION I WHERE I.COMPLETEDATE IS NULL AND I.ASSETKEY IN " + AssetsOf, valuationKeys, provider, out count);
+		}
+
+		/// <summary>
+		/// The number of service requests on the valuations' assets that are not closed.
+		/// </summary>
+		public Result GetOpenServiceRequests(System.Collections.ArrayList valuationKeys, DataProvider provider, out int count)
+		{
+			return CountOf("SELECT COUNT(*) FROM SERVICEREQUESTS.SERVICEREQUEST S WHERE S.CLOSEDATE IS NULL AND S.ASSETKEY IN " + AssetsOf, valuationKeys, provider, out count);
+		}
+
+		private const string AssetsOf = "(SELECT V.ASSETKEY FROM ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE V WHERE V.ASSVALKEY = ANY(@keys))";
+
+		private Result CountOf(string sql, System.Collections.ArrayList valuationKeys, DataProvider provider, out int count)
+		{
+			count = 0;
+			try
+			{
+				int[] keys = valuationKeys.Cast<object>().Select(k => Converter.CastToInt(k)).ToArray();
+				count = Convert.ToInt32(provider.Scalar(sql, new Dictionary<string, object> { { "keys", keys } }));
+				return Result.Success;
+			}
+			catch (Exception ex)
+			{
+				return new Result(this, 1, ResultSeverity.SystemError, null, ex);
 			}
 		}
 		#endregion

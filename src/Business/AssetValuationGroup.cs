@@ -227,9 +227,6 @@ namespace Welririx.AssetManagement.AssetValuation
 			return Update();
 		}
 
-		public Result BeginTransaction(string name) { return GetProvider().BeginTransaction(name); }
-		public Result CommitTransaction(string name) { return GetProvider().Commit(name); }
-		public Result RollBackTransaction(string name) { return GetProvider().Rollback(name); }
 	}
 	#endregion
 

@@ -1,4 +1,5 @@
 using System;
+using Welririx.Core.Business;
 
 namespace Welririx.AssetManagement.AssetValuation
 {
@@ -6,7 +7,7 @@ namespace Welririx.AssetManagement.AssetValuation
 	/// <summary>
 	/// The settings of a movement-data task as its configuration control shows them.
 	/// </summary>
-	public interface IMovementDataRun
+	public interface IMovementDataRun : IComponent
 	{
 		IAssetValuation AssetValuation { get; }
 		IAssetValuationGroup AssetValuationGroup { get; }
@@ -18,9 +19,10 @@ namespace Welririx.AssetManagement.AssetValuation
 
 	#region MovementDataRun
 	/// <summary>
-	/// Component MovementDataRun, kept in memory: the valuation, valuation group, book and delete-from date of a task.
+	/// Component MovementDataRun, kept in memory (it has no table): the valuation, valuation group, book and
+	/// delete-from date of a task.
 	/// </summary>
-	public class MovementDataRun : IMovementDataRun
+	public class MovementDataRun : BusinessComponent, IMovementDataRun
 	{
 		private readonly IAssetValuation m_AssetValuation = new AssetValuation();
 		private readonly IAssetValuationGroup m_AssetValuationGroup = new AssetValuationGroup();

@@ -14,3 +14,10 @@ CREATE TABLE RESOURCES.ACCPERIOD (
 	STARTDATE date NOT NULL,
 	ENDDATE date NOT NULL
 );
+
+-- The ledger's budget numbers (a disposal's proceeds go to one).
+CREATE TABLE RESOURCES.BUDGETNUMBER (
+	BUDGETKEY serial PRIMARY KEY,
+	BUDGETNUMBER varchar(30) NOT NULL,
+	DESCRIPTION varchar(200)
+);

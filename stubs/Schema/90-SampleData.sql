@@ -33,3 +33,9 @@ INSERT INTO CORE.EVENTHANDLER (OWNER, EVENTNAME, DISPNAME, CODE) VALUES
 	('Welririx.AssetManagement.AssetValuation.AssetValuationJournalSetup', 'BudgetNumberFormula', 'Accumulated depreciation by book', '''1900-'' + BookID'),
 	('Welririx.AssetManagement.AssetValuation.AssetValuation', 'RevaluationFormula', 'Uplift 5%', 'WrittenDownValue * 1.05'),
 	('Welririx.AssetManagement.AssetValuation.AssetValuation', 'RevaluationFormula', 'Cost less depreciation', 'InitialCost - AccumulatedDepreciation');
+
+-- A disposal budget number; open and completed work orders, an inspection and a service request on the Town Hall.
+INSERT INTO RESOURCES.BUDGETNUMBER (BUDGETNUMBER, DESCRIPTION) VALUES ('7100-DISP', 'Disposal proceeds');
+INSERT INTO WORKMANAGEMENT.WORKORDER (ASSETKEY, WOTYPE, COMPLETEDATE) VALUES (3, 'CAPITA', NULL), (3, 'EXPENS', '2022-03-31');
+INSERT INTO INSPECTIONS.INSPECTION (ASSETKEY, COMPLETEDATE) VALUES (3, NULL);
+INSERT INTO SERVICEREQUESTS.SERVICEREQUEST (ASSETKEY, CLOSEDATE) VALUES (4, NULL);

@@ -47,6 +47,8 @@ namespace Welririx.AssetManagement
 		string AssetID { get; set; }
 		DateTime? ExpireDate { get; set; }
 		IAssetType AssetType { get; set; }
+		Welririx.Core.Security.Employee ExpiredBy { get; set; }
+		Result UpdateAsset();
 	}
 
 	[Table("ASSETMANAGEMENT.ASSET")]
@@ -68,6 +70,11 @@ namespace Welririx.AssetManagement
 		public IAssetType AssetType { get { return (IAssetType)GetReference("AssetType"); } set { SetReference("AssetType", value); } }
 		[Reference("SERVICESTATUS", "Welririx.AssetManagement.ServiceStatus")]
 		public ServiceStatus ServiceStatus { get { return (ServiceStatus)GetReference("ServiceStatus"); } set { SetReference("ServiceStatus", value); } }
+		/// <summary>The employee who expired the asset.</summary>
+		[Reference("EXPIREDBY", "Welririx.Core.Security.Employee")]
+		public Welririx.Core.Security.Employee ExpiredBy { get { return (Welririx.Core.Security.Employee)GetReference("ExpiredBy"); } set { SetReference("ExpiredBy", value); } }
+
+		public Result UpdateAsset() { return Update(); }
 	}
 
 	[Table("ASSETMANAGEMENT.SERVICESTATUS")]
@@ -149,5 +156,10 @@ namespace Welririx.AssetManagement.Buildings
 		public int AssetKey { get; set; }
 		[Reference("SERVICESTATUS", "Welririx.AssetManagement.ServiceStatus")]
 		public ServiceStatus ServiceStatus { get { return (ServiceStatus)GetReference("ServiceStatus"); } set { SetReference("ServiceStatus", value); } }
+		/// <summary>The employee who expired the asset.</summary>
+		[Reference("EXPIREDBY", "Welririx.Core.Security.Employee")]
+		public Welririx.Core.Security.Employee ExpiredBy { get { return (Welririx.Core.Security.Employee)GetReference("ExpiredBy"); } set { SetReference("ExpiredBy", value); } }
+
+		public Result UpdateAsset() { return Update(); }
 	}
 }

@@ -31,8 +31,9 @@ namespace Welririx.Core.Business
 	/// <summary>One failed item of a bulk update: its result and the component.</summary>
 	public class BulkUpdateError
 	{
-		public BulkUpdateError(Result result, object component) { Result = result; Component = component; }
-		public Result Result { get; private set; }
-		public object Component { get; private set; }
+		public BulkUpdateError(Result result, object component) { Error = result; Record = component; }
+		public Result Error { get; private set; }
+		/// <summary>The component the error is about.</summary>
+		public object Record { get; private set; }
 	}
 }

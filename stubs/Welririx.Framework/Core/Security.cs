@@ -6,7 +6,8 @@ using Welririx.Hosting;
 
 namespace Welririx.Core.Security
 {
-	public class User
+	/// <summary>The user; as a read-only component it is always loaded and gives its database session.</summary>
+	public class User : Business.IReadOnlyComponent
 	{
 		DataProvider provider;
 
@@ -16,13 +17,13 @@ namespace Welririx.Core.Security
 		public User UserInfo { get { return this; } }
 
 		public string Name { get; set; }
-		public string Employee { get; set; }
+		public Employee Employee { get; set; }
 		public string Rights { get; set; }
 
 		public User(string name, string employee, string rights)
 		{
 			Name = name;
-			Employee = employee;
+			Employee = new Employee { EmployeeID = employee };
 			Rights = rights;
 		}
 
@@ -37,6 +38,17 @@ namespace Welririx.Core.Security
 			if (provider == null) provider = new DataProvider(HostSettings.ConnectionString);
 			return provider;
 		}
+
+		public Result Load() { return Result.Success; }
+		public Result LoadByKey() { return Result.Success; }
+		public object GetProperty(string path) { return AppletHost.ReadPath(this, path); }
+	}
+
+	/// <summary>An employee, as the user's and the asset register's records name one.</summary>
+	public class Employee : Business.BusinessComponent
+	{
+		[Business.Column("EMPLOYEEID", Key = true)]
+		public string EmployeeID { get; set; }
 	}
 
 	/// <summary>The framework's user service: the signed-in user.</summary>

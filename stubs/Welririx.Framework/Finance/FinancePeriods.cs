@@ -1,5 +1,5 @@
 // Stand-in for the finance periods, a sibling module (Welririx.Resources): fiscal years and their accounting periods,
-// stored in schema RESOURCES (stubs/Schema) with sample years 2018-2030. Not the real module.
+// stored in schema RESOURCES (stubs/Schema) with sample years 2018-2030, and the ledger's budget numbers. Not the real module.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -8,6 +8,23 @@ using Welririx.Core.Business;
 
 namespace Welririx.Resources
 {
+	#region BudgetNumber
+	/// <summary>A budget number of the ledger.</summary>
+	public interface IBudgetNumber : IComponent
+	{
+		int BudgetNumberKey { get; set; }
+	}
+
+	[Table("RESOURCES.BUDGETNUMBER")]
+	public class BudgetNumber : BusinessComponent, IBudgetNumber
+	{
+		[Column("BUDGETKEY", Key = true, Generated = true)]
+		public int BudgetNumberKey { get; set; }
+		[Column("BUDGETNUMBER")]
+		public string Number { get; set; }
+	}
+	#endregion
+
 	#region AccountingPeriod
 	/// <summary>An accounting period: a numbered part of a fiscal year.</summary>
 	public interface IAccountingPeriod : IComponent

@@ -186,9 +186,9 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		/// <summary>Shows the rows of a table.</summary>
-		public void AddData(System.Data.DataTable table)
+		public Result AddData(System.Data.DataTable table)
 		{
-			SetRows(table.Rows, Hosting.AppletHost.ReadPath);
+			return AddData(table.Rows);
 		}
 
 		public Grid() { State = new GridState(this); }

@@ -153,6 +153,9 @@ namespace Welririx.UI.Web
 		/// <summary>The applet's save; applets with a save override it.</summary>
 		public virtual Result DefaultSaveRule() { return Result.Success; }
 
+		/// <summary>The applet's close; applets with their own close override it.</summary>
+		public virtual Result DefaultCloseRule() { return CloseView(); }
+
 		/// <summary>Closes the applet's top view and gives the values to the caller's delegate.</summary>
 		public Result CloseModalView(params object[] values) { return Host.CloseModal(this, null, values); }
 
@@ -227,6 +230,8 @@ namespace Welririx.UI.Web
 			Host.SetControlAttribute(this, id, attribute, value == null ? null : ControlBase.Format(value));
 			return Result.Success;
 		}
+
+		public Result EnableControl(string id) { return EnableControl(id, true); }
 
 		public Result EnableControl(string id, bool enable)
 		{

@@ -29,6 +29,9 @@ namespace Welririx.Core.Business
 		Result BeginTransaction();
 		Result CommitTransaction();
 		Result RollBackTransaction();
+		Result BeginTransaction(string name);
+		Result CommitTransaction(string name);
+		Result RollBackTransaction(string name);
 		Result SetProperty(string path, object value);
 		Result CheckInDatabase();
 		ComponentBatchFlags BatchFlags { get; set; }

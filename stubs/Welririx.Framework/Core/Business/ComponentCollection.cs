@@ -60,6 +60,9 @@ namespace Welririx.Core.Business
 		public Result BeginTransaction() { return GetProvider().BeginTransaction(); }
 		public Result CommitTransaction() { return GetProvider().Commit(); }
 		public Result RollBackTransaction() { return GetProvider().Rollback(); }
+		public Result BeginTransaction(string name) { return GetProvider().BeginTransaction(name); }
+		public Result CommitTransaction(string name) { return GetProvider().Commit(name); }
+		public Result RollBackTransaction(string name) { return GetProvider().Rollback(name); }
 		public object GetProperty(string path) { return Hosting.AppletHost.ReadPath(this, path); }
 		public Result SetProperty(string path, object value) { return new Result(this, 1, ResultSeverity.Error, "A collection has no property " + path, null); }
 		#endregion

@@ -13,10 +13,10 @@ namespace Welririx.Core.Business
 		public ComponentList(User user) { this.user = user; }
 
 		/// <summary>The component under the id; null when there is none.</summary>
-		public object GetByID(string id)
+		public IComponent GetByID(string id)
 		{
 			object component;
-			return id != null && components.TryGetValue(id, out component) ? component : null;
+			return id != null && components.TryGetValue(id, out component) ? component as IComponent : null;
 		}
 
 		public T GetById<T>(string id) where T : class { return GetByID(id) as T; }
