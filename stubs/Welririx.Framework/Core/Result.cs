@@ -1,9 +1,11 @@
 // Stand-in for the framework's Result type (Welririx.Core): the outcome of a call, with severity, code and text.
 using System;
+using System.Linq;
 
 namespace Welririx.Core
 {
-	public enum ResultSeverity { Success = 0, Information = 1, Warning = 2, Error = 3, Critical = 4, SystemError = 5, FatalError = 6, ValidationError = 7 }
+	/// <summary>How a result went; a success is Information, and a failure may be flagged Exception | Abort.</summary>
+	public enum ResultSeverity { Success = 0, Information = Success, Warning = 2, Error = 3, Critical = 4, SystemError = 5, FatalError = 6, ValidationError = 7, Exception = 8, Abort = 16 }
 
 	/// <summary>Framework error codes used with Result.</summary>
 	public enum SystemError : long { ErrorAddingToDatabase = 1001, UndefinedErrorMsg = 1002 }
@@ -53,7 +55,9 @@ namespace Welririx.Core
 
 		public override string ToString()
 		{
-			return Severity + (Code != 0 ? " " + Code : "") + (IsNoDataFound ? " (no data found)" : "") + (string.IsNullOrEmpty(Description) ? "" : ": " + Description);
+			string severity = Severity == ResultSeverity.Success ? "Success" : Enum.IsDefined(typeof(ResultSeverity), Severity) ? Severity.ToString()
+				: string.Join(", ", new[] { ResultSeverity.Exception, ResultSeverity.Abort }.Where(s => (Severity & s) != 0));
+			return severity + (Code != 0 ? " " + Code : "") + (IsNoDataFound ? " (no data found)" : "") + (string.IsNullOrEmpty(Description) ? "" : ": " + Description);
 		}
 	}
 

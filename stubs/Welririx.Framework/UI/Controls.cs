@@ -327,6 +327,13 @@ namespace Welririx.UI.Web.Controls
 			return Result.Success;
 		}
 
+		/// <summary>Empties the grid.</summary>
+		public void ClearData()
+		{
+			Rows.Clear();
+			ClearEdits();
+		}
+
 		public Result Refresh(bool keepSelection)
 		{
 			Refreshed = true;
@@ -356,6 +363,9 @@ namespace Welririx.UI.Web.Controls
 			{
 				get { return this.FirstOrDefault(c => c.Column.Bind == name) ?? this.FirstOrDefault(c => c.Column.ID == name); }
 			}
+
+			/// <summary>The cell of the data column of that name, as the indexer finds it.</summary>
+			public GridCell GetByInternalColumnID(string name) { return this[name]; }
 		}
 	}
 }
