@@ -143,6 +143,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		[Column("RUNKEY")]
 		public int RunNumberKey { get; set; }
 
+		/// <summary>The valuation's stored depreciations, read when first used.</summary>
 		public IValuationDepreciationCollection ValuationDepreciations
 		{
 			get
@@ -150,6 +151,10 @@ namespace Welririx.AssetManagement.AssetValuation
 				if (m_ValuationDepreciations == null)
 				{
 					m_ValuationDepreciations = (IValuationDepreciationCollection)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.ValuationDepreciationCollection", CurrentUser);
+					if (ValuationKey != NullDefault.IntDefault)
+					{
+						((ValuationDepreciationCollection)m_ValuationDepreciations).LoadByValuation(ValuationKey);
+					}
 				}
 				return m_ValuationDepreciations;
 			}

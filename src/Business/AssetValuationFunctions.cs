@@ -190,6 +190,14 @@ namespace Welririx.AssetManagement.AssetValuation
 				return StartValuationRun(runDate, group, AssValRunType.Depreciation, DateTime.Now, DateTime.Now);
 			}
 
+			/// <summary>
+			/// A new run of the type to the date, for the group (none for one valuation), started now.
+			/// </summary>
+			public IAssetValuationRun StartValuationRun(DateTime runDate, IAssetValuationGroup group, AssValRunType runType)
+			{
+				return StartValuationRun(runDate, group, runType, DateTime.Now, DateTime.Now);
+			}
+
 			public IAssetValuationRun StartValuationRun(DateTime runDate, IAssetValuationGroup group, AssValRunType runType, DateTime start, DateTime end)
 			{
 				IAssetValuationRun run = (IAssetValuationRun)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationRun", m_User);
@@ -213,6 +221,15 @@ namespace Welririx.AssetManagement.AssetValuation
 				run.Valuations = valuations;
 				run.StatusComplete = AssetValuationRunStatus.Complete;
 				return Result.Success;
+			}
+
+			/// <summary>
+			/// As above, with the number of revaluations the run wrote.
+			/// </summary>
+			public Result CompleteValuationRun(IAssetValuationRun run, int depreciations, int valuations, int revaluations)
+			{
+				run.Revaluations = revaluations;
+				return CompleteValuationRun(run, depreciations, valuations);
 			}
 		}
 		#endregion
@@ -323,7 +340,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			/// </summary>
 			public decimal CalculateDepreciationAmount(IAssetValuation valuation, decimal cost, decimal rate, decimal lifeUsedYrs, decimal expLifeYrs, decimal residual)
 			{
-				decimal depreciable = Math.Max(cost - residual, 0);
+				decimal depreciable = Math.Max(cost - Value(residual), 0);
 				decimal years = Math.Max(lifeUsedYrs, 0);
 				decimal amount = 0;
 				switch (valuation.DepreciationType)
@@ -347,6 +364,14 @@ namespace Welririx.AssetManagement.AssetValuation
 						break;
 				}
 				return Math.Round(Math.Min(Math.Max(amount, 0), depreciable), 2);
+			}
+
+			/// <summary>
+			/// The depreciation of the collection with the latest calculated-through date; null when it has none.
+			/// </summary>
+			public IValuationDepreciation GetLastDepreciation(IValuationDepreciationCollection depreciations)
+			{
+				return depreciations.Cast<IValuationDepreciation>().OrderBy(d => d.CalculatedThroughDate).LastOrDefault();
 			}
 
 			/// <summary>

@@ -234,7 +234,7 @@ namespace Welririx.AssetManagement.AssetValuation
 	#endregion
 
 	#region IAssetValuationGroupCollection
-	public interface IAssetValuationGroupCollection : System.Collections.IEnumerable
+	public interface IAssetValuationGroupCollection : IComponent, System.Collections.IEnumerable
 	{
 		int Count { get; }
 		object this[int index] { get; }

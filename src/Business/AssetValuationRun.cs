@@ -11,7 +11,9 @@ namespace Welririx.AssetManagement.AssetValuation
 	public enum AssValRunType
 	{
 		Disposal = 1,
-		Depreciation = 2
+		Depreciation = 2,
+		Revaluation = 3,
+		Forward = 4
 	}
 	#endregion
 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
@@ -159,6 +161,24 @@ namespace Welririx.AssetManagement.AssetValuation
 		protected override string ItemMoniker
 		{
 			get { return "Welririx.AssetManagement.AssetValuation.ValuationDepreciation"; }
+		}
+
+		/// <summary>
+		/// Reads the valuation's depreciations in date order.
+		/// </summary>
+		internal Result LoadByValuation(int valuationKey)
+		{
+			Result result = Result.Success;
+			Items.Clear();
+			DataTable keys = GetProvider().Query("SELECT RECLNO FROM ASSETMANAGEMENT_ASSETVALUATION.ASSDEPRE WHERE ASSVALKEY = @key ORDER BY DEPRECDATE, RECLNO",
+				new Dictionary<string, object> { { "key", valuationKey } });
+			foreach (DataRow row in keys.Rows)
+			{
+				ValuationDepreciation depreciation = (ValuationDepreciation)NewChild();
+				depreciation.DepreciationKey = Convert.ToInt32(row[0]);
+				result += depreciation.LoadByKey();
+			}
+			return result;
 		}
 	}
 	#endregion
