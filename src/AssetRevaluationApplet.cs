@@ -9,13 +9,6 @@ using Welririx.UI.Web.Events;
 using System.Data;
 using System.Collections.Generic;
 
-using Welririx.Core.Project;
-using Welririx.Core.Actions;
-using Welririx.Core.Exceptions;
-using Welririx.Core.Annotation;
-using Welririx.Core.AutoPopulate;
-using Welririx.Core.AutoPopulate.Details;
-
 using Welririx.Core.BatchProcessing;
 using Welririx.Resources;
 using System.Data.SqlClient;
@@ -129,7 +122,7 @@ namespace Welririx.AssetManagement.AssetValuation
 
                     this.CompList.Add(m_BoundAssetGroupCollection, assetValuationGroupCollection);
 
-                    this.CompList.Add(av, m_BoundAssetGroupCollection);
+                    this.CompList.Add(av, m_AssetValuationGroup);
 
                     if (rsltResult.IsSuccess)
                     {
@@ -539,7 +532,7 @@ namespace Welririx.AssetManagement.AssetValuation
                     // An entered expected life of 0 means "use the asset's stored expected life".
                     if (expectedLife == 0)
                     {
-                        dtExpectedLife = (decimal)cAssetValuation.ExpectedLife;
+                        dtExpectedLife = (decimal)Math.Max(cAssetValuation.ExpectedLife, 0);
                     }
                     else
                     {
@@ -589,7 +582,7 @@ namespace Welririx.AssetManagement.AssetValuation
                 // from the start date chosen above.
                 decimal dLifeUsed = tsDays.Days / ValuationDepreciation.DaysInAYear;
 
-                decimal dTotalPeriodToCalculate = avFunctions.Depreciation.CalculateDepreciationAmount(cAssetValuation, replacementCost, (decimal)cAssetValuation.DepreciationRate, dLifeUsed, dtExpectedLife, dResidual);
+                decimal dTotalPeriodToCalculate = avFunctions.Depreciation.CalculateDepreciationAmount(cAssetValuation, replacementCost, (decimal)Math.Max(cAssetValuation.DepreciationRate, 0), dLifeUsed, dtExpectedLife, dResidual);
                 return dTotalPeriodToCalculate;
             }
             catch
@@ -727,6 +720,7 @@ namespace Welririx.AssetManagement.AssetValuation
                                 if (rslt.IsSuccess)
                                 {
                                     cAssetRevaluationCollectionBatchConfig.configs[iCount].AssetValuationRunKey = (int)cAssetValuationRun.PrimaryKey;
+                                    this.SaveStateValue(m_ResultAVRunKey, cAssetValuationRun.PrimaryKey.ToString());
                                     rslt += cAssetValuationRunCollection.Add(cAssetValuationRun);
                                 }
 
@@ -776,8 +770,8 @@ namespace Welririx.AssetManagement.AssetValuation
 
                                 schedule.StartingDate = DateTime.Now;
                                 schedule.SkipDays = 0;
-                                schedule.ScheduleType = TimeScheduleType.DailyEvery24Hours;
-                                schdl.ScheduleStatus = BatchScheduleStatus.NeverRun;
+                                schedule.ScheduleType = TimeScheduleType.OneOffDependent;
+                                schdl.ScheduleStatus = BatchScheduleStatus.Unscheduled;
 
                                 schdl.TimeSchedule = schedule;    // schedule for immediate run
                                 rslt = TaskManagement.AddBatchProcess(server, schedule, task, schdl);
@@ -826,7 +820,7 @@ namespace Welririx.AssetManagement.AssetValuation
                                     if (rslt.IsSuccess)
                                     {
                                         schedule.StartingDate = DateTime.Parse(GetControlValue("EBScheduledDate").ToString());
-                                        schedule.ScheduleType = TimeScheduleType.DailyEvery24Hours;
+                                        schedule.ScheduleType = TimeScheduleType.OneOffDependent;
 
                                         schdl.TimeSchedule = schedule; // schedule for deferred run
 
