@@ -148,6 +148,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		[Column("RUNKEY")]
 		public int RunNumberKey { get; set; }
 
+		/// <summary>The valuation's stored depreciations, read when first used.</summary>
 		public IValuationDepreciationCollection ValuationDepreciations
 		{
 			get
@@ -155,6 +156,10 @@ namespace Welririx.AssetManagement.AssetValuation
 				if (m_ValuationDepreciations == null)
 				{
 					m_ValuationDepreciations = (IValuationDepreciationCollection)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.ValuationDepreciationCollection", CurrentUser);
+					if (ValuationKey != NullDefault.IntDefault)
+					{
+						((ValuationDepreciationCollection)m_ValuationDepreciations).LoadByValuation(ValuationKey);
+					}
 				}
 				return m_ValuationDepreciations;
 			}
