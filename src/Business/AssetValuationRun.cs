@@ -6,12 +6,25 @@ namespace Welririx.AssetManagement.AssetValuation
 {
 	#region AssValRunType
 	/// <summary>
-	/// What a valuation run does.
+	/// What a valuation run does; names that stand for one run type share its value.
 	/// </summary>
 	public enum AssValRunType
 	{
 		Disposal = 1,
-		Depreciation = 2
+		Disposals = Disposal,
+		/// <summary>Depreciation and revaluation runs: the group depreciation and revaluation runs, and a viewer's recalculation (BatchRun).</summary>
+		Depreciation = 2,
+		RevaluationAndDepreciation = Depreciation,
+		RevaluationAndDepreciationDepreciation = Depreciation,
+		RevaluationAndDepreciationRevaluation = Depreciation,
+		Revaluation = Depreciation,
+		Forward = Depreciation,
+		BatchRun = Depreciation,
+		DepreciationDisposal = 3,
+		DisposalDepreciation = DepreciationDisposal,
+		CompleteRundownDepreciation = 4,
+		CompleteRundownDepreciationPartA = 5,
+		CompleteRundownDepreciationPartB = 6
 	}
 	#endregion
 
