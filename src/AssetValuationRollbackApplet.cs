@@ -2,7 +2,6 @@ using System;
 using Welririx.Core;
 using Welririx.AssetManagement.AssetValuation;
 using Welririx.Core.BatchProcessing;
-using Welririx.Core.BatchProcessing.Derived;
 using Welririx.Core.ConfigurationNew.Derived.BatchManager;
 using Welririx.Resources;
 using Welririx.UI.Web.Controls;
@@ -241,9 +240,9 @@ namespace Welririx.AssetManagement.AssetValuation
 					// it runs without waiting for the schedule.
 					TimeSchedule.StartingDate = DateTime.Now;
 					TimeSchedule.SkipDays = 0;
-					TimeSchedule.ScheduleType = TimeScheduleType.MONTHLY;
+					TimeSchedule.ScheduleType = TimeScheduleType.OneOffDependent;
 					schedule.TimeSchedule = TimeSchedule;
-					schedule.ScheduleStatus = BatchScheduleStatus.READY;
+					schedule.ScheduleStatus = BatchScheduleStatus.Unscheduled;
 
 					res = TaskManagement.AddBatchProcess(batchProcessingServer,TimeSchedule, task, schedule);
 					if (res.IsSuccess)

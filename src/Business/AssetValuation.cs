@@ -51,6 +51,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		DateTime ValuationDate { get; set; }
 		DateTime DisposalDate { get; set; }
 		decimal DisposalValue { get; set; }
+		DateTime DisposalJournalDate { get; set; }
 		DateTime ToBeSoldDate { get; set; }
 		IValuationDepreciationCollection ValuationDepreciations { get; }
 		Result Update(int runNumberKey);
@@ -131,6 +132,9 @@ namespace Welririx.AssetManagement.AssetValuation
 		public DateTime DisposalDate { get; set; }
 		[Column("DISPVAL")]
 		public decimal DisposalValue { get; set; }
+		/// <summary>When the disposal was journalled.</summary>
+		[Column("DISPJRNLDATE")]
+		public DateTime DisposalJournalDate { get; set; }
 		[Column("DISPDESC")]
 		public string DisposalDescription { get; set; }
 		[Column("TOBESOLDDATE")]

@@ -5,6 +5,7 @@ using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Security;
 using Welririx.Resources;
+using Welririx.WorkManagement;
 
 namespace Welririx.AssetManagement.AssetValuation
 {
@@ -92,6 +93,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			AssetValuation = new ValuationFunctions();
 			Period = new PeriodFunctions(user);
 			Depreciation = new DepreciationFunctions(user);
+			WOCost = new WorkOrderCostFunctions(user);
 		}
 
 		public ValidationFunctions Validation { get; private set; }
@@ -99,6 +101,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		public ValuationFunctions AssetValuation { get; private set; }
 		public PeriodFunctions Period { get; private set; }
 		public DepreciationFunctions Depreciation { get; private set; }
+		public WorkOrderCostFunctions WOCost { get; private set; }
 
 		#region Validation
 		public class ValidationFunctions
@@ -153,6 +156,27 @@ namespace Welririx.AssetManagement.AssetValuation
 					return false;
 				}
 				return true;
+			}
+
+			/// <summary>
+			/// A run can be rolled back when it is the last run of every valuation it changed and its journals are not
+			/// generated.
+			/// </summary>
+			public Result IsRollBackPossible(IAssetValuationRun run)
+			{
+				int runKey = run.AssetValuationRunNumberKey;
+				if (run.JournalDTTM > DateTime.MinValue)
+				{
+					return new Result(this, 1, ResultSeverity.Error, ServerApplication.Strings.LoadLocalString("AssetValuationFunctions_RollBackJournalsGenerated", this, runKey.ToString()), null);
+				}
+				DataTable later = m_User.GetProvider().Query("SELECT DISTINCT H.ASSVALKEY FROM ASSETMANAGEMENT_ASSETVALUATION.ASSVALHIST H JOIN ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE V ON V.ASSVALKEY = H.ASSVALKEY"
+					+ " WHERE H.RUNKEY = @run AND V.RUNKEY IS DISTINCT FROM @run ORDER BY H.ASSVALKEY", new Dictionary<string, object> { { "run", runKey } });
+				if (later.Rows.Count > 0)
+				{
+					return new Result(this, 1, ResultSeverity.Error, ServerApplication.Strings.LoadLocalString("AssetValuationFunctions_RollBackNotLatestRun", this, runKey.ToString(),
+						string.Join(",", later.Rows.Cast<DataRow>().Select(r => r[0].ToString()))), null);
+				}
+				return Result.Success;
 			}
 		}
 		#endregion
@@ -293,6 +317,21 @@ namespace Welririx.AssetManagement.AssetValuation
 				return end;
 			}
 
+			/// <summary>
+			/// The period of the periods that holds the date; null when none does (throwIfNone: a DepreciationException instead).
+			/// </summary>
+			public IAccountingPeriod GetAccountPeriodByDate(DateTime date, IAccountingPeriodCollection periods, bool throwIfNone)
+			{
+				foreach (IAccountingPeriod period in periods)
+				{
+					if (period.StartDate <= date.Date && date.Date <= period.EndDate)
+					{
+						return period;
+					}
+				}
+				return throwIfNone ? PeriodOf(date, periods) : null;
+			}
+
 			private IAccountingPeriod PeriodOf(DateTime date, IAccountingPeriodCollection periods)
 			{
 				foreach (IAccountingPeriod period in periods)
@@ -398,6 +437,22 @@ namespace Welririx.AssetManagement.AssetValuation
 			}
 
 			/// <summary>
+			/// The valuation's depreciation before this one; null when it has none.
+			/// </summary>
+			public IValuationDepreciation GetPreviousDepreciation(IValuationDepreciation depreciation)
+			{
+				IValuationDepreciationCollection earlier = (IValuationDepreciationCollection)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.ValuationDepreciationCollection", m_User);
+				Welririx.Core.Data.DBOperativeCollection criteria = new Welririx.Core.Data.DBOperativeCollection();
+				criteria.Add(new Welririx.Core.Data.IDOperativeByCommonID("AssetManagement.AssetValuation", "ValuationDepreciation.Valuation", Welririx.Core.Data.ComparisonOperator.Equal, depreciation.Valuation.ValuationKey));
+				criteria.Add(new Welririx.Core.Data.IDOperativeByCommonID("AssetManagement.AssetValuation", "ValuationDepreciation.CalculatedThroughDate", Welririx.Core.Data.ComparisonOperator.LessThan, depreciation.CalculatedThroughDate));
+				Welririx.Core.Data.DBOperativeCollection sort = new Welririx.Core.Data.DBOperativeCollection();
+				sort.Add(new Welririx.Core.Data.IDOperativeByCommonID("AssetManagement.AssetValuation", "ValuationDepreciation.CalculatedThroughDate", Welririx.Core.Data.OrderByDirection.Descending));
+				earlier.MaxRecords = 1;
+				Result result = earlier.Load(null, criteria, sort);
+				return result.IsSuccess && !result.IsNoDataFound ? (IValuationDepreciation)earlier[0] : null;
+			}
+
+			/// <summary>
 			/// The years from the acquisition date through the date, the date included.
 			/// </summary>
 			private static decimal LifeUsed(IAssetValuation valuation, DateTime through)
@@ -417,6 +472,49 @@ namespace Welririx.AssetManagement.AssetValuation
 				object last = m_User.GetProvider().Scalar("SELECT MAX(DEPRECDATE) FROM ASSETMANAGEMENT_ASSETVALUATION.ASSDEPRE WHERE ASSVALKEY = @key",
 					new Dictionary<string, object> { { "key", valuation.ValuationKey } });
 				return last is DateTime ? (DateTime)last : DateTime.MinValue;
+			}
+		}
+		#endregion
+
+		#region WOCost
+		public class WorkOrderCostFunctions
+		{
+			private readonly User m_User;
+
+			public WorkOrderCostFunctions(User user) { m_User = user; }
+
+			/// <summary>
+			/// Adds to the list the capital work orders on the valuation's asset completed by the date (withOpen: also
+			/// those not yet completed).
+			/// </summary>
+			public Result GetCapitalWorkOrders(IAssetValuation valuation, DateTime date, bool withOpen, System.Collections.ArrayList workOrders)
+			{
+				try
+				{
+					DataTable found = m_User.GetProvider().Query("SELECT WONUMBER FROM WORKMANAGEMENT.WORKORDER WHERE ASSETKEY = @asset AND CAPITAL"
+						+ " AND (COMPLETEDDTTM <= @date OR (@open AND COMPLETEDDTTM IS NULL)) ORDER BY WONUMBER",
+						new Dictionary<string, object> { { "asset", valuation.Asset.AssetKey }, { "date", date }, { "open", withOpen } });
+					foreach (DataRow row in found.Rows)
+					{
+						IWorkOrder workOrder = (IWorkOrder)ServerApplication.NewComponent("Welririx.WorkManagement.WorkOrder", m_User);
+						workOrder.WorkOrderNumber = (string)row[0];
+						workOrder.LoadByKey();
+						workOrders.Add(workOrder);
+					}
+					return Result.Success;
+				}
+				catch (Exception ex)
+				{
+					return new Result(this, 1, ResultSeverity.SystemError, null, ex);
+				}
+			}
+
+			/// <summary>
+			/// The work order's cost.
+			/// </summary>
+			public decimal CalculateWorkOrderCosts(IWorkOrder workOrder)
+			{
+				return Value(workOrder.ActualCost);
 			}
 		}
 		#endregion

@@ -184,6 +184,8 @@ namespace Welririx.AssetManagement.AssetValuation
 		int Count { get; }
 		object NewChild();
 		Result UpdateAll();
+		int MaxCollectionRecords { get; set; }
+		Result Load(Welririx.Core.Data.DBOperativeCollection criteria, bool withValues);
 		Result BeginTransaction(string name);
 		Result CommitTransaction(string name);
 		Result RollBackTransaction(string name);

@@ -20,6 +20,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		Result CreateBudgetNumbers(string transactionGroup, string transactionType);
 		Result ModifyBudgetNumbers(string transactionGroup, string transactionType);
 		Result Clear();
+		Result Load(Welririx.Core.Data.DBOperativeCollection criteria);
 	}
 	#endregion
 

@@ -35,7 +35,8 @@ namespace Welririx.AssetManagement.AssetValuation
 	public enum AssetValuationRunStatus
 	{
 		Running = 1,
-		Complete = 2
+		Complete = 2,
+		RolledBack = 3
 	}
 	#endregion
 

@@ -12,7 +12,7 @@ namespace Welririx.AssetManagement.AssetValuation
 	/// <summary>
 	/// A depreciation of a valuation, written by a valuation run.
 	/// </summary>
-	public interface IValuationDepreciation : IComponent
+	public partial interface IValuationDepreciation : IComponent
 	{
 		IAssetValuation Valuation { get; set; }
 		IAssetValuationRun AssetValuationRun { get; set; }
@@ -142,7 +142,7 @@ namespace Welririx.AssetManagement.AssetValuation
 	#endregion
 
 	#region IValuationDepreciationCollection
-	public interface IValuationDepreciationCollection : System.Collections.IEnumerable
+	public partial interface IValuationDepreciationCollection : System.Collections.IEnumerable
 	{
 		int Count { get; }
 		void Clear();

@@ -1,5 +1,5 @@
 // Stand-in for the framework's signed-in user (Welririx.Core.Security): the user comes from the host's settings,
-// and GetProvider() is that user's database session.
+// and GetProvider() is that user's database session; and the framework's rights check (Welririx.Core.AccessControl) on the user's rights.
 using System;
 using Welririx.Core.Data;
 using Welririx.Hosting;
@@ -30,6 +30,13 @@ namespace Welririx.Core.Security
 			return new User(HostSettings.UserName, HostSettings.Employee, HostSettings.Rights);
 		}
 
+		/// <summary>A ticket that signs the user in to the application's web services.</summary>
+		public Core.Result GetTicket(out string ticket)
+		{
+			ticket = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Name + "|" + DateTime.UtcNow.Ticks));
+			return Core.Result.Success;
+		}
+
 		public DataProvider GetProvider()
 		{
 			if (provider == null) provider = new DataProvider(HostSettings.ConnectionString);
@@ -41,5 +48,25 @@ namespace Welririx.Core.Security
 	public static class UserSecurityService
 	{
 		public static User CurrentUser { get { return User.Current; } }
+	}
+}
+
+namespace Welririx.Core.AccessControl
+{
+	/// <summary>The names of the rights the module checks.</summary>
+	public static class RightsConstants
+	{
+		public const string AssetValuationCreateRevalDepreProcess = "AssetValuationCreateRevalDepreProcess";
+		public const string AssetValuationDisposalsProcess = "AssetValuationDisposalsProcess";
+	}
+
+	/// <summary>The framework's rights check: the current user's rights setting lists right names, comma separated ("*": all).</summary>
+	public static class AccessUtils
+	{
+		public static bool HasRight(Welririx.UI.Web.VisualApplet applet, string right)
+		{
+			string rights = applet.CurrentUser.Rights ?? "";
+			return rights.Trim() == "*" || Array.Exists(rights.Split(','), r => r.Trim() == right);
+		}
 	}
 }

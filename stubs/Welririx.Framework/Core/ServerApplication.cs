@@ -1,5 +1,5 @@
 // Stand-in for the framework's server application services (Welririx.Core.ServerApplication):
-// local strings, component creation. Strings come from the *.strings.xml files in the resources folder.
+// local strings, component creation, the application's folder. Strings come from the *.strings.xml files in the resources folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,6 +58,9 @@ namespace Welririx.Core
 				return Table.TryGetValue(key ?? "", out found) ? Result.Success : new Result(1, ResultSeverity.Warning, text);
 			}
 		}
+
+		/// <summary>The application's folder, where its config files lie: the program's output folder.</summary>
+		public static string Path { get { return HostSettings.BaseDirectory.TrimEnd('/', '\\'); } }
 
 		/// <summary>Today's date, as the application server sees it.</summary>
 		public static DateTime GetDateToday() { return DateTime.Today; }

@@ -76,7 +76,12 @@ namespace Welririx.UI.Web.Controls
 	public class Label : ControlBase { }
 	public class TextTemplate : ControlBase { }
 	public class HTMLComments : ControlBase { }
-	public class Button : ControlBase { }
+	public class Button : ControlBase
+	{
+		readonly List<MenuCommand> contextMenu = new List<MenuCommand>();
+		/// <summary>The commands of the button's drop-down menu.</summary>
+		public List<MenuCommand> ContextMenu { get { return contextMenu; } }
+	}
 	public class NavigationBar : ControlBase { }
 	public class GroupBox : ControlBase { }
 	public class GroupArea : ControlBase { }
@@ -325,6 +330,13 @@ namespace Welririx.UI.Web.Controls
 			grid.AddData(table);
 			if (!keepSelection) foreach (GridRow row in Rows) row.Selected = false;
 			return Result.Success;
+		}
+
+		/// <summary>Empties the grid.</summary>
+		public void ClearData()
+		{
+			Rows.Clear();
+			ClearEdits();
 		}
 
 		public Result Refresh(bool keepSelection)

@@ -21,6 +21,9 @@ namespace Welririx.UI.Web.Controls
 		public MenuCommand(string text, string rule) { Text = text; Rule = rule; }
 		public string Text { get; private set; }
 		public string Rule { get; private set; }
+		public string ID { get; set; }
+		/// <summary>Whether the command shows when the view first loads.</summary>
+		public bool IsInitiallyVisible { get; set; }
 	}
 
 	public class TreeNodeWeb

@@ -225,6 +225,12 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
+		/// <summary>As above; the third argument names the property on the client side.</summary>
+		public Result SetControlAttribute(string id, string attribute, string clientProperty, string value)
+		{
+			return SetControlAttribute(id, attribute, value);
+		}
+
 		public Result EnableControl(string id, bool enable)
 		{
 			return SetControlAttribute(id, "Enabled", enable);

@@ -188,6 +188,22 @@ namespace Welririx.Core.Business
 
 		public virtual Result Load() { return LoadByKey(); }
 
+		/// <summary>Loads the first row (by key) that the criteria select; NoDataFound when there is none.</summary>
+		public Result Load(DBOperativeCollection criteria)
+		{
+			try
+			{
+				List<object> keys = QueryContext.SelectKeys(GetProvider(), GetType(), criteria, null, 1);
+				if (keys.Count == 0) return Result.NoDataFound;
+				SetKeyOf(this, keys[0]);
+			}
+			catch (Exception ex)
+			{
+				return new Result(this, 1, ResultSeverity.SystemError, null, ex);
+			}
+			return LoadByKey();
+		}
+
 		/// <summary>Loads the row with the next (or previous) key; NoDataFound past the last one.</summary>
 		public Result LoadNeighbour(bool forward)
 		{

@@ -37,6 +37,39 @@ namespace Welririx.Core.Business
 		}
 
 		public void Clear() { Items.Clear(); }
+
+		#region Load by criteria
+		/// <summary>The most items a load by criteria reads; 0: all.</summary>
+		public int MaxRecords { get; set; }
+		public int MaxCollectionRecords { get { return MaxRecords; } set { MaxRecords = value; } }
+
+		/// <summary>Reads the items that the criteria select, in the sort order (else by key); NoDataFound when there are none.
+		/// The framework's outputs (select) are the items' own columns here.</summary>
+		public Result Load(DBOperativeCollection select, DBOperativeCollection criteria, DBOperativeCollection sort)
+		{
+			Result result = Result.Success;
+			Items.Clear();
+			try
+			{
+				foreach (object key in QueryContext.SelectKeys(GetProvider(), Hosting.HostSettings.FindType(ItemMoniker), criteria, sort, MaxRecords))
+				{
+					BusinessComponent item = (BusinessComponent)NewChild();
+					item.SetProperty(ComponentMap.NameOf(ComponentMap.For(item.GetType()).KeyProperty), key);
+					result += item.LoadByKey();
+				}
+			}
+			catch (Exception ex)
+			{
+				return new Result(this, 1, ResultSeverity.SystemError, null, ex);
+			}
+			return Items.Count == 0 && result.IsSuccess ? Result.NoDataFound : result;
+		}
+
+		public Result Load(DBOperativeCollection select, DBOperativeCollection criteria) { return Load(select, criteria, null); }
+
+		/// <summary>As above; the flag asks for the items' own values, which are always read here.</summary>
+		public Result Load(DBOperativeCollection criteria, bool withValues) { return Load(null, criteria, null); }
+		#endregion
 		internal void Remove(object item) { Items.Remove(item); }
 
 		#region The collection as a component: each operation on every item

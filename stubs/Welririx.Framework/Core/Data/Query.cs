@@ -12,7 +12,8 @@ using Welririx.Hosting;
 
 namespace Welririx.Core.Data
 {
-	public enum ComparisonOperator { Equal, NotEqual, Like, In, EqualToList, GreaterThan, GreaterThanOrEqual, LessThan, LessThanOrEqual }
+	public enum ComparisonOperator { Equal, NotEqual, Like, In, EqualToList, GreaterThan, GreaterThanOrEqual, LessThan, LessThanOrEqual, LessThanEqual = LessThanOrEqual, IsNull, NotNull }
+	public enum OrderByDirection { Ascending, Descending }
 
 	/// <summary>One criterion or selected value of a query.</summary>
 	public abstract class DBOperative
@@ -28,6 +29,8 @@ namespace Welririx.Core.Data
 		public string Path { get; private set; }
 		public ComparisonOperator Operator { get; private set; }
 		public object Value { get; private set; }
+		/// <summary>Of a sort order: the direction.</summary>
+		public OrderByDirection Direction { get; private set; }
 		readonly bool comparison;
 
 		public IDOperativeByCommonID(string family, string path)
@@ -43,10 +46,16 @@ namespace Welririx.Core.Data
 			comparison = true;
 		}
 
+		public IDOperativeByCommonID(string family, string path, OrderByDirection direction) : this(family, path)
+		{
+			Direction = direction;
+		}
+
 		internal override string ToSql(QueryContext query)
 		{
 			string column = query.Column(Family, Path);
 			if (!comparison) return column;
+			if (Operator == ComparisonOperator.IsNull || Operator == ComparisonOperator.NotNull) return column + (Operator == ComparisonOperator.IsNull ? " IS NULL" : " IS NOT NULL");
 			DBSubQuery sub = Value as DBSubQuery;
 			if (sub != null) return column + (Operator == ComparisonOperator.In ? " IN " : " = ") + sub.ToSql(query);
 			if (NullDefault.IsNull(Value)) return "TRUE";
@@ -276,6 +285,19 @@ namespace Welririx.Core.Data
 				}
 			}
 			throw new ArgumentException(root.Name + " reaches no " + target.Name);
+		}
+
+		/// <summary>The keys of the class's rows under the criteria, in the sort order (else by key), at most max of them (0: all).</summary>
+		public static List<object> SelectKeys(DataProvider provider, Type root, DBOperativeCollection criteria, DBOperativeCollection sort, int max)
+		{
+			QueryContext query = new QueryContext(root);
+			string where = criteria == null ? "" : criteria.ToSql(query);
+			string key = query.rootAlias + "." + ComponentMap.For(root).KeyColumn.Name;
+			string order = sort == null ? key : string.Join(", ", sort.OfType<IDOperativeByCommonID>()
+				.Select(o => o.ToSql(query) + (o.Direction == OrderByDirection.Descending ? " DESC" : "")));
+			DataTable table = provider.Query("SELECT " + key + query.From + (where.Length > 0 ? " WHERE " + where : "") + " ORDER BY " + order
+				+ (max > 0 ? " LIMIT " + max : ""), query.Parameters);
+			return table.Rows.Cast<DataRow>().Select(r => r[0]).ToList();
 		}
 
 		/// <summary>Runs a query for the given columns (common ID paths) under the criteria; columns are named by path.</summary>

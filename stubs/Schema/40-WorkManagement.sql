@@ -1,0 +1,10 @@
+-- Stand-in table of the work orders (a sibling module).
+CREATE SCHEMA IF NOT EXISTS WORKMANAGEMENT;
+
+CREATE TABLE WORKMANAGEMENT.WORKORDER (
+	WONUMBER varchar(20) PRIMARY KEY,
+	ASSETKEY integer,
+	CAPITAL boolean NOT NULL DEFAULT false,
+	COMPLETEDDTTM timestamp,
+	ACTUALCOST numeric(18,2)
+);
