@@ -159,12 +159,16 @@ namespace Welririx.AssetManagement.AssetValuation
 			}
 
 			/// <summary>
-			/// A run can be rolled back when it is the last run of every valuation it changed and its journals are not
-			/// generated.
+			/// A run can be rolled back when it is the last run of every valuation it changed (a run rolled back is no
+			/// valuation's last run) and its journals are not generated.
 			/// </summary>
 			public Result IsRollBackPossible(IAssetValuationRun run)
 			{
 				int runKey = run.AssetValuationRunNumberKey;
+				if (run.StatusComplete == AssetValuationRunStatus.RolledBack)
+				{
+					return new Result(this, 1, ResultSeverity.Error, ServerApplication.Strings.LoadLocalString("AssetValuationFunctions_RollBackRolledBack", this, runKey.ToString()), null);
+				}
 				if (run.JournalDTTM > DateTime.MinValue)
 				{
 					return new Result(this, 1, ResultSeverity.Error, ServerApplication.Strings.LoadLocalString("AssetValuationFunctions_RollBackJournalsGenerated", this, runKey.ToString()), null);
