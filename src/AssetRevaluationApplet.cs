@@ -334,9 +334,9 @@ namespace Welririx.AssetManagement.AssetValuation
             {
                 rsltResult = base.ValidateChildApplets();
 
-                // Saving continues only when validation succeeded with Information severity. A
-                // success carrying any other severity skips the save without a message.
-                if (rsltResult.IsSuccess && rsltResult.Severity == Welririx.Core.ResultSeverity.Information)
+                // Saving continues when validation succeeded without an Information message for
+                // the user, as the bulk dispose's save does.
+                if (rsltResult.IsSuccess && rsltResult.Severity != Welririx.Core.ResultSeverity.Information)
                 {
                     // Get Revaluation & Asset Valuation child applets
                     IRevaluation cRevaluation = (IRevaluation)this.CompList.GetByID(m_REVALUATION);

@@ -6,14 +6,25 @@ namespace Welririx.AssetManagement.AssetValuation
 {
 	#region AssValRunType
 	/// <summary>
-	/// What a valuation run does.
+	/// What a valuation run does; names that stand for one run type share its value.
 	/// </summary>
 	public enum AssValRunType
 	{
 		Disposal = 1,
+		Disposals = Disposal,
+		/// <summary>Depreciation and revaluation runs: the group depreciation and revaluation runs, and a viewer's recalculation (BatchRun).</summary>
 		Depreciation = 2,
-		Revaluation = 3,
-		Forward = 4
+		RevaluationAndDepreciation = Depreciation,
+		RevaluationAndDepreciationDepreciation = Depreciation,
+		RevaluationAndDepreciationRevaluation = Depreciation,
+		Revaluation = Depreciation,
+		Forward = Depreciation,
+		BatchRun = Depreciation,
+		DepreciationDisposal = 3,
+		DisposalDepreciation = DepreciationDisposal,
+		CompleteRundownDepreciation = 4,
+		CompleteRundownDepreciationPartA = 5,
+		CompleteRundownDepreciationPartB = 6
 	}
 	#endregion
 
@@ -24,7 +35,8 @@ namespace Welririx.AssetManagement.AssetValuation
 	public enum AssetValuationRunStatus
 	{
 		Running = 1,
-		Complete = 2
+		Complete = 2,
+		RolledBack = 3
 	}
 	#endregion
 

@@ -63,6 +63,9 @@ namespace Welririx.AssetManagement.AssetValuation
 		decimal ReplacementCost { get; set; }
 		decimal MarketValue { get; set; }
 		decimal AccumulatedDepreciation { get; set; }
+		/// <summary>The run whose journal took the revaluation, and when.</summary>
+		int JournalValuationRun { get; set; }
+		DateTime JournalDate { get; set; }
 	}
 	#endregion
 
@@ -116,6 +119,10 @@ namespace Welririx.AssetManagement.AssetValuation
 		public decimal NewResidualValue { get; set; }
 		[Column("NEWDEPRECRATE")]
 		public double NewDepreciationRate { get; set; }
+		[Column("JRNLRUNKEY")]
+		public int JournalValuationRun { get; set; }
+		[Column("JOURNALDATE")]
+		public DateTime JournalDate { get; set; }
 		#endregion
 
 		#region Add, Update
@@ -268,6 +275,8 @@ namespace Welririx.AssetManagement.AssetValuation
 	#region IRevaluationCollection
 	public interface IRevaluationCollection : System.Collections.IEnumerable
 	{
+		int MaxRecords { get; set; }
+		Result Load(Welririx.Core.Data.DBOperativeCollection select, Welririx.Core.Data.DBOperativeCollection criteria);
 	}
 	#endregion
 

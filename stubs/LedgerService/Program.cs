@@ -13,12 +13,17 @@ namespace Welririx.LedgerService
 {
 	public static class Program
 	{
+		static Gateway NewGateway(string root)
+		{
+			return (Gateway)ApplicationHost.CreateApplicationHost(typeof(Gateway), "/", root);
+		}
+
 		/// <summary>Serves the folder (default: this program's folder's parent) on 127.0.0.1 at the port (default 55480).</summary>
 		public static void Main(string[] args)
 		{
 			string root = Path.GetFullPath(args.Length > 0 ? args[0] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
 			int port = args.Length > 1 ? int.Parse(args[1]) : 55480;
-			Gateway gateway = (Gateway)ApplicationHost.CreateApplicationHost(typeof(Gateway), "/", root);
+			Gateway gateway = NewGateway(root);
 			HttpListener listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
@@ -31,7 +36,17 @@ namespace Welririx.LedgerService
 					MemoryStream body = new MemoryStream();
 					context.Request.InputStream.CopyTo(body);
 					string[] headers = context.Request.Headers.AllKeys.SelectMany(k => new[] { k, context.Request.Headers[k] }).ToArray();
-					Reply reply = gateway.Process(context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.Url.Query.TrimStart('?'), headers, body.ToArray());
+					Reply reply;
+					try
+					{
+						reply = gateway.Process(context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.Url.Query.TrimStart('?'), headers, body.ToArray());
+					}
+					catch (AppDomainUnloadedException)
+					{
+						// ASP.NET restarts the application when its bin folder changes (a new build): serve through the new one.
+						gateway = NewGateway(root);
+						reply = gateway.Process(context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.Url.Query.TrimStart('?'), headers, body.ToArray());
+					}
 					context.Response.StatusCode = reply.Status;
 					for (int i = 0; i + 1 < reply.Headers.Length; i += 2)
 						if (reply.Headers[i] != "Content-Length") context.Response.AddHeader(reply.Headers[i], reply.Headers[i + 1]);

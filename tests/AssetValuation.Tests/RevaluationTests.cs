@@ -57,7 +57,7 @@ namespace AssetValuation.Tests
 			Assert.Equal(1, Count("ASSVALUE", "ASSVALKEY = 1 AND REVALAMT = 10500 AND WRITEDNVAL = 10500"));
 			Assert.Equal(1, Count("ASSVALUE", "ASSVALKEY = 2 AND REVALAMT = 8400 AND WRITEDNVAL = 8400"));
 			Assert.Equal(2, Count("ASSREVAL", "RUNKEY = 1 AND REVALDATE = '2023-06-30' AND REVALMETHOD = 1"));
-			Assert.Equal(1, Count("ASSVALRUN", "RUNTYPE = 4 AND REVALCOUNT = 2"));
+			Assert.Equal(1, Count("ASSVALRUN", "RUNTYPE = 2 AND REVALCOUNT = 2"));
 			Assert.Equal(2, Count("ASSVALHIST", "RUNKEY = 1"));
 		}
 
@@ -80,7 +80,7 @@ namespace AssetValuation.Tests
 			Ok(Host.Rule("SaveSingle"));
 			Assert.Null(Host.Top);
 			Assert.Equal(1, Count("ASSREVAL", "ASSVALKEY = 1 AND RUNKEY = 1 AND MARKETVAL = 12000"));
-			Assert.Equal(1, Count("ASSVALRUN", "RUNTYPE = 3 AND STATUS = 2 AND REVALCOUNT = 1"));
+			Assert.Equal(1, Count("ASSVALRUN", "RUNTYPE = 2 AND STATUS = 2 AND REVALCOUNT = 1"));
 			Assert.Equal(1, Count("ASSVALUE", "ASSVALKEY = 1 AND REVALAMT = 12000 AND WRITEDNVAL = 12000"));
 		}
 

@@ -4,8 +4,8 @@ using System.Linq;
 
 namespace Welririx.Core
 {
-	/// <summary>How a result went; a success is Information, and a failure may be flagged Exception | Abort.</summary>
-	public enum ResultSeverity { Success = 0, Information = Success, Warning = 2, Error = 3, Critical = 4, SystemError = 5, FatalError = 6, ValidationError = 7, Exception = 8, Abort = 16 }
+	/// <summary>How a result went; a failure may be flagged Exception | Abort.</summary>
+	public enum ResultSeverity { Success = 0, Information = 1, Warning = 2, Error = 3, Critical = 4, SystemError = 5, FatalError = 6, ValidationError = 7, Exception = 8, Abort = 16 }
 
 	/// <summary>Framework error codes used with Result.</summary>
 	public enum SystemError : long { ErrorAddingToDatabase = 1001, UndefinedErrorMsg = 1002 }
