@@ -90,6 +90,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			valuation.ValuationDate = history.ValuationDate;
 			valuation.DisposalDate = history.DisposalDate;
 			valuation.DisposalValue = history.DisposalValue;
+			valuation.ResidualLife = history.ResidualLife;
 			result += valuation.Update();
 			return result;
 		}

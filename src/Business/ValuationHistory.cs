@@ -50,6 +50,8 @@ namespace Welririx.AssetManagement.AssetValuation
 		public DateTime DisposalDate { get; set; }
 		[Column("DISPVAL")]
 		public decimal DisposalValue { get; set; }
+		[Column("RESIDLIFE")]
+		public double ResidualLife { get; set; }
 		#endregion
 
 		#region Keep
@@ -68,6 +70,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			ValuationDate = stored.ValuationDate;
 			DisposalDate = stored.DisposalDate;
 			DisposalValue = stored.DisposalValue;
+			ResidualLife = stored.ResidualLife;
 		}
 		#endregion
 	}
