@@ -17,7 +17,7 @@ if ! "$bin/pg_isready" -q -h 127.0.0.1 -p "$port"; then
 fi
 export PGOPTIONS="-c client_min_messages=warning"
 psql=(psql -q -h 127.0.0.1 -p "$port" -U postgres -v ON_ERROR_STOP=1)
-"${psql[@]}" -d postgres -c "DROP DATABASE IF EXISTS $db" -c "CREATE DATABASE $db" >/dev/null
+"${psql[@]}" -d postgres -c "DROP DATABASE IF EXISTS $db WITH (FORCE)" -c "CREATE DATABASE $db" >/dev/null
 for f in "$root"/stubs/Schema/*.sql "$root"/src/Schema/*.sql; do
   [ -f "$f" ] && "${psql[@]}" -d "$db" -f "$f" >/dev/null
 done

@@ -57,6 +57,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		Result Update(int runNumberKey);
 		Welririx.Resources.IBudgetNumber DisposalBudgetKey { get; set; }
 		Result CalculateDepreciationsAndUpdate();
+		Result AddJournalDetails(decimal amount, AssetValuationJournalTranType transactionType);
 		Result RemoveFromValuationGroups();
 	}
 	#endregion
@@ -181,7 +182,29 @@ namespace Welririx.AssetManagement.AssetValuation
 			{
 				WrittenDownValue = InitialCost - (AccumulatedDepreciation == NullDefault.DecimalDefault ? 0 : AccumulatedDepreciation);
 			}
-			return base.Add();
+			Result result = base.Add();
+			if (result.IsSuccess && InitialCost != NullDefault.DecimalDefault)
+			{
+				result += AddJournalDetails(InitialCost, AssetValuationJournalTranType.InitialCost);
+			}
+			return result;
+		}
+		#endregion
+
+		#region AddJournalDetails
+		/// <summary>
+		/// Keeps an amount to be journalled (the initial cost, dated at acquisition, or a change to it, dated today)
+		/// under run 1, the initial costs, until a run's journal takes it.
+		/// </summary>
+		public Result AddJournalDetails(decimal amount, AssetValuationJournalTranType transactionType)
+		{
+			IAssetValuationJournalDetails details = (IAssetValuationJournalDetails)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationJournalDetails", CurrentUser);
+			details.ValuationKey = this;
+			details.AssValRunKey.AssetValuationRunNumberKey = 1;
+			details.TransactionDate = transactionType == AssetValuationJournalTranType.InitialCost ? AcquisitionDate : ServerApplication.GetDateToday();
+			details.TransactionType = transactionType;
+			details.Amount = amount;
+			return details.Add();
 		}
 		#endregion
 

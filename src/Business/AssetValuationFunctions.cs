@@ -505,6 +505,8 @@ namespace Welririx.AssetManagement.AssetValuation
 						accumulated += amount;
 						IValuationDepreciation depreciation = (IValuationDepreciation)depreciations.NewChild();
 						depreciation.CalculatedThroughDate = through;
+						depreciation.DepreciationType = valuation.DepreciationType;
+						depreciation.RevaluedFinalCost = cost;
 						depreciation.CalculatedDepreciationAmount = amount;
 						depreciation.AccumulatedDepreciation = accumulated;
 						depreciation.WrittenDownValue = cost - accumulated;
@@ -572,7 +574,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			{
 				try
 				{
-					DataTable found = m_User.GetProvider().Query("SELECT WONUMBER FROM WORKMANAGEMENT.WORKORDER WHERE ASSETKEY = @asset AND CAPITAL"
+					DataTable found = m_User.GetProvider().Query("SELECT WONUMBER FROM WORKMANAGEMENT.WORKORDER WHERE ASSETKEY = @asset AND WOTYPE = 'CAPITA'"
 						+ " AND (COMPLETEDDTTM <= @date OR (@open AND COMPLETEDDTTM IS NULL)) ORDER BY WONUMBER",
 						new Dictionary<string, object> { { "asset", valuation.Asset.AssetKey }, { "date", date }, { "open", withOpen } });
 					foreach (DataRow row in found.Rows)
@@ -591,11 +593,11 @@ namespace Welririx.AssetManagement.AssetValuation
 			}
 
 			/// <summary>
-			/// The work order's cost.
+			/// The work order's cost: the sum of its cost lines.
 			/// </summary>
 			public decimal CalculateWorkOrderCosts(IWorkOrder workOrder)
 			{
-				return Value(workOrder.ActualCost);
+				return workOrder.CostLinesTotal;
 			}
 		}
 		#endregion

@@ -20,7 +20,9 @@ namespace Welririx.AssetManagement.AssetValuation
 		Revaluations = 6,
 		Capitaladditions = 7,
 		InitialCost = 8,
-		InitialCostChange = 9
+		InitialCostChange = 9,
+		/// <summary>The info viewer's name of a change to the initial cost.</summary>
+		Revalued = InitialCostChange
 	}
 	#endregion
 

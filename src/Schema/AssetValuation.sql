@@ -160,3 +160,7 @@ CREATE TABLE ASSETMANAGEMENT_ASSETVALUATION.ASSVALJRNLDET (
 	TRANSTYPE integer,
 	AMOUNT numeric(18,2)
 );
+
+-- Run 1 stands for the initial costs: a new valuation's initial cost waits under it until a run journals it.
+INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSVALRUN (RUNKEY, STATUS) VALUES (1, 2);
+SELECT setval(pg_get_serial_sequence('ASSETMANAGEMENT_ASSETVALUATION.ASSVALRUN', 'runkey'), 1);

@@ -3,6 +3,10 @@
 	<wx:Button id="btnSearch" runat="server" Text="Search" Rule="Search" />
 	<wx:Button id="btnClear" runat="server" Text="Clear" Rule="ClearForm" />
 	<wx:Button id="btnRollback" runat="server" Text="Rollback" Rule="Rollback" />
+	<wx:Button id="bAction" runat="server" Text="Actions">
+		<wx:MenuCommand id="menuCommandGenerateJournalEntry" runat="server" Text="Generate journal entries" Rule="GenerateJournalEntry" IsInitiallyVisible="true" />
+		<wx:MenuCommand id="menuCommandPostJournalEntries" runat="server" Text="Post journal entries" Rule="PostJournalEntries" />
+	</wx:Button>
 </wx:NavigationBar>
 <wx:SearchGridLayout id="SearchGridLayout1" runat="server">
 	<wx:EditBox id="ebAssetValuationRunNumberKey" runat="server" Caption="Run" DataType="Int" Bind="AssetValuationRun.AssetValuationRunNumberKey" />

@@ -43,7 +43,8 @@ namespace Welririx.LedgerService
 		{
 			string connection = Environment.GetEnvironmentVariable("WELRIRIX_CONNECTION");
 			if (string.IsNullOrEmpty(connection)) connection = ConfigurationManager.AppSettings["Welririx.ConnectionString"];
-			NpgsqlConnection db = new NpgsqlConnection(connection);
+			// No pooled connections: the test and host scripts drop and create the database anew.
+			NpgsqlConnection db = new NpgsqlConnection(connection + ";Pooling=false");
 			db.Open();
 			return db;
 		}

@@ -1,10 +1,16 @@
--- Stand-in table of the work orders (a sibling module).
+-- Stand-in tables of the work orders (a sibling module): work orders on assets, typed CAPITA or EXPENS, and their
+-- cost lines.
 CREATE SCHEMA IF NOT EXISTS WORKMANAGEMENT;
 
 CREATE TABLE WORKMANAGEMENT.WORKORDER (
 	WONUMBER varchar(20) PRIMARY KEY,
 	ASSETKEY integer,
-	CAPITAL boolean NOT NULL DEFAULT false,
-	COMPLETEDDTTM timestamp,
-	ACTUALCOST numeric(18,2)
+	WOTYPE varchar(6) NOT NULL,
+	COMPLETEDDTTM timestamp
+);
+
+CREATE TABLE WORKMANAGEMENT.WOCOSTLINE (
+	LINEKEY serial PRIMARY KEY,
+	WONUMBER varchar(20) NOT NULL REFERENCES WORKMANAGEMENT.WORKORDER (WONUMBER),
+	COST numeric(18,2) NOT NULL
 );

@@ -34,8 +34,10 @@ INSERT INTO CORE.EVENTHANDLER (OWNER, EVENTNAME, DISPNAME, CODE) VALUES
 	('Welririx.AssetManagement.AssetValuation.AssetValuation', 'RevaluationFormula', 'Uplift 5%', 'WrittenDownValue * 1.05'),
 	('Welririx.AssetManagement.AssetValuation.AssetValuation', 'RevaluationFormula', 'Cost less depreciation', 'InitialCost - AccumulatedDepreciation');
 
--- A disposal budget number; open and completed work orders, an inspection and a service request on the Town Hall.
+-- A disposal budget number; a completed capital work order (cost 2000) and an open expense work order on the Town Hall,
+-- an inspection and a service request.
 INSERT INTO RESOURCES.BUDGETNUMBER (BUDGETNUMBER, DESCRIPTION) VALUES ('7100-DISP', 'Disposal proceeds');
-INSERT INTO WORKMANAGEMENT.WORKORDER (WONUMBER, ASSETKEY, CAPITAL, COMPLETEDDTTM, ACTUALCOST) VALUES ('WO-1', 3, true, NULL, NULL), ('WO-2', 3, false, '2022-03-31', 1200);
+INSERT INTO WORKMANAGEMENT.WORKORDER (WONUMBER, ASSETKEY, WOTYPE, COMPLETEDDTTM) VALUES ('1001', 3, 'CAPITA', '2022-06-30'), ('1002', 3, 'EXPENS', NULL);
+INSERT INTO WORKMANAGEMENT.WOCOSTLINE (WONUMBER, COST) VALUES ('1001', 1500), ('1001', 500), ('1002', 300);
 INSERT INTO INSPECTIONS.INSPECTION (ASSETKEY, COMPLETEDATE) VALUES (3, NULL);
 INSERT INTO SERVICEREQUESTS.SERVICEREQUEST (ASSETKEY, CLOSEDATE) VALUES (4, NULL);

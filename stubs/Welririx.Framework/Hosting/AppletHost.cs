@@ -615,6 +615,9 @@ namespace Welririx.Hosting
 				}
 				else if (control is Tree) text.Append(((Tree)control).Describe());
 				else if (control is Button && control.Rule != null) text.AppendLine("[" + (control.Text ?? control.ID) + "] rule " + control.Rule);
+				if (control is Button)
+					foreach (MenuCommand command in ((Button)control).ContextMenu.Where(c => c.IsInitiallyVisible))
+						text.AppendLine("[" + (control.Text ?? control.ID) + " > " + command.Text + "] rule " + command.Rule);
 			}
 			return text.ToString();
 		}

@@ -104,6 +104,12 @@ namespace Welririx.Hosting
 					AddChildren(parent, child, prefixes);
 					continue;
 				}
+				if (child.LocalName == "MenuCommand" && parent is Button)
+				{
+					((Button)parent).ContextMenu.Add(new MenuCommand(child.GetAttribute("Text"), child.GetAttribute("Rule"))
+						{ ID = child.GetAttribute("id"), IsInitiallyVisible = child.GetAttribute("IsInitiallyVisible") == "true" });
+					continue;
+				}
 				string typeName = prefixes[child.Prefix] + "." + child.LocalName;
 				Type type = HostSettings.FindType(typeName);
 				if (type == null) throw new TypeLoadException("No control class " + typeName);

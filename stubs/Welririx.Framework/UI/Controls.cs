@@ -81,6 +81,12 @@ namespace Welririx.UI.Web.Controls
 		readonly List<MenuCommand> contextMenu = new List<MenuCommand>();
 		/// <summary>The commands of the button's drop-down menu.</summary>
 		public List<MenuCommand> ContextMenu { get { return contextMenu; } }
+
+		/// <summary>The button's rule, or a rule of a command its menu shows.</summary>
+		public override bool Offers(string rule)
+		{
+			return base.Offers(rule) || contextMenu.Any(c => c.IsInitiallyVisible && c.Rule == rule);
+		}
 	}
 	public class NavigationBar : ControlBase { }
 	public class GroupBox : ControlBase { }
