@@ -72,11 +72,11 @@ namespace Welririx.LedgerService
 		/// The posted rows of the asset's valuations in the book, and the descriptions of their columns.
 		/// </summary>
 		[WebMethod]
-		public WebServiceResult GetAssetFinancialTransactions(int AssetKey, string BookID, ref wsGridColumn[] ColumnsInfo, ref DataSet FinancialData)
+		public WebServiceResult GetAssetFinancialTransactions(int AssetKey, string BookID, [XmlArrayItem("wsGridColumn", IsNullable = false)] ref wsGridColumn[] ColumnsInfo, ref DataSet FinancialData)
 		{
 			using (NpgsqlConnection db = Open())
 			{
-				NpgsqlCommand select = new NpgsqlCommand("SELECT TRANSDATE, BUDGETNO, DEBITCREDIT, AMOUNT, RUNKEY FROM LEDGER.POSTING"
+				NpgsqlCommand select = new NpgsqlCommand("SELECT TRANSDATE AS \"gcTransDate\", BUDGETNO AS \"gcBudgetNo\", DEBITCREDIT AS \"gcDebitCredit\", AMOUNT AS \"gcAmount\", RUNKEY AS \"gcRun\" FROM LEDGER.POSTING"
 					+ " WHERE ASSETKEY = @asset AND BOOKCODE = @book ORDER BY TRANSDATE, POSTINGKEY", db);
 				select.Parameters.AddWithValue("asset", AssetKey);
 				select.Parameters.AddWithValue("book", BookID ?? "");
@@ -85,11 +85,11 @@ namespace Welririx.LedgerService
 				FinancialData = new DataSet("FinancialData");
 				FinancialData.Tables.Add(rows);
 				ColumnsInfo = new[] {
-					new wsGridColumn { ID = "gcTransDate", DisplayName = "Date", Bind = "transdate", DataType = DataType.Timestamp },
-					new wsGridColumn { ID = "gcBudgetNo", DisplayName = "Budget number", Bind = "budgetno", DataType = DataType.String },
-					new wsGridColumn { ID = "gcDebitCredit", DisplayName = "Debit/credit", Bind = "debitcredit", DataType = DataType.String },
-					new wsGridColumn { ID = "gcAmount", DisplayName = "Amount", Bind = "amount", DataType = DataType.Decimal },
-					new wsGridColumn { ID = "gcRun", DisplayName = "Run", Bind = "runkey", DataType = DataType.Int } };
+					new wsGridColumn { ID = "gcTransDate", DisplayName = "Date", Bind = "gcTransDate", DataType = DataType.Timestamp },
+					new wsGridColumn { ID = "gcBudgetNo", DisplayName = "Budget number", Bind = "gcBudgetNo", DataType = DataType.String },
+					new wsGridColumn { ID = "gcDebitCredit", DisplayName = "Debit/credit", Bind = "gcDebitCredit", DataType = DataType.String },
+					new wsGridColumn { ID = "gcAmount", DisplayName = "Amount", Bind = "gcAmount", DataType = DataType.Decimal },
+					new wsGridColumn { ID = "gcRun", DisplayName = "Run", Bind = "gcRun", DataType = DataType.Int } };
 				return Answer(ResultSeverity.Success, 0, rows.Rows.Count + " rows.");
 			}
 		}

@@ -49,6 +49,10 @@ namespace Welririx.AssetManagement
 		IAssetType AssetType { get; set; }
 		Welririx.Core.Security.Employee ExpiredBy { get; set; }
 		Result UpdateAsset();
+		/// <summary>The component that holds the asset's details (its expiry among them).</summary>
+		IComponent Detail { get; }
+		/// <summary>The work orders on the asset.</summary>
+		System.Collections.IEnumerable WorkOrders { get; }
 	}
 
 	[Table("ASSETMANAGEMENT.ASSET")]
@@ -75,6 +79,19 @@ namespace Welririx.AssetManagement
 		public Welririx.Core.Security.Employee ExpiredBy { get { return (Welririx.Core.Security.Employee)GetReference("ExpiredBy"); } set { SetReference("ExpiredBy", value); } }
 
 		public Result UpdateAsset() { return Update(); }
+
+		/// <summary>The asset holds its details itself.</summary>
+		public IComponent Detail { get { return this; } }
+
+		public System.Collections.IEnumerable WorkOrders
+		{
+			get
+			{
+				Welririx.WorkManagement.WorkOrderCollection workOrders = (Welririx.WorkManagement.WorkOrderCollection)ServerApplication.NewComponent("Welririx.WorkManagement.WorkOrderCollection", CurrentUser);
+				workOrders.LoadByAsset(AssetKey);
+				return workOrders;
+			}
+		}
 	}
 
 	[Table("ASSETMANAGEMENT.SERVICESTATUS")]
@@ -127,14 +144,6 @@ namespace Welririx.AssetManagement
 		public string Code { get; set; }
 		[Column("DESCRIPTION")]
 		public string Description { get; set; }
-
-		public Result Clear()
-		{
-			Code = null;
-			Description = null;
-			IsLoaded = false;
-			return Result.Success;
-		}
 	}
 }
 

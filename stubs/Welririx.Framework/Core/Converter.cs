@@ -18,6 +18,20 @@ namespace Welririx.Core
 			catch (FormatException) { return 0; }
 		}
 
+		/// <summary>The value as a decimal; null, empty or unreadable gives 0.</summary>
+		public static decimal ConvertToDecimal(object value)
+		{
+			decimal result;
+			return value is decimal ? (decimal)value : decimal.TryParse(CastToString(value), NumberStyles.Number, CultureInfo.InvariantCulture, out result) ? result : 0m;
+		}
+
+		/// <summary>True for "true", "yes", "y" or "1", in any case.</summary>
+		public static bool StringToBoolean(string value)
+		{
+			string text = (value ?? "").Trim().ToLowerInvariant();
+			return text == "true" || text == "yes" || text == "y" || text == "1";
+		}
+
 		/// <summary>The value as text; null gives "".</summary>
 		public static string CastToString(object value)
 		{

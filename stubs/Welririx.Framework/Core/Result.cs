@@ -12,7 +12,7 @@ namespace Welririx.Core
 
 	public class Result
 	{
-		public int Code { get; private set; }
+		public long Code { get; private set; }
 		public ResultSeverity Severity { get; private set; }
 		public string Description { get; private set; }
 		public Exception Exception { get; private set; }
@@ -30,7 +30,7 @@ namespace Welririx.Core
 		public Result(object source, long code, ResultSeverity severity, string description, Exception ex)
 		{
 			Source = source;
-			Code = (int)code;
+			Code = code;
 			Severity = severity;
 			Exception = ex;
 			Description = description ?? (ex != null ? ex.Message : null);
@@ -41,6 +41,12 @@ namespace Welririx.Core
 
 		public bool IsSuccess { get { return Severity <= ResultSeverity.Warning; } }
 		public bool HasFailed { get { return !IsSuccess; } }
+
+		/// <summary>Throws when the result is a failure.</summary>
+		public void Assert()
+		{
+			if (HasFailed) throw new InvalidOperationException(ToString(), Exception);
+		}
 
 		/// <summary>Keeps the first failure; of two successes, the one that says more.</summary>
 		public static Result operator +(Result a, Result b)

@@ -108,6 +108,12 @@ namespace Welririx.Hosting
 				if (grid != null && grid.ControlAttributes.TryGetValue("AfterDeleteRule", out deleteRule) && deleteRule == name) DeleteBoundRows(owner.Applet, grid);
 				if (grid != null && grid.ControlAttributes.TryGetValue("RearrangeRule", out deleteRule) && deleteRule == name) WriteBoundRows(owner.Applet, grid);
 				PressedControlId = offered.ID;
+				if (offered is TabPage && offered.Parent is TabPane)
+				{
+					// A tab's rule gets the tab's ID as its keys, pressed on its pane.
+					PressedControlId = offered.Parent.ID;
+					if (args == null || args.Length == 0) args = new object[] { new object[] { offered.ID } };
+				}
 				foreach (ViewEntry entry in stack) entry.Applet.RunRetrieveState();
 				foreach (ViewEntry entry in Shown()) BindIn(entry);
 				return RunRule(owner.Applet, name, args ?? new object[] { null });
@@ -238,7 +244,7 @@ namespace Welririx.Hosting
 		}
 
 		/// <summary>Runs a rule: the applet's public method of that name, the arguments converted to its parameters.</summary>
-		Result RunRule(VisualApplet applet, string name, object[] args)
+		internal Result RunRule(VisualApplet applet, string name, object[] args)
 		{
 			MethodInfo method = FindMethod(applet.GetType(), name, args);
 			if (method == null)
@@ -413,6 +419,12 @@ namespace Welririx.Hosting
 			return true;
 		}
 
+		/// <summary>The controls of the applet's views.</summary>
+		internal IEnumerable<ControlBase> ControlsOf(VisualApplet applet)
+		{
+			return EntriesOf(applet).SelectMany(e => e.View.All);
+		}
+
 		internal void SetControlAttribute(VisualApplet applet, string id, string attribute, string value)
 		{
 			ControlBase control = FindControl(applet, id) as ControlBase;
@@ -514,7 +526,7 @@ namespace Welririx.Hosting
 			SplitBind(grid.Bind ?? "", out id, out path);
 			ComponentCollection items = ReadPath(applet.CompList.GetByID(id), path) as ComponentCollection;
 			if (items == null) return;
-			foreach (object item in items.Cast<object>().Where(i => grid.State.DeletedKeys.Contains(ReadPath(i, grid.KeyField))).ToList()) items.Remove(item);
+			foreach (object item in items.Cast<object>().Where(i => grid.State.DeletedKeys.Contains(ControlBase.Format(ReadPath(i, grid.KeyField)))).ToList()) items.Remove(item);
 		}
 
 		/// <summary>A grid's rearrange popup: the changed cells (the new order) go into the bound collection's items.</summary>
@@ -534,6 +546,32 @@ namespace Welririx.Hosting
 				}
 			}
 			grid.State.AcceptEdits();
+		}
+
+		/// <summary>A grid's added or changed rows go into the items of its bound collection, which are stored.</summary>
+		internal Result StoreGridRows(VisualApplet applet, Grid grid, bool added)
+		{
+			string id, path;
+			SplitBind(grid.Bind ?? "", out id, out path);
+			object bound = applet.CompList.GetByID(id);
+			ComponentCollection items = (path == null ? bound : ReadPath(bound, path)) as ComponentCollection;
+			if (items == null) return new Result(this, 1, ResultSeverity.Error, "The grid " + grid.ID + " is bound to no collection", null);
+			Result result = Result.Success;
+			foreach (GridState.GridRow row in added ? grid.State.AddedRows : grid.State.UpdatedRows)
+			{
+				object item = added ? items.NewChild() : items.Cast<object>().FirstOrDefault(i => Equals(ReadPath(i, grid.KeyField), row.Key));
+				if (item == null) continue;
+				foreach (GridState.GridCell cell in row.Cells.Where(c => c.Column.Bind != null && c.Column.Bind != grid.KeyField))
+				{
+					PropertyInfo property = BusinessComponent.FindProperty(item.GetType(), cell.Column.Bind);
+					if (property != null && property.CanWrite) property.SetValue(item, NullDefault.ConvertTo(cell.Value, property.PropertyType), null);
+				}
+				Result stored = added ? ((IComponent)item).Add() : ((IComponent)item).Update();
+				if (added && stored.HasFailed) items.Remove(item);
+				result += stored;
+			}
+			if (result.IsSuccess) grid.State.AcceptEdits();
+			return result;
 		}
 
 		/// <summary>Control values go into the bound components before a rule.</summary>
@@ -594,7 +632,7 @@ namespace Welririx.Hosting
 		{
 			StringBuilder text = new StringBuilder();
 			if (Top == null) return "(no view)" + Environment.NewLine;
-			foreach (ControlBase control in Shown().Reverse().SelectMany(e => e.View.All).Where(c => c.Visible))
+			foreach (ControlBase control in Shown().Reverse().SelectMany(e => e.View.All.Except(e.View.HiddenTabs())).Where(c => c.Visible))
 			{
 				Grid grid = control as Grid;
 				if (grid != null)
@@ -606,7 +644,10 @@ namespace Welririx.Hosting
 						text.AppendLine("  " + (row.Selected ? "[x] " : "[ ] ") + (i + 1) + ": " + string.Join(" | ", row.Cells.Select(c => ControlBase.Format(c.Value))));
 					}
 				}
-				else if (control is EditBox || control is DropDownBox || control is CheckBox || control is Label || control is TextTemplate)
+				else if (control is TabPage && control.Rule != null)
+					text.AppendLine("tab " + control.ID + " (" + control.Text + ")" + (control.Enabled ? "" : " (disabled)") + " rule " + control.Rule
+						+ (((TabPane)control.Parent).SelectedTab == control.ID ? "  <- shown" : ""));
+				else if (control is EditBox || control is DropDownBox || control is CheckBox || control is Label || control is TextTemplate || (control is GroupBox && control.Text != null))
 				{
 					string shown = control is DropDownBox && ((DropDownBox)control).SelectedIndex >= 0
 						? ((DropDownBox)control).Items[((DropDownBox)control).SelectedIndex].Text + " (" + control.Text + ")" : control.Text;

@@ -41,6 +41,13 @@ namespace Welririx.Hosting
 			Controls.InsertRange(Controls.IndexOf(Find(containerId)) + 1, content.Controls);
 		}
 
+		/// <summary>The controls in the pages of tab panes other than the page shown.</summary>
+		internal IEnumerable<System.Web.UI.Control> HiddenTabs()
+		{
+			return contents.Where(c => Find(c.Key) is TabPage && Find(c.Key).Parent is TabPane && ((TabPane)Find(c.Key).Parent).SelectedTab != c.Key)
+				.SelectMany(c => c.Value.Controls);
+		}
+
 		static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>();
 		static ModuleBuilder module;
 

@@ -83,7 +83,10 @@ namespace Welririx.UI.Web.Controls
 		public List<MenuCommand> ContextMenu { get { return contextMenu; } }
 	}
 	public class NavigationBar : ControlBase { }
-	public class GroupBox : ControlBase { }
+	public class GroupBox : ControlBase
+	{
+		public string GroupBoxTitle { get { return Text; } set { Text = value; } }
+	}
 	public class GroupArea : ControlBase { }
 	public class SearchGridLayout : ControlBase { }
 
@@ -140,6 +143,16 @@ namespace Welririx.UI.Web.Controls
 
 	/// <summary>Holds a user control of another part of the application (a budget number, say); the applet swaps its view in.</summary>
 	public class UserControlContainer : ControlBase { }
+
+	/// <summary>Tab pages, one shown at a time; a page's rule fills it, as the user picks it.</summary>
+	public class TabPane : ControlBase
+	{
+		/// <summary>The ID of the page shown.</summary>
+		public string SelectedTab { get; set; }
+	}
+
+	/// <summary>A page of a tab pane: the container its user control is swapped into.</summary>
+	public class TabPage : UserControlContainer { }
 	public class Splitter : ControlBase { }
 
 	/// <summary>A from-to search range, typed as "from..to"; either end may be empty.</summary>
@@ -161,6 +174,7 @@ namespace Welririx.UI.Web.Controls
 	/// <summary>A column of a grid: its value is the row's property at Bind.</summary>
 	public class GridColumn : ControlBase
 	{
+		public string DisplayName { get { return Caption; } set { Caption = value; } }
 		/// <summary>Date, Decimal, Double or Int, as for an EditBox.</summary>
 		public string DataType { get; set; }
 	}
@@ -213,7 +227,7 @@ namespace Welririx.UI.Web.Controls
 			{
 				GridState.GridRow row = new GridState.GridRow(State);
 				foreach (GridColumn column in columns)
-					row.Cells.Add(new GridState.GridCell(column, column.Bind == null ? null : read(item, column.Bind)));
+					row.Cells.Add(new GridState.GridCell(column, read(item, column.Bind ?? (item is System.Data.DataRow ? column.ID : null))));
 				row.Key = KeyField == null ? null : read(item, KeyField);
 				row.Selected = row.Key != null && ticked.Contains(row.Key);
 				State.Rows.Add(row);
@@ -271,12 +285,12 @@ namespace Welririx.UI.Web.Controls
 			if (edited != null && !State.AddedRows.Contains(edited) && !State.UpdatedRows.Contains(edited)) State.UpdatedRows.Add(edited);
 		}
 
-		/// <summary>Deletes the selected rows: their keys go to DeletedKeys.</summary>
+		/// <summary>Deletes the selected rows: their keys go to DeletedKeys as the page posts them, as text.</summary>
 		public void DeleteSelected()
 		{
 			foreach (GridState.GridRow row in State.SelectedRows)
 			{
-				State.DeletedKeys.Add(row.Key);
+				State.DeletedKeys.Add(ControlBase.Format(row.Key));
 				State.Rows.Remove(row);
 			}
 		}
@@ -301,15 +315,18 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		public Grid Grid { get { return grid; } }
+		public string ID { get { return grid.ID; } }
+		public List<GridColumn> Columns { get { return grid.Columns; } }
 		public List<GridRow> SelectedRows { get { return Rows.Where(r => r.Selected).ToList(); } }
 		public object[] SelectedKeys { get { return SelectedRows.Select(r => r.Key).ToArray(); } }
 		public object SelectedKey { get { return SelectedKeys.FirstOrDefault(); } }
 
+		/// <summary>Takes new lists of edits; a rule going through the edits taken keeps its own.</summary>
 		public void ClearEdits()
 		{
-			AddedRows.Clear();
-			UpdatedRows.Clear();
-			DeletedKeys.Clear();
+			AddedRows = new List<GridRow>();
+			UpdatedRows = new List<GridRow>();
+			DeletedKeys = new ArrayList();
 		}
 
 		public bool HasEdits { get { return AddedRows.Count > 0 || UpdatedRows.Count > 0 || DeletedKeys.Count > 0; } }
@@ -333,10 +350,11 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		/// <summary>Empties the grid.</summary>
-		public void ClearData()
+		public Result ClearData()
 		{
 			Rows.Clear();
 			ClearEdits();
+			return Result.Success;
 		}
 
 		public Result Refresh(bool keepSelection)

@@ -59,3 +59,25 @@ namespace Welririx.UI.Web.Controls
 		public enum MessageBoxButton { OK = 1, Yes = 2, No = 4 }
 	}
 }
+
+namespace Welririx.UI.Web.Events
+{
+	/// <summary>Enables or disables a page of a tab pane.</summary>
+	public class CmdShowTab : ClientCommand
+	{
+		public string TabPaneId { get; private set; }
+		public string TabPageId { get; private set; }
+		public bool Enabled { get; private set; }
+		public CmdShowTab(string tabPaneId, string tabPageId, bool enabled) { TabPaneId = tabPaneId; TabPageId = tabPageId; Enabled = enabled; }
+		internal override void Apply(Hosting.AppletHost host, VisualApplet applet) { host.SetControlAttribute(applet, TabPageId, "Enabled", Enabled ? "true" : "false"); }
+	}
+
+	/// <summary>Sets the title of a group box.</summary>
+	public class CmdSetGroupTitle : ClientCommand
+	{
+		public string GroupBoxId { get; private set; }
+		public string Title { get; private set; }
+		public CmdSetGroupTitle(string groupBoxId, string title) { GroupBoxId = groupBoxId; Title = title; }
+		internal override void Apply(Hosting.AppletHost host, VisualApplet applet) { host.SetControlAttribute(applet, GroupBoxId, "Text", Title); }
+	}
+}

@@ -67,6 +67,14 @@ namespace Welririx.Search
 			return view.All.OfType<Grid>().FirstOrDefault(g => g.Columns.Any(c => c.Bind != null));
 		}
 
+		/// <summary>A result's link: opens the info viewer of the searched class (its moniker + "InfoViewerApplet") on the row's key.</summary>
+		public Result OpenInfoViewer(object key)
+		{
+			Grid grid = ResultGrid(Host.MainView(this));
+			Type root = QueryContext.ResolveClass(Family, grid.Columns.First(c => c.Bind != null).Bind.Split('.')[0]);
+			return CallChildApplet(root.FullName + "InfoViewerApplet", null, key);
+		}
+
 		/// <summary>The family of the searched classes: the applet's own namespace.</summary>
 		protected virtual string Family { get { return GetType().Namespace.Substring("Welririx.".Length); } }
 

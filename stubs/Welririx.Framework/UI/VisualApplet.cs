@@ -258,6 +258,12 @@ namespace Welririx.UI.Web
 				moniker, field, false);
 		}
 
+		/// <summary>Opens the generic search over a component class; the callback gets the grid's state with the chosen rows.</summary>
+		public Result SystemPopupSearch(string moniker, string field, EventDelegate callback)
+		{
+			return CallChildApplet("Welririx.Search.GenericSearchApplet", callback, moniker, field, true);
+		}
+
 		/// <summary>Opens the generic search over a component class; the callback gets the grid's state.</summary>
 		public Result OpenGenericSearchWindow(EventDelegate callback, bool modal, bool initialSearch, string moniker, string keyField, string title)
 		{
@@ -360,6 +366,18 @@ namespace Welririx.UI.Web
 
 		public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed) { return Move(false); }
 
+		/// <summary>The viewer's Next button: InfoNextButtonClicked with the key after the shown one, "" past the last.</summary>
+		public Result InfoNext() { return InfoNextButtonClicked(NeighbourKey(true), false); }
+
+		/// <summary>The viewer's Previous button, as Next.</summary>
+		public Result InfoPrevious() { return InfoPreviousButtonClicked(NeighbourKey(false), false); }
+
+		object NeighbourKey(bool forward)
+		{
+			BusinessComponent component = CompList.GetByID((string)GetStateValue("InfoViewerBind")) as BusinessComponent;
+			return (component == null ? null : component.NeighbourKey(forward)) ?? "";
+		}
+
 		Result Move(bool forward)
 		{
 			BusinessComponent component = CompList.GetByID((string)GetStateValue("InfoViewerBind")) as BusinessComponent;
@@ -368,5 +386,60 @@ namespace Welririx.UI.Web
 
 		/// <summary>Called when the rearrange popup closes; the grid's bound items hold the new order.</summary>
 		public virtual Result GridRearrangeClosed(params object[] args) { return Result.Success; }
+
+		/// <summary>The key a caller passed, out of the argument array it may come in.</summary>
+		public object UnwrapArray(object key)
+		{
+			object[] keys = key as object[];
+			return keys != null && keys.Length == 1 ? keys[0] : key;
+		}
+
+		/// <summary>Fills a page of a tab pane with a user control's view and shows that page.</summary>
+		public Result FillTab(string tabPaneId, string tabPageId, string url)
+		{
+			TabPane pane = FindControl(tabPaneId) as TabPane;
+			if (pane != null) pane.SelectedTab = tabPageId;
+			return SwapView(tabPageId, url);
+		}
+
+		/// <summary>The bound grids are filled again from their components after the rule.</summary>
+		public void UpdateGridStates()
+		{
+			foreach (Grid grid in Host.ControlsOf(this).OfType<Grid>()) grid.State.AcceptEdits();
+		}
+
+		/// <summary>The viewer's save; the viewer overrides it.</summary>
+		public virtual Result DefaultUpdateRule() { return Result.Success; }
+
+		/// <summary>The open child applets that take part in the viewer's save.</summary>
+		public List<VisualDelegate> ChildDelegates { get { return Children.Select(c => new VisualDelegate(c)).ToList(); } }
+
+		/// <summary>Runs a rule of a child applet.</summary>
+		public Result CallChildApplet(VisualDelegate child, string rule) { return Host.RunRule(child.Applet, rule, new object[0]); }
+
+		#region Grid rows
+		/// <summary>The pressed grid's added rows become items of its bound collection, stored at once.</summary>
+		public Result AddGridRowsRule() { return AddGridRows(GetControlValue(VContext.SourceID) as GridState); }
+
+		/// <summary>The pressed grid's changed rows go into their items, stored at once.</summary>
+		public Result UpdateGridRowsRule() { return UpdateGridRows(GetControlValue(VContext.SourceID) as GridState); }
+
+		protected virtual Result AddGridRows(GridState grid)
+		{
+			return grid == null ? Result.Success : Host.StoreGridRows(this, grid.Grid, true);
+		}
+
+		protected virtual Result UpdateGridRows(GridState grid)
+		{
+			return grid == null ? Result.Success : Host.StoreGridRows(this, grid.Grid, false);
+		}
+		#endregion
+	}
+
+	/// <summary>A child applet as its caller holds it.</summary>
+	public class VisualDelegate
+	{
+		internal VisualApplet Applet { get; private set; }
+		internal VisualDelegate(VisualApplet applet) { Applet = applet; }
 	}
 }

@@ -1,6 +1,10 @@
 // Stand-in for the work orders of a sibling module (Welririx.WorkManagement): a work order on an asset, capital or not,
-// with its completion date and cost, in schema WORKMANAGEMENT (stubs/Schema). Not the real module.
+// with its completion date and cost, maintenance type, activity and comments, in schema WORKMANAGEMENT (stubs/Schema).
+// Not the real module.
 using System;
+using System.Collections.Generic;
+using System.Data;
+using Welririx.Core;
 using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
@@ -12,6 +16,13 @@ namespace Welririx.WorkManagement
 		bool IsCapital { get; set; }
 		DateTime CompletedDateTime { get; set; }
 		decimal ActualCost { get; set; }
+		/// <summary>Completed when it has a completion date.</summary>
+		bool IsCompleted { get; }
+		/// <summary>How a valuation counts its cost: CAPITA (capital) or EXPENS (maintenance expense).</summary>
+		string AssetValuationType { get; }
+		string Comments { get; set; }
+		MaintenanceType MaintenanceType { get; set; }
+		Activity Activity { get; set; }
 	}
 
 	[Table("WORKMANAGEMENT.WORKORDER")]
@@ -27,5 +38,53 @@ namespace Welririx.WorkManagement
 		public DateTime CompletedDateTime { get; set; }
 		[Column("ACTUALCOST")]
 		public decimal ActualCost { get; set; }
+		[Column("COMMENTS")]
+		public string Comments { get; set; }
+		[Reference("MAINTTYPE", "Welririx.WorkManagement.MaintenanceType")]
+		public MaintenanceType MaintenanceType { get { return (MaintenanceType)GetReference("MaintenanceType"); } set { SetReference("MaintenanceType", value); } }
+		[Reference("ACTCODE", "Welririx.WorkManagement.Activity")]
+		public Activity Activity { get { return (Activity)GetReference("Activity"); } set { SetReference("Activity", value); } }
+
+		public bool IsCompleted { get { return CompletedDateTime > DateTime.MinValue; } }
+		public string AssetValuationType { get { return IsCapital ? "CAPITA" : "EXPENS"; } }
+	}
+
+	[Table("WORKMANAGEMENT.MAINTTYPE")]
+	public class MaintenanceType : BusinessComponent
+	{
+		[Column("CODE", Key = true)]
+		public string Code { get; set; }
+		[Column("DESCRIPTION")]
+		public string Description { get; set; }
+	}
+
+	[Table("WORKMANAGEMENT.ACTIVITY")]
+	public class Activity : BusinessComponent
+	{
+		[Column("ACTCODE", Key = true)]
+		public string ActivityCode { get; set; }
+		[Column("DESCRIPTION")]
+		public string Description { get; set; }
+	}
+
+	/// <summary>The work orders of an asset.</summary>
+	public class WorkOrderCollection : ComponentCollection
+	{
+		protected override string ItemMoniker { get { return "Welririx.WorkManagement.WorkOrder"; } }
+
+		internal Result LoadByAsset(int assetKey)
+		{
+			Result result = Result.Success;
+			Clear();
+			DataTable keys = GetProvider().Query("SELECT WONUMBER FROM WORKMANAGEMENT.WORKORDER WHERE ASSETKEY = @asset ORDER BY WONUMBER",
+				new Dictionary<string, object> { { "asset", assetKey } });
+			foreach (DataRow row in keys.Rows)
+			{
+				WorkOrder workOrder = (WorkOrder)NewChild();
+				workOrder.WorkOrderNumber = (string)row[0];
+				result += workOrder.LoadByKey();
+			}
+			return result;
+		}
 	}
 }

@@ -91,7 +91,7 @@ namespace Welririx.Core.BatchProcessing
 				else
 				{
 					oTimeSchedule.GetProvider().Rollback();
-					int msgCode = result.Code;
+					int msgCode = (int)result.Code;
 					IAssetValuation obj = (IAssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_TimeSchedule", new string[] { result.Description });
@@ -120,7 +120,7 @@ namespace Welririx.Core.BatchProcessing
 				else
 				{
 					oTask.GetProvider().Rollback();
-					int msgCode = result.Code;
+					int msgCode = (int)result.Code;
 					IAssetValuation obj = (IAssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_TaskCannotBeAdded", new string[] { result.Description });
@@ -150,7 +150,7 @@ namespace Welririx.Core.BatchProcessing
 				else
 				{
 					oSchedule.GetProvider().Rollback();
-					int msgCode = result.Code;
+					int msgCode = (int)result.Code;
 					IAssetValuation obj = (IAssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_ScheduleCannotBeAdded", new string[] { result.Description });
@@ -183,7 +183,7 @@ namespace Welririx.Core.BatchProcessing
 				else
 				{
 					oTimeSchedule.GetProvider().Rollback();
-					int msgCode = result.Code;
+					int msgCode = (int)result.Code;
 					IAssetValuation obj = (IAssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_TimeSchedule", new string[] { result.Description });
@@ -208,7 +208,7 @@ namespace Welririx.Core.BatchProcessing
 				else
 				{
 					oTask.GetProvider().Rollback();
-					int msgCode = result.Code;
+					int msgCode = (int)result.Code;
 					IAssetValuation obj = (IAssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_TaskCannotBeAdded", new string[] { result.Description });
@@ -236,7 +236,7 @@ namespace Welririx.Core.BatchProcessing
 				else
 				{
 					oSchedule.GetProvider().Rollback();
-					int msgCode = result.Code;
+					int msgCode = (int)result.Code;
 					IAssetValuation obj = (IAssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_ScheduleCannotBeAdded", new string[] { result.Description });

@@ -173,6 +173,17 @@ namespace Welririx.Core.Business
 			return LoadWhere(Map.KeyColumn.Name + " = @key", new Dictionary<string, object> { { "key", NullDefault.ToDb(Map.KeyProperty.GetValue(this, null)) } });
 		}
 
+		/// <summary>Gives the component a new component's values.</summary>
+		public Result Clear()
+		{
+			object fresh = Activator.CreateInstance(GetType());
+			foreach (KeyValuePair<PropertyInfo, ColumnAttribute> c in Map.Columns.Where(c => !c.Value.ReadOnly && c.Key.CanWrite))
+				c.Key.SetValue(this, c.Key.GetValue(fresh, null), null);
+			references.Clear();
+			IsLoaded = false;
+			return Result.Success;
+		}
+
 		/// <summary>Loads the first row that the condition selects.</summary>
 		protected Result LoadWhere(string condition, Dictionary<string, object> parameters)
 		{
@@ -210,12 +221,18 @@ namespace Welririx.Core.Business
 		/// <summary>Loads the row with the next (or previous) key; NoDataFound past the last one.</summary>
 		public Result LoadNeighbour(bool forward)
 		{
-			object next = GetProvider().Scalar("SELECT " + Map.KeyColumn.Name + " FROM " + Map.Table + " WHERE " + Map.KeyColumn.Name + (forward ? " > " : " < ")
-				+ "@key ORDER BY " + Map.KeyColumn.Name + (forward ? "" : " DESC") + " LIMIT 1",
-				new Dictionary<string, object> { { "key", NullDefault.ToDb(Map.KeyProperty.GetValue(this, null)) } });
+			object next = NeighbourKey(forward);
 			if (next == null) return Result.NoDataFound;
 			SetKeyOf(this, next);
 			return LoadByKey();
+		}
+
+		/// <summary>The next (or previous) key; null past the last one.</summary>
+		public object NeighbourKey(bool forward)
+		{
+			return GetProvider().Scalar("SELECT " + Map.KeyColumn.Name + " FROM " + Map.Table + " WHERE " + Map.KeyColumn.Name + (forward ? " > " : " < ")
+				+ "@key ORDER BY " + Map.KeyColumn.Name + (forward ? "" : " DESC") + " LIMIT 1",
+				new Dictionary<string, object> { { "key", NullDefault.ToDb(Map.KeyProperty.GetValue(this, null)) } });
 		}
 
 		/// <summary>Success when the component's row is stored, NoDataFound when not; nothing is read into it.</summary>

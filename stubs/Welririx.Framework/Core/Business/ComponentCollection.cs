@@ -67,6 +67,8 @@ namespace Welririx.Core.Business
 
 		public Result Load(DBOperativeCollection select, DBOperativeCollection criteria) { return Load(select, criteria, null); }
 
+		public Result Load(DBOperativeCollection criteria) { return Load(null, criteria, null); }
+
 		/// <summary>As above; the flag asks for the items' own values, which are always read here.</summary>
 		public Result Load(DBOperativeCollection criteria, bool withValues) { return Load(null, criteria, null); }
 		#endregion

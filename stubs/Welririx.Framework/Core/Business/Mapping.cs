@@ -36,6 +36,14 @@ namespace Welririx.Core.Business
 		public ReferenceAttribute(string column, string moniker) { Column = column; Moniker = moniker; }
 	}
 
+	/// <summary>A property that holds the child components whose reference points back at this component.</summary>
+	[AttributeUsage(AttributeTargets.Property)]
+	public class ChildrenAttribute : Attribute
+	{
+		public string Moniker { get; private set; }
+		public ChildrenAttribute(string moniker) { Moniker = moniker; }
+	}
+
 	/// <summary>The columns, key and references of a component class, read once from its attributes.</summary>
 	public class ComponentMap
 	{
@@ -44,6 +52,7 @@ namespace Welririx.Core.Business
 		public string Table { get; private set; }
 		public List<KeyValuePair<PropertyInfo, ColumnAttribute>> Columns { get; private set; }
 		public List<KeyValuePair<PropertyInfo, ReferenceAttribute>> References { get; private set; }
+		public List<KeyValuePair<PropertyInfo, ChildrenAttribute>> Children { get; private set; }
 		public PropertyInfo KeyProperty { get; private set; }
 		public ColumnAttribute KeyColumn { get; private set; }
 
@@ -59,6 +68,7 @@ namespace Welririx.Core.Business
 					map.Table = table == null ? null : table.Name;
 					map.Columns = new List<KeyValuePair<PropertyInfo, ColumnAttribute>>();
 					map.References = new List<KeyValuePair<PropertyInfo, ReferenceAttribute>>();
+					map.Children = new List<KeyValuePair<PropertyInfo, ChildrenAttribute>>();
 					foreach (PropertyInfo p in type.GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
 					{
 						ColumnAttribute column = (ColumnAttribute)p.GetCustomAttributes(typeof(ColumnAttribute), true).FirstOrDefault();
@@ -69,6 +79,8 @@ namespace Welririx.Core.Business
 						}
 						ReferenceAttribute reference = (ReferenceAttribute)p.GetCustomAttributes(typeof(ReferenceAttribute), true).FirstOrDefault();
 						if (reference != null) map.References.Add(new KeyValuePair<PropertyInfo, ReferenceAttribute>(p, reference));
+						ChildrenAttribute children = (ChildrenAttribute)p.GetCustomAttributes(typeof(ChildrenAttribute), true).FirstOrDefault();
+						if (children != null) map.Children.Add(new KeyValuePair<PropertyInfo, ChildrenAttribute>(p, children));
 					}
 					maps[type] = map;
 				}
@@ -80,6 +92,11 @@ namespace Welririx.Core.Business
 		public static string NameOf(PropertyInfo property)
 		{
 			return property.Name.Substring(property.Name.LastIndexOf('.') + 1);
+		}
+
+		public ChildrenAttribute ChildrenOf(string property)
+		{
+			return Children.Where(r => NameOf(r.Key) == property).Select(r => r.Value).FirstOrDefault();
 		}
 
 		public ReferenceAttribute ReferenceOf(string property)

@@ -12,7 +12,14 @@ using Welririx.Hosting;
 
 namespace Welririx.Core.Data
 {
-	public enum ComparisonOperator { Equal, NotEqual, Like, In, EqualToList, GreaterThan, GreaterThanOrEqual, LessThan, LessThanOrEqual, LessThanEqual = LessThanOrEqual, IsNull, NotNull }
+	public enum ComparisonOperator
+	{
+		Equal = 0, NotEqual = 1, Like = 2, In = 3, EqualToList = 4, GreaterThan = 5, GreaterThanOrEqual = 6, GreaterEqual = GreaterThanOrEqual,
+		LessThan = 7, LessThanOrEqual = 8, LessThanEqual = LessThanOrEqual, LessEqual = LessThanOrEqual, NotNull = 11, IsNull = 12
+	}
+
+	/// <summary>How the criteria of a nested collection are joined.</summary>
+	public enum Concatinator { None, And, Or }
 	public enum OrderByDirection { Ascending, Descending }
 
 	/// <summary>One criterion or selected value of a query.</summary>
@@ -84,6 +91,32 @@ namespace Welririx.Core.Data
 		}
 	}
 
+	/// <summary>Criteria in brackets, joined by AND or OR.</summary>
+	public class IDOpNestCollection : DBOperative
+	{
+		readonly DBOperativeCollection criteria;
+		readonly Concatinator join;
+
+		public IDOpNestCollection(DBOperativeCollection criteria, Concatinator join, Concatinator next)
+		{
+			this.criteria = criteria;
+			this.join = join;
+		}
+
+		internal override string ToSql(QueryContext query)
+		{
+			return "(" + string.Join(join == Concatinator.Or ? " OR " : " AND ", criteria.Select(o => "(" + o.ToSql(query) + ")")) + ")";
+		}
+	}
+
+	/// <summary>A criterion written as SQL.</summary>
+	public class IDOpFreeForm : DBOperative
+	{
+		readonly string sql;
+		public IDOpFreeForm(string sql) { this.sql = sql; }
+		internal override string ToSql(QueryContext query) { return sql; }
+	}
+
 	/// <summary>Criteria joined by AND; Add&lt;T&gt; takes a predicate on a component interface reached from the query's class.</summary>
 	public class DBOperativeCollection : List<DBOperative>
 	{
@@ -147,9 +180,19 @@ namespace Welririx.Core.Data
 				return left + QueryContext.Sql(ops[binary.NodeType]) + query.Parameter(right);
 			}
 			MemberExpression member = e as MemberExpression;
-			if (member != null && member.Expression == parameter)
-				return query.ColumnOnPath(path, member.Member.Name);
+			string steps = member == null ? null : Steps(member.Expression);
+			if (steps != null)
+				return query.ColumnOnPath(path + (path.Length > 0 && steps.Length > 0 ? "." : "") + steps, member.Member.Name);
 			throw new NotSupportedException("Predicate part not supported: " + e);
+		}
+
+		/// <summary>The reference path from the parameter to the expression; null when it does not start at the parameter.</summary>
+		string Steps(Expression e)
+		{
+			if (e == parameter) return "";
+			MemberExpression member = e as MemberExpression;
+			string steps = member == null ? null : Steps(member.Expression);
+			return steps == null ? null : steps + (steps.Length > 0 ? "." : "") + member.Member.Name;
 		}
 
 		static object Value(Expression e)
@@ -245,16 +288,22 @@ namespace Welririx.Core.Data
 			{
 				ComponentMap map = ComponentMap.For(type);
 				ReferenceAttribute reference = map.ReferenceOf(step);
-				if (reference == null) throw new ArgumentException(type.Name + " has no reference " + step);
+				ChildrenAttribute children = map.ChildrenOf(step);
+				if (reference == null && children == null) throw new ArgumentException(type.Name + " has no reference " + step);
 				prefix += "." + step;
-				Type next = HostSettings.FindType(reference.Moniker);
+				Type next = HostSettings.FindType(reference != null ? reference.Moniker : children.Moniker);
 				string nextAlias;
 				if (!aliases.TryGetValue(prefix, out nextAlias))
 				{
 					nextAlias = NewAlias();
 					aliases[prefix] = nextAlias;
 					ComponentMap nextMap = ComponentMap.For(next);
-					joins.Add(" LEFT JOIN " + nextMap.Table + " " + nextAlias + " ON " + alias + "." + reference.Column + " = " + nextAlias + "." + nextMap.KeyColumn.Name);
+					Type parent = type;
+					if (reference != null)
+						joins.Add(" LEFT JOIN " + nextMap.Table + " " + nextAlias + " ON " + alias + "." + reference.Column + " = " + nextAlias + "." + nextMap.KeyColumn.Name);
+					else
+						joins.Add(" LEFT JOIN " + nextMap.Table + " " + nextAlias + " ON " + nextAlias + "." + nextMap.References.First(r => HostSettings.FindType(r.Value.Moniker) == parent).Value.Column
+							+ " = " + alias + "." + map.KeyColumn.Name);
 				}
 				type = next;
 				alias = nextAlias;
