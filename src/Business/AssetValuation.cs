@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using Welririx.Core;
 using Welririx.Core.Business;
 
@@ -48,6 +49,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		decimal AccumulatedDepreciation { get; set; }
 		decimal ProfitLoss { get; set; }
 		decimal WrittenDownValue { get; set; }
+		decimal CapitalExpense { get; set; }
 		DateTime ValuationDate { get; set; }
 		DateTime DisposalDate { get; set; }
 		decimal DisposalValue { get; set; }
@@ -58,6 +60,28 @@ namespace Welririx.AssetManagement.AssetValuation
 		Welririx.Resources.IBudgetNumber DisposalBudgetKey { get; set; }
 		Result CalculateDepreciationsAndUpdate();
 		Result RemoveFromValuationGroups();
+		Result GetAssociatedValuationGroups(out DataSet groups);
+		Result Clear();
+	}
+	#endregion
+
+	#region IAssetValuationCollection
+	public interface IAssetValuationCollection : System.Collections.IEnumerable
+	{
+		Result Load(Welririx.Core.Data.DBOperativeCollection criteria);
+	}
+	#endregion
+
+	#region AssetValuationCollection
+	/// <summary>
+	/// A list of valuations, such as the other valuations of an asset.
+	/// </summary>
+	public class AssetValuationCollection : ComponentCollection, IAssetValuationCollection
+	{
+		protected override string ItemMoniker
+		{
+			get { return "Welririx.AssetManagement.AssetValuation.AssetValuation"; }
+		}
 	}
 	#endregion
 
@@ -66,9 +90,11 @@ namespace Welririx.AssetManagement.AssetValuation
 	/// Component AssetValuation, stored in ASSVALUE.
 	/// </summary>
 	[Table("ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE")]
-	public class AssetValuation : BusinessComponent, IAssetValuation
+	public partial class AssetValuation : BusinessComponent, IAssetValuation
 	{
 		private IValuationDepreciationCollection m_ValuationDepreciations;
+		private ValuationRevenueCollection m_ValuationRevenues;
+		private RevaluationCollection m_Revaluations;
 
 		public AssetValuation()
 		{
@@ -168,6 +194,67 @@ namespace Welririx.AssetManagement.AssetValuation
 				return m_ValuationDepreciations;
 			}
 		}
+
+		/// <summary>The valuation's revenues, read when first used.</summary>
+		public ValuationRevenueCollection ValuationRevenues
+		{
+			get
+			{
+				if (m_ValuationRevenues == null)
+				{
+					m_ValuationRevenues = (ValuationRevenueCollection)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.ValuationRevenueCollection", CurrentUser);
+					m_ValuationRevenues.LoadByValuation(ValuationKey);
+				}
+				return m_ValuationRevenues;
+			}
+		}
+
+		/// <summary>The valuation's revaluations, read when first used.</summary>
+		public RevaluationCollection Revaluations
+		{
+			get
+			{
+				if (m_Revaluations == null)
+				{
+					m_Revaluations = (RevaluationCollection)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.RevaluationCollection", CurrentUser);
+					LoadRevaluations();
+				}
+				return m_Revaluations;
+			}
+		}
+
+		private Result LoadRevaluations()
+		{
+			Welririx.Core.Data.DBOperativeCollection criteria = new Welririx.Core.Data.DBOperativeCollection();
+			criteria.Add(new Welririx.Core.Data.IDOperativeByCommonID("AssetManagement.AssetValuation", "Revaluation.Valuation", Welririx.Core.Data.ComparisonOperator.Equal, ValuationKey));
+			return m_Revaluations.Load(criteria);
+		}
+		#endregion
+
+		#region LoadByKey
+		/// <summary>
+		/// Loads the valuation; its depreciations, revenues and revaluations already read are read again in place.
+		/// </summary>
+		public override Result LoadByKey()
+		{
+			Result result = base.LoadByKey();
+			if (result.IsSuccess && !result.IsNoDataFound)
+			{
+				if (m_ValuationDepreciations != null)
+				{
+					result += ((ValuationDepreciationCollection)m_ValuationDepreciations).LoadByValuation(ValuationKey);
+				}
+				if (m_ValuationRevenues != null)
+				{
+					result += m_ValuationRevenues.LoadByValuation(ValuationKey);
+				}
+				if (m_Revaluations != null && LoadRevaluations().HasFailed)
+				{
+					result += new Result(this, 1, ResultSeverity.Error, "The revaluations could not be read", null);
+				}
+			}
+			return result;
+		}
 		#endregion
 
 		#region Add
@@ -256,6 +343,30 @@ namespace Welririx.AssetManagement.AssetValuation
 				result += Update(run.AssetValuationRunNumberKey);
 			}
 			return result;
+		}
+		#endregion
+
+		#region GetAssociatedValuationGroups
+		/// <summary>
+		/// The groups that hold the other valuations of the same asset, with the valuation each holds.
+		/// </summary>
+		public Result GetAssociatedValuationGroups(out DataSet groups)
+		{
+			groups = new DataSet();
+			try
+			{
+				groups.Tables.Add(GetProvider().Query("SELECT g.GROUPKEY AS \"gcAssociatedGroupKey\", g.GROUPID AS \"gcAssociatedGroupID\", g.DESCRIPTION AS \"gcAssociatedGroupDescription\", v.ASSVALKEY AS \"gcAssociatedValuation\""
+					+ " FROM ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE v"
+					+ " JOIN ASSETMANAGEMENT_ASSETVALUATION.ASSVALGRPASSVALUE i ON i.ASSVALKEY = v.ASSVALKEY"
+					+ " JOIN ASSETMANAGEMENT_ASSETVALUATION.ASSVALGROUP g ON g.GROUPKEY = i.GROUPKEY"
+					+ " WHERE v.ASSETKEY = @asset AND v.ASSVALKEY <> @key ORDER BY g.GROUPID, v.ASSVALKEY",
+					new Dictionary<string, object> { { "asset", Asset.AssetKey }, { "key", ValuationKey } }));
+				return Result.Success;
+			}
+			catch (Exception ex)
+			{
+				return new Result(this, 1, ResultSeverity.SystemError, null, ex);
+			}
 		}
 		#endregion
 

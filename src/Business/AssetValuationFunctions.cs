@@ -15,7 +15,7 @@ namespace Welririx.AssetManagement.AssetValuation
 	/// What a depreciation calculation carries from one period to the next.
 	/// </summary>
 	[Serializable]
-	public class AssetValuationCalculationParameters
+	public partial class AssetValuationCalculationParameters
 	{
 		/// <summary>"Y" when the calculation stops at the to-be-sold date.</summary>
 		public string IsDepreciationHeldForSale { get; set; }
@@ -85,7 +85,7 @@ namespace Welririx.AssetManagement.AssetValuation
 	/// The module's shared rules: validation, valuation runs, valuation values, accounting periods and
 	/// depreciation.
 	/// </summary>
-	public class AssetValuationFunctions
+	public partial class AssetValuationFunctions
 	{
 		public AssetValuationFunctions(User user)
 		{
@@ -105,7 +105,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		public WorkOrderCostFunctions WOCost { get; private set; }
 
 		#region Validation
-		public class ValidationFunctions
+		public partial class ValidationFunctions
 		{
 			private readonly User m_User;
 
@@ -315,7 +315,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		#endregion
 
 		#region AssetValuation
-		public class ValuationFunctions
+		public partial class ValuationFunctions
 		{
 			/// <summary>
 			/// Gives the valuation the values a depreciation calculation ended with.
@@ -421,7 +421,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		#endregion
 
 		#region Depreciation
-		public class DepreciationFunctions
+		public partial class DepreciationFunctions
 		{
 			private readonly User m_User;
 

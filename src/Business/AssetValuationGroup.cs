@@ -58,6 +58,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		/// The group's items in component order: read from the database when first used after a load or
 		/// an update, else kept in memory until the group is added.
 		/// </summary>
+		[Children("Welririx.AssetManagement.AssetValuation.AssetValuationGroupItem")]
 		public IAssetValuationGroupItemCollection AssetValuationGroupAssetValuations
 		{
 			get
@@ -175,6 +176,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		IAssetValuationGroup AssetValuationGroup { get; set; }
 		IAssetValuation AssetValuation { get; set; }
 		int ComponentOrder { get; set; }
+		Result Load(Welririx.Core.Data.DBOperativeCollection criteria);
 	}
 	#endregion
 
@@ -239,6 +241,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		object this[int index] { get; }
 		System.Collections.IList List { get; }
 		void Add(IComponent group);
+		Result Load(Welririx.Core.Data.DBOperativeCollection criteria);
 	}
 	#endregion
 

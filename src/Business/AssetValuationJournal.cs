@@ -20,7 +20,9 @@ namespace Welririx.AssetManagement.AssetValuation
 		Revaluations = 6,
 		Capitaladditions = 7,
 		InitialCost = 8,
-		InitialCostChange = 9
+		InitialCostChange = 9,
+		/// <summary>The viewer's save writes a change of initial cost under this name.</summary>
+		Revalued = InitialCostChange
 	}
 	#endregion
 

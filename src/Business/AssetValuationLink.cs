@@ -16,6 +16,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		ICapacity Capacity { get; set; }
 		DateTime FromDate { get; set; }
 		DateTime ToDate { get; set; }
+		Result Clear();
 	}
 	#endregion
 
@@ -43,12 +44,59 @@ namespace Welririx.AssetManagement.AssetValuation
 
 		[Column("TODATE")]
 		public DateTime ToDate { get; set; }
+
+		#region Add, Update
+		/// <summary>The valuation whose key is missing or not stored.</summary>
+		public const long CodeValuationDoesNotExist = 323311180023481;
+		/// <summary>A valuation linked to itself.</summary>
+		public const long CodeInvalidLink = 323311180023999;
+		/// <summary>A from date after the to date.</summary>
+		public const long CodeLinkDatesInvalid = 323311180023998;
+
+		public override Result Add()
+		{
+			Result result = Check();
+			return result.IsSuccess ? base.Add() : result;
+		}
+
+		public override Result Update()
+		{
+			Result result = Check();
+			return result.IsSuccess ? base.Update() : result;
+		}
+
+		/// <summary>
+		/// Both valuations are stored and differ, and the dates, when both given, are in order.
+		/// </summary>
+		private Result Check()
+		{
+			foreach (IAssetValuation side in new[] { Valuation, LinkedValuation })
+			{
+				AssetValuation stored = new AssetValuation { CurrentUser = CurrentUser, ValuationKey = side.ValuationKey };
+				Result found = stored.CheckInDatabase();
+				if (found.HasFailed || found.IsNoDataFound)
+				{
+					return new Result(this, CodeValuationDoesNotExist, ResultSeverity.Error, "Valuation " + side.ValuationKey + " does not exist");
+				}
+			}
+			if (Valuation.ValuationKey == LinkedValuation.ValuationKey)
+			{
+				return new Result(this, CodeInvalidLink, ResultSeverity.Error, "A valuation cannot be linked to itself");
+			}
+			if (FromDate != NullDefault.DateTimeDefault && ToDate != NullDefault.DateTimeDefault && FromDate > ToDate)
+			{
+				return new Result(this, CodeLinkDatesInvalid, ResultSeverity.Error, "The from date is after the to date");
+			}
+			return Result.Success;
+		}
+		#endregion
 	}
 	#endregion
 
 	#region IAssetValuationLinkCollection
 	public interface IAssetValuationLinkCollection : System.Collections.IEnumerable
 	{
+		Result Load(Welririx.Core.Data.DBOperativeCollection criteria);
 		int Count { get; }
 		object NewChild();
 		Result FindByKey(int key, ref IAssetValuationLink link);

@@ -156,7 +156,7 @@ namespace Welririx.AssetManagement.AssetValuation
 	/// <summary>
 	/// Depreciations of a valuation.
 	/// </summary>
-	public class ValuationDepreciationCollection : ComponentCollection, IValuationDepreciationCollection
+	public partial class ValuationDepreciationCollection : ComponentCollection, IValuationDepreciationCollection
 	{
 		protected override string ItemMoniker
 		{

@@ -75,4 +75,24 @@ namespace Welririx.AssetManagement.AssetValuation
 		#endregion
 	}
 	#endregion
+
+	#region IValuationHistoryCollection
+	public interface IValuationHistoryCollection : System.Collections.IEnumerable
+	{
+		Result Load(Welririx.Core.Data.DBOperativeCollection criteria);
+	}
+	#endregion
+
+	#region ValuationHistoryCollection
+	/// <summary>
+	/// The history rows of a valuation.
+	/// </summary>
+	public class ValuationHistoryCollection : ComponentCollection, IValuationHistoryCollection
+	{
+		protected override string ItemMoniker
+		{
+			get { return "Welririx.AssetManagement.AssetValuation.ValuationHistory"; }
+		}
+	}
+	#endregion
 }
