@@ -7,7 +7,6 @@ using System.Xml;
 
 using Welririx.Core;
 using Welririx.Core.AccessControl;
-using Welririx.Core.PropertyAccessor;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
 
@@ -18,7 +17,6 @@ using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.AssetManagement.AssetValuationServices;
-using Welririx.AssetManagement.BatchProcessing;
 using Welririx.WorkManagement;
 
 namespace Welririx.AssetManagement.AssetValuation
@@ -162,7 +160,7 @@ namespace Welririx.AssetManagement.AssetValuation
 
                         bool finTabEnabled = false;
                         XmlDocument xmlConfig = null;
-                        result += XmlUtils.LoadXMLDomFromFile(ServerApplication.Path + CONFIGFILENAME, ref xmlConfig);
+                        result += XmlUtils.LoadXMLDomFromFile(ServerApplication.Path + CONFIGFILENAME, out xmlConfig);
                         if (result.IsSuccess)
                         {
                             XmlNode finNode = xmlConfig.SelectSingleNode("//INFOVIEWER/FINANCIALSTABPANE");                            
@@ -588,7 +586,7 @@ namespace Welririx.AssetManagement.AssetValuation
                             GridColumn newColumn = new GridColumn();
                             newColumn.DisplayName = wsColumn.DisplayName;
                             newColumn.ID = wsColumn.ID;
-                            newColumn.DataType = wsColumn.DataType;
+                            newColumn.DataType = wsColumn.DataType.ToString();
 
                             if (grid != null)
                             {
@@ -725,6 +723,7 @@ namespace Welririx.AssetManagement.AssetValuation
                 //Refresh all the tab grid.
                 if (AssetValuationLinkGrid != null)
                 {
+                    result += AssetValuationLinkGrid.ClearData();
                     result += AssetValuationLinkGrid.AddData(dtLinkedAssetVals, false);
                     result += AssetValuationLinkGrid.Refresh(true);
                 }
@@ -787,6 +786,7 @@ namespace Welririx.AssetManagement.AssetValuation
                 if (AssostiatedValuationGroups != null)
                 {
                     result += oCurrentValuation.GetAssociatedValuationGroups(out dsAssociatedVal);                   
+                    AssostiatedValuationGroups.ClearData();
                     AssostiatedValuationGroups.AddData(dsAssociatedVal.Tables[0], false);
                 }
             }
@@ -818,12 +818,12 @@ namespace Welririx.AssetManagement.AssetValuation
 
             result += AddExpireFilter(ref subQueryLinkedFrom, familyName, "AssetValuationLink", "FromDate", "ToDate");
 
-            // The subqueries pick up currently active links in both directions. The NotIn filters
-            // leave out those valuations from the collection.
-            oLinkCollection.Add(new Welririx.Core.Data.IDOperativeByCommonID(familyName, "AssetValuation.ValuationKey", ComparisonOperator.NotIn, subQueryLinkedTo));
-            oLinkCollection.Add(new Welririx.Core.Data.IDOperativeByCommonID(familyName, "AssetValuation.ValuationKey", ComparisonOperator.NotIn, subQueryLinkedFrom));
+            // The subqueries pick up currently active links in both directions. The In filters,
+            // joined by Or, list the valuations linked to this one either way.
+            oLinkCollection.Add(new Welririx.Core.Data.IDOperativeByCommonID(familyName, "AssetValuation.ValuationKey", ComparisonOperator.In, subQueryLinkedTo));
+            oLinkCollection.Add(new Welririx.Core.Data.IDOperativeByCommonID(familyName, "AssetValuation.ValuationKey", ComparisonOperator.In, subQueryLinkedFrom));
 
-            dboBase.Add(new Welririx.Core.Data.IDOpNestCollection(oLinkCollection, Concatinator.And, Concatinator.None));
+            dboBase.Add(new Welririx.Core.Data.IDOpNestCollection(oLinkCollection, Concatinator.Or, Concatinator.None));
 
             result += oLinkedValuations.Load(dboBase);
 
@@ -847,8 +847,8 @@ namespace Welririx.AssetManagement.AssetValuation
             dboFrom.Add(new Welririx.Core.Data.IDOperativeByCommonID(family, tableName + "." + fromDate, (ComparisonOperator)12, (string)null));
             dboTo.Add(new Welririx.Core.Data.IDOperativeByCommonID(family, tableName + "." + toDate, ComparisonOperator.GreaterEqual, Welririx.Core.ServerApplication.GetDateToday()));
             dboTo.Add(new Welririx.Core.Data.IDOperativeByCommonID(family, tableName + "." + toDate, (ComparisonOperator)12, (string)null));
-            subQuery.AddWhere(new Welririx.Core.Data.IDOpNestCollection(dboFrom, Concatinator.And, Concatinator.None));
-            subQuery.AddWhere(new Welririx.Core.Data.IDOpNestCollection(dboTo, Concatinator.And, Concatinator.None));
+            subQuery.AddWhere(new Welririx.Core.Data.IDOpNestCollection(dboFrom, Concatinator.Or, Concatinator.None));
+            subQuery.AddWhere(new Welririx.Core.Data.IDOpNestCollection(dboTo, Concatinator.Or, Concatinator.None));
             return result;
         }
 
@@ -2054,7 +2054,7 @@ namespace Welririx.AssetManagement.AssetValuation
         private DataTable GetExpenditure(AssetValuation oAssetValuation)
         {
             DataTable dtExpenditure = new DataTable();
-            dtExpenditure.Columns.Add("gcWorkNum", typeof(int));
+            dtExpenditure.Columns.Add("gcWorkNum", typeof(string));
             dtExpenditure.Columns.Add("gcCompDate", typeof(DateTime));
             dtExpenditure.Columns.Add("gcMainDesc", typeof(string));
             dtExpenditure.Columns.Add("gcWOComments", typeof(string));

@@ -36,7 +36,7 @@
 	<wx:SearchRange id="SearchRangeValuedDateTime" runat="server" Caption="Valued (from..to)" Bind="AssetValuation.ValuationDate" DataType="Date" />
 	<wx:SearchRange id="SearchRangeHeldForSale" runat="server" Caption="Held for sale (from..to)" Bind="AssetValuation.ToBeSoldDate" DataType="Date" />
 	<wx:Grid id="GDAssetValuations" runat="server" KeyField="AssetValuation.ValuationKey" DoubleClickRule="OnDoubleClickGridItem">
-		<wx:GridColumn id="gcValuationKey" runat="server" Caption="Valuation" Bind="AssetValuation.ValuationKey" />
+		<wx:GridColumn id="gcValuationKey" runat="server" Caption="Valuation" Bind="AssetValuation.ValuationKey" LinkRule="OpenInfoViewer" />
 		<wx:GridColumn id="gcAssetType" runat="server" Caption="Asset type" Bind="AssetValuation.AssetType.Description" />
 		<wx:GridColumn id="gcAsset" runat="server" Caption="Asset" Bind="AssetValuation.Asset.AssetID" />
 		<wx:GridColumn id="gcBookID" runat="server" Caption="Book" Bind="AssetValuation.BookID.Code" />
