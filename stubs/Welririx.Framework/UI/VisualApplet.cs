@@ -196,10 +196,12 @@ namespace Welririx.UI.Web
 			return control == null ? null : control.Value;
 		}
 
-		/// <summary>The value of the first control whose ID contains the name ("grid!column" names a grid cell); "" when none.</summary>
+		/// <summary>The value of the first control whose ID contains the name ("grid!column" names a grid cell), "" when it has
+		/// none; null when no control has such an ID.</summary>
 		public object GetControlValueContaining(string name)
 		{
-			return Host.GetControlValue(this, Host.ControlIdContaining(this, name)) ?? "";
+			string id = Host.ControlIdContaining(this, name);
+			return id == null ? null : Host.GetControlValue(this, id) ?? "";
 		}
 
 		public T GetControlValueContaining<T>(string name)
@@ -357,7 +359,7 @@ namespace Welririx.UI.Web
 		public Result InitInfoViewer(object key, string bindId)
 		{
 			SaveStateValue("InfoViewerKey", key);
-			SaveStateValue("InfoViewerBind", bindId);
+			SaveStateValue("InfoViewerComponentName", bindId);
 			return Result.Success;
 		}
 
@@ -374,13 +376,13 @@ namespace Welririx.UI.Web
 
 		object NeighbourKey(bool forward)
 		{
-			BusinessComponent component = CompList.GetByID((string)GetStateValue("InfoViewerBind")) as BusinessComponent;
+			BusinessComponent component = CompList.GetByID((string)GetStateValue("InfoViewerComponentName")) as BusinessComponent;
 			return (component == null ? null : component.NeighbourKey(forward)) ?? "";
 		}
 
 		Result Move(bool forward)
 		{
-			BusinessComponent component = CompList.GetByID((string)GetStateValue("InfoViewerBind")) as BusinessComponent;
+			BusinessComponent component = CompList.GetByID((string)GetStateValue("InfoViewerComponentName")) as BusinessComponent;
 			return component == null ? Result.NoDataFound : component.LoadNeighbour(forward);
 		}
 
