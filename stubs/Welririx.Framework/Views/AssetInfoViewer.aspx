@@ -1,3 +1,4 @@
+<%-- Stand-in view of the asset register's asset info viewer (not the real one). --%>
 <%@ Page language="c#" Inherits="Welririx.AssetManagement.AssetInfoViewerPage" %>
 <wx:GroupBox id="gbAsset" runat="server" Text="Asset">
 	<wx:EditBox id="ebAssetKey" runat="server" Caption="Asset" Bind="Asset.AssetKey" Enabled="false" />

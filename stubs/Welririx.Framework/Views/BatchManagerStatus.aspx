@@ -1,3 +1,4 @@
+<%-- Stand-in view of the batch manager's task status (not the real one). --%>
 <%@ Page language="c#" Inherits="Welririx.UI.Web.Controls.Page" %>
 <wx:GroupBox id="gbTask" runat="server" Text="Batch task">
 	<wx:EditBox id="ebTaskKey" runat="server" Caption="Task" Bind="Schedule.Task.TaskKey" Enabled="false" />

@@ -1,3 +1,4 @@
+<%-- Stand-in view of the framework's generic search window (not the real one). --%>
 <%@ Control language="c#" Inherits="Welririx.Search.GenericSearchControl" %>
 <wx:NavigationBar id="NavigationBar1" runat="server">
 	<wx:Button id="btnSearch" runat="server" Text="Search" Rule="Search" />

@@ -1,3 +1,4 @@
+<%-- Stand-in view of event maintenance's code editor (not the real one). --%>
 <%@ Page language="c#" Inherits="Welririx.EventMaintenance.CodeEventPage" %>
 <wx:NavigationBar id="NavigationBar1" runat="server">
 	<wx:Button id="btnSave" runat="server" Text="Save" Rule="Save" />
