@@ -1,7 +1,7 @@
 <%@ Page language="c#" Inherits="Welririx.AssetManagement.AssetValuation.AssetValuationGroupViewer" %>
 <wx:NavigationBar id="NBAssetValuationGroupViewer" runat="server">
-	<wx:Button id="btnPrevious" runat="server" Text="Previous" Rule="InfoPreviousButtonClicked" />
-	<wx:Button id="btnNext" runat="server" Text="Next" Rule="InfoNextButtonClicked" />
+	<wx:Button id="btnPrevious" runat="server" Text="Previous" Rule="InfoPrevious" />
+	<wx:Button id="btnNext" runat="server" Text="Next" Rule="InfoNext" />
 	<wx:Button id="btnSave" runat="server" Text="Save" Rule="UpdateRule" />
 	<wx:Button id="btnAddValuations" runat="server" Text="Add valuations" Rule="AssetLookupPopup" />
 	<wx:Button id="btnDeleteValuations" runat="server" Text="Remove valuations" Rule="DeleteAssetValuationsRule" />
