@@ -42,6 +42,17 @@ namespace AssetValuation.Tests
 			return ((Welririx.UI.Web.Controls.ControlBase)Host.Top.View.Find(id)).Text;
 		}
 
+		/// <summary>The module's config names the ledger stand-in the scripts started (WELRIRIX_LEDGER_PORT).</summary>
+		protected static void LedgerAtScriptPort()
+		{
+			string config = ServerApplication.Path + "/AssetValuation.config";
+			System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+			doc.Load(config);
+			foreach (System.Xml.XmlElement node in doc.SelectNodes("//POSTJOURNALS | //FINANCIALSTABPANE"))
+				node.SetAttribute("URL", "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("WELRIRIX_LEDGER_PORT") ?? "55480") + "/assetvaluation.asmx");
+			doc.Save(config);
+		}
+
 		public void Dispose() { Host.Dispose(); }
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Xml;
 using Welririx.UI.Web.Controls;
 using Xunit;
 
@@ -18,12 +17,7 @@ namespace AssetValuation.Tests
 			Sql("INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSVALBOOK VALUES ('B1', 'Main book', 3, 3)");
 			Sql(@"INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE (ASSETTYPE, ASSETKEY, BOOKCODE, DEPRECTYPE, EXPLIFE, DEPRECRATE, ACQDATE, INITCOST, WRITEDNVAL)
 				VALUES (200, 3, 'B1', 1, 10, NULL, '2022-01-01', 10000, 10000), (200, 3, 'B1', 3, NULL, 20, '2022-01-01', 8000, 8000), (200, 4, 'B1', 1, 10, NULL, '2022-01-01', 5000, 5000)");
-			string config = Welririx.Core.ServerApplication.Path + "/AssetValuation.config";
-			XmlDocument doc = new XmlDocument();
-			doc.Load(config);
-			((XmlElement)doc.SelectSingleNode("//INFOVIEWER/FINANCIALSTABPANE")).SetAttribute("URL",
-				"http://127.0.0.1:" + (Environment.GetEnvironmentVariable("WELRIRIX_LEDGER_PORT") ?? "55480") + "/assetvaluation.asmx");
-			doc.Save(config);
+			LedgerAtScriptPort();
 		}
 
 		Grid Grid(string id) { return (Grid)Host.Top.View.Find(id); }

@@ -8,9 +8,10 @@ namespace AssetValuation.Tests
 		const string NS = "Welririx.AssetManagement.AssetValuation.";
 
 		/// <summary>Valuation 1 of book B1 in group 1, depreciated by 1000 (straight line) under depreciation run 1;
-		/// the sample formulas 1 ('6100-' + book) and 2 ('1900-' + book) set up for straight-line depreciation.</summary>
+		/// the sample formulas 1 ('6100-' + book) and 2 ('1900-' + book) set up for straight-line depreciation; the ledger at the scripts' port.</summary>
 		public JournalTests()
 		{
+			LedgerAtScriptPort();
 			Sql("DELETE FROM LEDGER.POSTING");
 			Sql("INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSVALBOOK VALUES ('B1', 'Main book', 3, 3)");
 			Sql(@"INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE (ASSETTYPE, ASSETKEY, BOOKCODE, DEPRECTYPE, EXPLIFE, ACQDATE, INITCOST, WRITEDNVAL)
