@@ -1173,7 +1173,7 @@ namespace Welririx.AssetManagement.AssetValuation
                             // setup AssetValuationRun
                             AssetValuationGroupItem oGroupItem = (AssetValuationGroupItem)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationGroupItem");
                             DBOperativeCollection dboWhere2 = new DBOperativeCollection();
-                            dboWhere2.Add(new IDOperativeByCommonID("AssetManagement.AssetValuation", "AssetValuationGroupItem.ASSETVALUATION", ComparisonOperator.Equal, oDisposeValuation.ValuationKey));
+                            dboWhere2.Add(new IDOperativeByCommonID("AssetManagement.AssetValuation", "AssetValuationGroupItem.AssetValuation", ComparisonOperator.Equal, oDisposeValuation.ValuationKey));
                             oGroupItem.Load(dboWhere2);
                             IAssetValuationGroup oAssetValuationGroup = oGroupItem.AssetValuationGroup;
                             functions = new AssetValuationFunctions(this.CurrentUser);
@@ -1364,7 +1364,7 @@ namespace Welririx.AssetManagement.AssetValuation
                             result = oAsset.LoadByKey();
                             if (result.IsSuccess && !result.IsNoDataFound)
                             {
-                                DateTime expireTime = (DateTime)oAsset.GetProperty("ExpireDate");
+                                DateTime expireTime = (DateTime)(oAsset.GetProperty("ExpireDate") ?? NullDefault.DateTimeDefault);
                                 // The asset is expired only if it has no expire date yet. If it
                                 // already has one, a message box is shown whose Yes button calls
                                 // back into this method.

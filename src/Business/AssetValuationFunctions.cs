@@ -505,7 +505,11 @@ namespace Welririx.AssetManagement.AssetValuation
 						accumulated += amount;
 						IValuationDepreciation depreciation = (IValuationDepreciation)depreciations.NewChild();
 						depreciation.CalculatedThroughDate = through;
+						depreciation.EffectiveDate = config.EffectiveDate;
 						depreciation.DepreciationType = valuation.DepreciationType;
+						depreciation.DepreciationRate = rate;
+						depreciation.IsDisposalDateCalculation = parameters.IsDepreciationForDisposal;
+						depreciation.IsToBeSoldDateCalculation = parameters.IsDepreciationHeldForSale;
 						depreciation.RevaluedFinalCost = cost;
 						depreciation.CalculatedDepreciationAmount = amount;
 						depreciation.AccumulatedDepreciation = accumulated;

@@ -171,3 +171,23 @@ CREATE TABLE ASSETMANAGEMENT_ASSETVALUATION.ASSVALREVENUE (
 -- Run 1 stands for the initial costs: a new valuation's initial cost waits under it until a run journals it.
 INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSVALRUN (RUNKEY, STATUS) VALUES (1, 2);
 SELECT setval(pg_get_serial_sequence('ASSETMANAGEMENT_ASSETVALUATION.ASSVALRUN', 'runkey'), 1);
+
+-- What a recalculation reads of a depreciation: its effective date, rate and flags ("Y" or none).
+ALTER TABLE ASSETMANAGEMENT_ASSETVALUATION.ASSDEPRE ADD COLUMN EFFDATE date, ADD COLUMN DEPRECRATE numeric(9,4),
+	ADD COLUMN DISPCALC varchar(1), ADD COLUMN SOLDCALC varchar(1), ADD COLUMN REVALAPPLIED varchar(1);
+
+-- A valuation's movement in an accounting period: its written down value at the start and the end, and the
+-- period's depreciation, revaluation and capital amounts.
+CREATE TABLE ASSETMANAGEMENT_ASSETVALUATION.ASSVALMOVE (
+	MOVEKEY serial PRIMARY KEY,
+	ASSVALKEY integer NOT NULL REFERENCES ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE (ASSVALKEY),
+	FISCALYEAR integer,
+	PERIOD integer,
+	STARTDATE date,
+	ENDDATE date,
+	OPENWDV numeric(18,2),
+	DEPRECAMT numeric(18,2),
+	REVALAMT numeric(18,2),
+	CAPTLAMT numeric(18,2),
+	CLOSEWDV numeric(18,2)
+);

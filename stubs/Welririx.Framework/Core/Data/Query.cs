@@ -109,12 +109,12 @@ namespace Welririx.Core.Data
 		}
 	}
 
-	/// <summary>A criterion written as SQL.</summary>
+	/// <summary>A criterion written as SQL; the query's table named bare ("ASSDEPRE.RECLNO") is the query's own row.</summary>
 	public class IDOpFreeForm : DBOperative
 	{
 		readonly string sql;
 		public IDOpFreeForm(string sql) { this.sql = sql; }
-		internal override string ToSql(QueryContext query) { return sql; }
+		internal override string ToSql(QueryContext query) { return query.Qualify(sql); }
 	}
 
 	/// <summary>Criteria joined by AND; Add&lt;T&gt; takes a predicate on a component interface reached from the query's class.</summary>
@@ -229,6 +229,14 @@ namespace Welririx.Core.Data
 			QueryContext top = this;
 			while (top.outer != null) top = top.outer;
 			return "t" + (top.counter++);
+		}
+
+		/// <summary>The SQL with the root table's bare name as qualifier turned into the root's alias.</summary>
+		public string Qualify(string sql)
+		{
+			string table = ComponentMap.For(root).Table;
+			return System.Text.RegularExpressions.Regex.Replace(sql, @"(?<![\w.])" + table.Substring(table.LastIndexOf('.') + 1) + @"\.", rootAlias + ".",
+				System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 		}
 
 		public string From { get { return " FROM " + ComponentMap.For(root).Table + " " + rootAlias + string.Concat(joins); } }
