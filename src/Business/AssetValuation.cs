@@ -302,6 +302,38 @@ namespace Welririx.AssetManagement.AssetValuation
 		/// </summary>
 		public Result Update(int runNumberKey)
 		{
+			Result result = KeepHistory(runNumberKey);
+			if (result.IsSuccess)
+			{
+				RunNumberKey = runNumberKey;
+				result += base.Update();
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Stores a change made outside a run; its stored values from before are kept as a ValuationHistory row.
+		/// </summary>
+		public override Result Update()
+		{
+			Result result = KeepHistory(NullDefault.IntDefault);
+			if (result.IsSuccess)
+			{
+				result += base.Update();
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Stores values a rollback gave back from the history, keeping no history of them.
+		/// </summary>
+		internal Result UpdateRestored()
+		{
+			return base.Update();
+		}
+
+		private Result KeepHistory(int runNumberKey)
+		{
 			AssetValuation stored = new AssetValuation { CurrentUser = CurrentUser, ValuationKey = ValuationKey };
 			Result result = stored.LoadByKey();
 			if (result.IsSuccess && !result.IsNoDataFound)
@@ -309,11 +341,6 @@ namespace Welririx.AssetManagement.AssetValuation
 				ValuationHistory history = (ValuationHistory)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.ValuationHistory", CurrentUser);
 				history.Keep(stored, runNumberKey);
 				result = history.Add();
-			}
-			if (result.IsSuccess)
-			{
-				RunNumberKey = runNumberKey;
-				result += Update();
 			}
 			return result;
 		}

@@ -91,7 +91,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			valuation.DisposalDate = history.DisposalDate;
 			valuation.DisposalValue = history.DisposalValue;
 			valuation.ResidualLife = history.ResidualLife;
-			result += valuation.Update();
+			result += valuation.UpdateRestored();
 			return result;
 		}
 	}

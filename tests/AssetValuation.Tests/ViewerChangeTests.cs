@@ -46,6 +46,7 @@ namespace AssetValuation.Tests
 			ChangeCost("6000");
 			Assert.Equal(1, Count("ASSVALUE", "ASSVALKEY = 2 AND INITCOST = 6000 AND REVALAMT = 6000 AND WRITEDNVAL = 6000 AND RESIDLIFE = 12"));
 			Assert.Equal(1, Count("ASSVALJRNLDET", "ASSVALKEY = 2 AND RUNKEY = 1 AND AMOUNT = 1000"));
+			Assert.Equal(1, Count("ASSVALHIST", "ASSVALKEY = 2 AND RUNKEY IS NULL AND WRITEDNVAL = 5000"));
 		}
 
 		[Fact]
