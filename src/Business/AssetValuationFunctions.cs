@@ -259,6 +259,20 @@ namespace Welririx.AssetManagement.AssetValuation
 			public RunFunctions(User user) { m_User = user; }
 
 			/// <summary>
+			/// The run and the group a group task works on, each loaded by its key.
+			/// </summary>
+			internal Result LoadGroupRun(int runKey, int groupKey, out IAssetValuationRun run, out IAssetValuationGroup group)
+			{
+				run = (IAssetValuationRun)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationRun", m_User);
+				run.AssetValuationRunNumberKey = runKey;
+				Result result = run.LoadByKey();
+				group = (IAssetValuationGroup)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationGroup", m_User);
+				group.AssetValuationGroupKey = groupKey;
+				result += group.LoadByKey();
+				return result;
+			}
+
+			/// <summary>
 			/// A new, not yet added run of the type to the date, for the group (none for one valuation), started at start;
 			/// CompleteValuationRun marks its end.
 			/// </summary>

@@ -249,15 +249,7 @@ namespace Welririx.AssetManagement.AssetValuation
 				AssetValuation valuation = (AssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", history.CurrentUser);
 				valuation.ValuationKey = history.ValuationKey;
 				valuation.LoadByKey().Assert();
-				valuation.RunNumberKey = history.RunNumberKey;
-				valuation.RevaluedAmount = history.RevaluedAmount;
-				valuation.AccumulatedDepreciation = history.AccumulatedDepreciation;
-				valuation.WrittenDownValue = history.WrittenDownValue;
-				valuation.ProfitLoss = history.ProfitLoss;
-				valuation.ValuationDate = history.ValuationDate;
-				valuation.DisposalDate = history.DisposalDate;
-				valuation.DisposalValue = history.DisposalValue;
-				valuation.ResidualLife = history.ResidualLife;
+				history.GiveBack(valuation);
 				if (store)
 				{
 					valuation.Update().Assert();

@@ -82,15 +82,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			AssetValuation valuation = (AssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", user);
 			valuation.ValuationKey = history.ValuationKey;
 			Result result = valuation.LoadByKey();
-			valuation.RunNumberKey = history.RunNumberKey;
-			valuation.RevaluedAmount = history.RevaluedAmount;
-			valuation.AccumulatedDepreciation = history.AccumulatedDepreciation;
-			valuation.WrittenDownValue = history.WrittenDownValue;
-			valuation.ProfitLoss = history.ProfitLoss;
-			valuation.ValuationDate = history.ValuationDate;
-			valuation.DisposalDate = history.DisposalDate;
-			valuation.DisposalValue = history.DisposalValue;
-			valuation.ResidualLife = history.ResidualLife;
+			history.GiveBack(valuation);
 			result += valuation.UpdateRestored();
 			return result;
 		}

@@ -92,12 +92,9 @@ namespace Welririx.AssetManagement.AssetValuation
 		private Result DepreciateGroup(AssetDepreciationBatchConfig config)
 		{
 			AssetValuationFunctions functions = new AssetValuationFunctions(CurrentUser);
-			IAssetValuationRun run = (IAssetValuationRun)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationRun", CurrentUser);
-			run.AssetValuationRunNumberKey = config.AssetValuationRunKey;
-			Result result = run.LoadByKey();
-			IAssetValuationGroup group = (IAssetValuationGroup)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationGroup", CurrentUser);
-			group.AssetValuationGroupKey = config.SelectedAssetValuationGroupKey;
-			result += group.LoadByKey();
+			IAssetValuationRun run;
+			IAssetValuationGroup group;
+			Result result = functions.Run.LoadGroupRun(config.AssetValuationRunKey, config.SelectedAssetValuationGroupKey, out run, out group);
 			string[] books = (config.SelectedAssetValuationBookCodes ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 			int depreciations = 0, valuations = 0;
 			foreach (IAssetValuationGroupItem item in group.AssetValuationGroupAssetValuations)

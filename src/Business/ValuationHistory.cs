@@ -72,6 +72,22 @@ namespace Welririx.AssetManagement.AssetValuation
 			DisposalValue = stored.DisposalValue;
 			ResidualLife = stored.ResidualLife;
 		}
+
+		/// <summary>
+		/// Gives the valuation back the values kept: the reverse of Keep.
+		/// </summary>
+		public void GiveBack(AssetValuation valuation)
+		{
+			valuation.RunNumberKey = RunNumberKey;
+			valuation.RevaluedAmount = RevaluedAmount;
+			valuation.AccumulatedDepreciation = AccumulatedDepreciation;
+			valuation.WrittenDownValue = WrittenDownValue;
+			valuation.ProfitLoss = ProfitLoss;
+			valuation.ValuationDate = ValuationDate;
+			valuation.DisposalDate = DisposalDate;
+			valuation.DisposalValue = DisposalValue;
+			valuation.ResidualLife = ResidualLife;
+		}
 		#endregion
 	}
 	#endregion
