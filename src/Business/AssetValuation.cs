@@ -22,7 +22,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		Reducing = 4,
 		NoDepreciation = 5,
 		Custom = 6,
-		NetReducing = 7,
+		NetReducing = Diminish,
 		StraightRatePrewriteOff = 8,
 		NetReducingRatePrewriteOff = 9,
 		NetReducingRatePostWriteOff = 10

@@ -273,10 +273,6 @@ namespace Welririx.AssetManagement.AssetValuation
 			}
 
 			/// <summary>
-			/// A new, not yet added run of the type to the date, for the group (none for one valuation), started at start;
-			/// CompleteValuationRun marks its end.
-			/// </summary>
-			/// <summary>
 			/// A new depreciation run of the group to the date.
 			/// </summary>
 			public IAssetValuationRun StartValuationRun(DateTime runDate, IAssetValuationGroup group)
@@ -292,6 +288,10 @@ namespace Welririx.AssetManagement.AssetValuation
 				return StartValuationRun(runDate, group, runType, DateTime.Now, DateTime.Now);
 			}
 
+			/// <summary>
+			/// A new, not yet added run of the type to the date, for the group (none for one valuation), started at start;
+			/// CompleteValuationRun marks its end.
+			/// </summary>
 			public IAssetValuationRun StartValuationRun(DateTime runDate, IAssetValuationGroup group, AssValRunType runType, DateTime start, DateTime end)
 			{
 				IAssetValuationRun run = (IAssetValuationRun)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationRun", m_User);

@@ -8,7 +8,7 @@ using Welririx.Resources;
 namespace Welririx.AssetManagement.AssetValuation
 {
 	// What the info viewer's save path (DefaultUpdateRule, CompleteDefaultUpdateRule, RecalculateDepreciation,
-	// PerformDepreciationForDisposal) calls and nothing else does.
+	// PerformDepreciationForDisposal) calls.
 
 	#region AssetValuationTransactionType
 	/// <summary>

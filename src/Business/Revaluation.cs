@@ -141,16 +141,31 @@ namespace Welririx.AssetManagement.AssetValuation
 		}
 
 		/// <summary>
-		/// Stores the changed revaluation and revalues its valuation again; the same day rule as Add.
+		/// Stores the changed revaluation, and revalues its valuation again only when the values that the
+		/// revaluation applies have changed (not when only its journal run and date are stamped); the same day
+		/// rule as Add.
 		/// </summary>
 		public override Result Update()
 		{
 			Result result = CheckOncePerDay();
+			Revaluation stored = new Revaluation { CurrentUser = CurrentUser, AssetRevaluationKey = AssetRevaluationKey };
+			if (result.IsSuccess)
+			{
+				result += stored.LoadByKey();
+			}
 			if (result.IsSuccess)
 			{
 				result += base.Update();
 			}
-			return result.IsSuccess ? result + Revalue() : result;
+			return result.IsSuccess && !SameRevaluedValues(stored) ? result + Revalue() : result;
+		}
+
+		private bool SameRevaluedValues(Revaluation stored)
+		{
+			return stored.IsLoaded && stored.RevaluationMethod == RevaluationMethod && stored.ReplacementCost == ReplacementCost
+				&& stored.MarketValue == MarketValue && stored.AccumulatedDepreciation == AccumulatedDepreciation
+				&& stored.ValuatedDateTime.Date == ValuatedDateTime.Date && stored.NewExpectedLife == NewExpectedLife
+				&& stored.NewResidualValue == NewResidualValue && stored.NewDepreciationRate == NewDepreciationRate;
 		}
 
 		private Result CheckOncePerDay()

@@ -1,5 +1,5 @@
 // Stand-in for the ledger's asset valuation web service (another program, not rebuilt): it takes a run's journal rows
-// as posted into its own ledger table and answers an asset's posted rows. Hosted by xsp4 (scripts/ledger.sh).
+// as posted into its own ledger table and answers an asset's posted rows. Hosted by the stand-in's own web server (Program.cs), which scripts/ledger.sh starts.
 using System;
 using System.Configuration;
 using System.Data;

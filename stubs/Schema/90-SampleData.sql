@@ -1,4 +1,5 @@
--- A small sample of the stand-ins: the asset register (asset types, assets, an asset group, capacities) and event maintenance.
+-- A small sample of the stand-ins: the asset register (asset types, assets, an asset group, capacities), the batch server,
+-- finance periods, event maintenance, budget numbers, work orders, inspections and service requests.
 INSERT INTO ASSETMANAGEMENT.ASSETTYPE VALUES
 	(100, 'Roadway', 'Welririx.AssetManagement.Roadway.RoadwayAsset', true, 'ROADWAY'),
 	(200, 'Building', 'Welririx.AssetManagement.Buildings.Building', true, 'BUILDINGS');

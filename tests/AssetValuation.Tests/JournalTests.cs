@@ -73,6 +73,31 @@ namespace AssetValuation.Tests
 		}
 
 		[Fact]
+		public void ADiminishingValueDepreciationIsJournalledAsReducingBalance()
+		{
+			Sql("UPDATE ASSETMANAGEMENT_ASSETVALUATION.ASSDEPRE SET DEPRECTYPE = 3, DEPRECAMT = 3000");
+			Setup("Depreciation", "Reducing Balance", "'6200-' + BookID", "'1950-' + BookID");
+			Ok(Host.Rule("GenerateJournalEntry"));
+			Assert.Equal(1, Count("ASSVALJRNL", "TRANSTYPE = 3 AND DEBITCREDIT = 'D' AND BUDGETNO = '6200-B1' AND AMOUNT = 3000"));
+			Assert.Equal(1, Count("ASSVALJRNL", "TRANSTYPE = 3 AND DEBITCREDIT = 'C' AND BUDGETNO = '1950-B1' AND AMOUNT = -3000"));
+			Assert.Equal(2, Count("ASSVALJRNL"));
+		}
+
+		[Fact]
+		public void JournallingARevaluationLeavesTheValuationAlone()
+		{
+			Sql("INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSDEPRE (ASSVALKEY, DEPRECDATE, DEPRECAMT, ACCDEPREC, WRITEDNVAL, DEPRECTYPE) VALUES (1, '2022-06-29', 500, 0, 9500, 1)");
+			Sql("INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSREVAL (ASSVALKEY, RUNKEY, REVALMETHOD, REVALDATE, MARKETVAL) VALUES (1, 1, 1, '2022-06-30', 12000)");
+			Setup("Revaluations", "Accumulated Depreciation", "'6100-' + BookID", "'1900-' + BookID");
+			Setup("Revaluations", "Asset Cost", "'1900-' + BookID", "'6100-' + BookID");
+			Ok(Host.Rule("GenerateJournalEntry"));
+			Assert.Equal(1, Count("ASSVALJRNL", "TRANSTYPE = 6 AND AMOUNT = 3000"));
+			Assert.Equal(1, Count("ASSREVAL", "JRNLRUNKEY = 1 AND JOURNALDATE IS NOT NULL"));
+			Assert.Equal(1, Count("ASSVALUE", "WRITEDNVAL = 9000 AND REVALAMT IS NULL"));
+			Assert.Equal(0, Count("ASSVALHIST"));
+		}
+
+		[Fact]
 		public void PostSendsTheRunsJournalsToTheLedger()
 		{
 			Ok(Host.Rule("GenerateJournalEntry"));
