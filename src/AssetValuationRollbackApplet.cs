@@ -262,18 +262,19 @@ namespace Welririx.AssetManagement.AssetValuation
 				}
 				else
 				{
-					// DateTime.Parse throws on empty or unreadable input, so this check only
-					// catches a value that parses to DateTime.MinValue.
-					if (DateTime.Parse(GetControlValue("ebScheduledDate").ToString()) == DateTime.MinValue)
+					// An empty or unreadable date, or one that parses to DateTime.MinValue, gives
+					// the warning.
+					DateTime scheduledDate;
+					if (!DateTime.TryParse(Convert.ToString(GetControlValue("ebScheduledDate")), out scheduledDate) || scheduledDate == DateTime.MinValue)
 					{
 						res = new Result (21, ResultSeverity.Warning, "Invalid Scheduled Date");
 						return res;
 					}
-					TimeSchedule.StartingDate = DateTime.Parse(GetControlValue("ebScheduledDate").ToString());
+					TimeSchedule.StartingDate = scheduledDate;
 					TimeSchedule.ScheduleType = TimeScheduleType.MONTHLY;
 					schedule.TimeSchedule = TimeSchedule;			
 
-					TaskManagement.AddBatchProcess(batchProcessingServer,TimeSchedule, task, schedule);
+					res = TaskManagement.AddBatchProcess(batchProcessingServer,TimeSchedule, task, schedule);
 				}
 			}
 			// Reached after either branch; the commit page appears only when the result is still a

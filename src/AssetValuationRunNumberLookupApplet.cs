@@ -130,10 +130,10 @@ namespace Welririx.AssetManagement.AssetValuation
                     XmlDocument document = null;
                     //check out to see if config file exists during initial load 
 
-                    res += XmlUtils.LoadXMLDomFromFile(ServerApplication.Path + CONFIGFILENAME, out document);
+                    Result configResult = XmlUtils.LoadXMLDomFromFile(ServerApplication.Path + CONFIGFILENAME, out document);
                     // If the file cannot be loaded, the URL is never saved and the menu command
-                    // stays hidden, because result is still false.
-                    if (res.IsSuccess)
+                    // stays hidden, because result is still false; the applet loads all the same.
+                    if (configResult.IsSuccess)
                     {
                         XmlNode firstNode = document.SelectSingleNode("//RUN/POSTJOURNALS");
                         // Case-sensitive comparison: "true" or "TRUE" leave the command hidden. A
@@ -229,8 +229,8 @@ namespace Welririx.AssetManagement.AssetValuation
                             ((AccessUtils.HasRight(this, RightsConstants.AssetValuationDisposalsProcess))
                                 && ((oAssetValuationRun.RunType == AssValRunType.CompleteRundownDepreciation)
                                      || (oAssetValuationRun.RunType == AssValRunType.CompleteRundownDepreciationPartA)
-                                     || (oAssetValuationRun.RunType == AssValRunType.CompleteRundownDepreciationPartB)))
-                            || ((oAssetValuationRun.RunType == AssValRunType.Disposals) || (oAssetValuationRun.RunType == AssValRunType.DisposalDepreciation)))
+                                     || (oAssetValuationRun.RunType == AssValRunType.CompleteRundownDepreciationPartB)
+                                     || (oAssetValuationRun.RunType == AssValRunType.Disposals) || (oAssetValuationRun.RunType == AssValRunType.DisposalDepreciation))))
                     {
                         // check what run-number does what! because of the reversal we have to check for permission first
                         mAssetValuationFunctions = new AssetValuationFunctions(CurrentUser);
@@ -312,27 +312,36 @@ namespace Welririx.AssetManagement.AssetValuation
                         // rollback covers them all.
                         oAssetValuationJournal.GetProvider().BeginTransaction();
 
-                        // Each step runs only if the previous ones succeeded. The first failure
-                        // skips the rest and leads to the rollback below.
-                        if (result.IsSuccess)
+                        try
                         {
-                            result = GenerateJournalEntriesForInitialCost(oAssetValuationRun, oAssetValuationJournal);
+                            // Each step runs only if the previous ones succeeded. The first failure
+                            // skips the rest and leads to the rollback below.
+                            if (result.IsSuccess)
+                            {
+                                result = GenerateJournalEntriesForInitialCost(oAssetValuationRun, oAssetValuationJournal);
+                            }
+                            if (result.IsSuccess)
+                            {
+                                result = GenerateJournalEntriesForDepreciation(oAssetValuationRun, oAssetValuationJournal);
+                            }
+                            if (result.IsSuccess)
+                            {
+                                result = GenerateJournalEntriesForRevaluations(oAssetValuationRun, oAssetValuationJournal);
+                            }
+                            if (result.IsSuccess)
+                            {
+                                result = GenerateJournalEntriesForDisposals(oAssetValuationRun, oAssetValuationJournal);
+                            }
+                            if (result.IsSuccess)
+                            {
+                                result = GenerateJournalEntriesForWorkOrderCosts(oAssetValuationRun, oAssetValuationJournal);
+                            }
                         }
-                        if (result.IsSuccess)
+                        catch (Exception exc)
                         {
-                            result = GenerateJournalEntriesForDepreciation(oAssetValuationRun, oAssetValuationJournal);
-                        }
-                        if (result.IsSuccess)
-                        {
-                            result = GenerateJournalEntriesForRevaluations(oAssetValuationRun, oAssetValuationJournal);
-                        }
-                        if (result.IsSuccess)
-                        {
-                            result = GenerateJournalEntriesForDisposals(oAssetValuationRun, oAssetValuationJournal);
-                        }
-                        if (result.IsSuccess)
-                        {
-                            result = GenerateJournalEntriesForWorkOrderCosts(oAssetValuationRun, oAssetValuationJournal);
+                            // A generator that throws fails the run's journals, which the rollback
+                            // below undoes.
+                            result = new Result(21, ResultSeverity.Error, exc);
                         }
                         // The journal timestamp is set and the run updated on both the success and
                         // the failure path, before commit or rollback is chosen.
@@ -580,9 +589,13 @@ namespace Welririx.AssetManagement.AssetValuation
                     retVal = iAVJ.Add();
                 }
 
+                if (!retVal.IsSuccess)
+                {
+                    break;
+                }
+
                 // Setting JournalDate removes the row from the IsNull filter, so it is not
-                // journalled twice. The update runs even if the second Add failed, and its result
-                // replaces that failure.
+                // journalled twice.
                 oValuationDepreciation.JournalDate = dtRunEnd;
                 retVal = oValuationDepreciation.Update();
                 if (!retVal.IsSuccess)
@@ -639,6 +652,10 @@ namespace Welririx.AssetManagement.AssetValuation
                     iAVJ.DebitCredit = (iAVJ.Amount > 0) ? DebitCreditTransaction.c_DEBIT : DebitCreditTransaction.c_CREDIT;
                     iAVJ.BudgetNumber = strCreditBudgetNumber;
                     retVal = iAVJ.Add();
+                }
+                if (!retVal.IsSuccess)
+                {
+                    break;
                 }
 
                 oValuationDepreciation.JournalDate = dtRunEnd;
@@ -1076,7 +1093,11 @@ namespace Welririx.AssetManagement.AssetValuation
                         // the existing journals below. Its amount argument is whatever the shared
                         // journal object holds at this point.
                         retVal = GetBudgetNumber(oAssetValuation, AssetValuationJournalTranType.Capitaladditions, iAVJ.Amount, out strDebitBudgetNumber, out strCreditBudgetNumber);
-                    
+                        if (!retVal.IsSuccess)
+                        {
+                            break;
+                        }
+
                         //Check all the journal entries created for this workorder
                         DBOperativeCollection odbcColSelect = new DBOperativeCollection();
                         odbcColSelect.Add(new IDOperativeByCommonID("AssetManagement.AssetValuation", "AssetValuationJournal.ValuationKey",
@@ -1094,6 +1115,10 @@ namespace Welririx.AssetManagement.AssetValuation
                         // All earlier rows matching these filters are included in the total,
                         // including those of other runs.
                         retVal = ic.Load(null, odbcColSelect);
+                        if (!retVal.IsSuccess)
+                        {
+                            break;
+                        }
 
                         Decimal dTotalHasBeenPosted = 0;
                         foreach (IAssetValuationJournal oJournal in ic)
@@ -1130,8 +1155,16 @@ namespace Welririx.AssetManagement.AssetValuation
                                 iAVJ.BudgetNumber = strCreditBudgetNumber;
                                 retVal = iAVJ.Add();
                             }
+                            if (!retVal.IsSuccess)
+                            {
+                                break;
+                            }
                         }
                     }
+                }
+                if (!retVal.IsSuccess)
+                {
+                    break;
                 }
             }
 

@@ -59,6 +59,25 @@ namespace AssetValuation.Tests
 		}
 
 		[Fact]
+		public void AFailedCreditRowLeavesTheDepreciationUnjournalled()
+		{
+			Sql("UPDATE ASSETMANAGEMENT_ASSETVALUATION.ASSVALJRNLSETUP SET CRFORMULA = @p0", Formula("'1900-' + BookID + '-accumulated-depreciation-of-the-main-valuation-book'"));
+			Assert.True(Host.Rule("GenerateJournalEntry").HasFailed);
+			Assert.Equal(0, Count("ASSVALJRNL"));
+			Assert.Equal(0, Count("ASSDEPRE", "JOURNALDATE IS NOT NULL"));
+		}
+
+		[Fact]
+		public void AWorkOrderWithNoBudgetNumberFailsThoughAnotherValuationFollows()
+		{
+			Sql(@"INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE (ASSETTYPE, ASSETKEY, BOOKCODE, DEPRECTYPE, EXPLIFE, ACQDATE, INITCOST, WRITEDNVAL)
+				VALUES (200, 3, 'B1', 1, 10, '2022-01-01', 10000, 10000)");
+			Sql("INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSVALGRPASSVALUE (GROUPKEY, ASSVALKEY, COMPORDER) VALUES (1, 2, 0)");
+			Assert.True(Host.Rule("GenerateJournalEntry").HasFailed);
+			Assert.Equal(0, Count("ASSVALJRNL"));
+		}
+
+		[Fact]
 		public void ARevaluedDetailIsJournalledAsAChangeToInitialCost()
 		{
 			Sql("INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSVALJRNLDET (ASSVALKEY, RUNKEY, TRANSDATE, TRANSTYPE, AMOUNT) VALUES (1, 1, '2022-06-30', 9, 500)");

@@ -92,6 +92,14 @@ namespace AssetValuation.Tests
 			Ok(Host.Rule("Rollback"));
 			Assert.Contains(Host.Messages, m => m.Contains("You have no permission to roll back this valuation run."));
 			Assert.Equal("/AssetValuationRunNumberLookup.ascx", View);
+
+			// A disposal run asks for the disposals right too.
+			Sql("INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSVALRUN (RUNDATE, RUNTYPE, GROUPKEY, STATUS) VALUES ('2022-06-30', 1, 1, 2)");
+			Host.User.Rights = "AssetValuationCreateRevalDepreProcess";
+			SearchGroupRuns(2);
+			Ok(Host.Rule("Rollback"));
+			Assert.Contains(Host.Messages, m => m.Contains("You have no permission to roll back this valuation run."));
+			Assert.Equal("/AssetValuationRunNumberLookup.ascx", View);
 		}
 
 		[Fact]
