@@ -794,9 +794,10 @@ namespace Welririx.AssetManagement.AssetValuation
                             {
                                 DateTime scheduledDate = DateTime.Parse(GetControlValue("EBScheduledDate").ToString());
                                 // A missing scheduled date stops the deferred path before any run
-                                // is stamped or committed.
+                                // is stamped; the runs added above are rolled back.
                                 if (scheduledDate == DateTime.MinValue)
                                 {
+                                    cAssetValuationRunCollection.GetProvider().Rollback();
                                     IAssetValuation asvl = (IAssetValuation)this.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
                                     string sMessage = "";
                                     ServerApplication.Strings.LoadLocalString(ref sMessage, asvl, "AssetRevaluationApplet_BatchProcessing");
@@ -825,7 +826,7 @@ namespace Welririx.AssetManagement.AssetValuation
                                         schdl.TimeSchedule = schedule; // schedule for deferred run
 
                                         // Add Batch Process
-                                        TaskManagement.AddBatchProcess(server, schedule, task, schdl);
+                                        rslt = TaskManagement.AddBatchProcess(server, schedule, task, schdl);
                                     }
                                 }
                             }

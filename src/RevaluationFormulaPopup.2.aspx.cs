@@ -193,13 +193,13 @@ namespace Welririx.AssetManagement.AssetValuation
 			Result res = Result.Success;
 
 			// The casts throw if a key was never saved, so an InitView overload must have run
-			// first; the access IDs need one of the access-taking overloads or an earlier save.
+			// first; access IDs that no overload saved are 0.
 			string sEventOwner = (string) GetStateValue("owner");
 			string sEventName = (string) GetStateValue("event");
 			int eventKey = (int) GetStateValue("selIdent");
-			int nAddAccessCP = (int) GetStateValue("AddAccess");
-			int nUpdAccessCP= (int) GetStateValue("UpdAccess");
-			int nDelAccessCP = (int) GetStateValue("DelAccess");
+			int nAddAccessCP = Converter.CastToInt(GetStateValue("AddAccess"));
+			int nUpdAccessCP= Converter.CastToInt(GetStateValue("UpdAccess"));
+			int nDelAccessCP = Converter.CastToInt(GetStateValue("DelAccess"));
 
 			// The applet assumes its page is a RevaluationFormulaPopup; with any other page type
 			// popup is null and the grid calls below throw.
@@ -256,8 +256,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			GridState FormulaGridState = (GridState) GetControlValue("CalcGrid");
 
 			// call the code event applet to edit the event handler code
-			CallChildApplet("Welririx.EventMaintenance.CodeEventApplet", new EventDelegate(RefreshGrid), sEventOwner, sEventName, "component", "", methodName);
-			return Result.Success;
+			return CallChildApplet("Welririx.EventMaintenance.CodeEventApplet", new EventDelegate(RefreshGrid), sEventOwner, sEventName, "component", "", methodName);
 		}
 
 		public Result OnNewCalculation()
@@ -266,8 +265,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			string sEventName = (string) GetStateValue("event");
 						
 			// call the code event applet to load a new event handler code
-			CallChildApplet("Welririx.EventMaintenance.CodeEventApplet", new EventDelegate(RefreshGrid), sEventOwner, sEventName, "component");
-			return Result.Success;
+			return CallChildApplet("Welririx.EventMaintenance.CodeEventApplet", new EventDelegate(RefreshGrid), sEventOwner, sEventName, "component");
 		}
 
 		public Result OnNavSelect()
@@ -311,8 +309,8 @@ namespace Welririx.AssetManagement.AssetValuation
 		}
 
 		/// <summary>
-		/// Rebuilds the rows the same way InitialLoad does; rows are empty when the event fails to
-		/// load, and the AssociatedEvents.Load result is not checked.
+		/// Rebuilds the rows the same way InitialLoad does; rows are empty when the event or its
+		/// handlers fail to load, and that failure is returned.
 		/// </summary>
 		public Result RefreshGrid(params object[] parms)
 		{
@@ -336,7 +334,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			res = be.Load();
 			if (res.IsSuccess)
 			{
-				be.AssociatedEvents.Load();
+				res = be.AssociatedEvents.Load();
 				foreach (IEventHandler ev in be.AssociatedEvents)
 				{
 					DataRow row = dtCalcs.NewRow();

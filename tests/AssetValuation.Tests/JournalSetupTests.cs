@@ -122,6 +122,13 @@ namespace AssetValuation.Tests
 		}
 
 		[Fact]
+		public void TheFormulaGridsOpenWithoutAccessIDs()
+		{
+			Ok(Host.Open(NS + "RevaluationFormulaPopupApplet", NS + "AssetValuation", "RevaluationFormula"));
+			Assert.Single(((Grid)Host.Top.View.Find("CalcGrid")).State.Rows);
+		}
+
+		[Fact]
 		public void TheRevaluationFormulaPopupEditsAndDeletesFormulas()
 		{
 			Ok(Host.Open(NS + "RevaluationFormulaPopupApplet", true, NS + "AssetValuation", "RevaluationFormula", -1, "Formula Popup", 0, 0, 0));

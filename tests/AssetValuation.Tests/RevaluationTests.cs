@@ -73,6 +73,17 @@ namespace AssetValuation.Tests
 		}
 
 		[Fact]
+		public void ScheduledWithoutADateLeavesNoRun()
+		{
+			OpenGroupForm();
+			PickFormula();
+			Host.Set("RBAProcessingMethod", "1");
+			Assert.True(Host.Rule("SaveViaFormula").HasFailed);
+			Assert.False(Host.User.GetProvider().InTransaction);
+			Assert.Equal(0, Count("ASSVALRUN"));
+		}
+
+		[Fact]
 		public void SaveSingleAddsTheRevaluationWithARevaluationRun()
 		{
 			OpenSingle("2023-06-30");
