@@ -137,7 +137,10 @@ namespace Welririx.AssetManagement.AssetValuation
                 iAV.ValuationKey = ValuationKey;
                 result = iAV.LoadByKey();
             }
-            result = OpenWindow(PageUrl);
+            if (result.IsSuccess)
+            {
+                result += OpenWindow(PageUrl);
+            }
 
             return result;
         }
@@ -157,7 +160,10 @@ namespace Welririx.AssetManagement.AssetValuation
                 iAV.ValuationKey = ValuationKey;
                 result = iAV.LoadByKey();
             }
-            result = OpenWindow(PageUrl);
+            if (result.IsSuccess)
+            {
+                result += OpenWindow(PageUrl);
+            }
 
             return result;
         }
@@ -360,26 +366,27 @@ namespace Welririx.AssetManagement.AssetValuation
                             //start the run - in access this creates an actual Valuation run and access passes the key to the depreciations
                             IAssetValuationRun ovrDepreciation =
                                 avFuncs.Run.StartValuationRun(oAV.DisposalDate, null, AssValRunType.Disposal, DateTime.Now, DateTime.Now);
-                            // The result of this Add is overwritten by the first dep.Add() in the
-                            // loop. So a failed run insert is not caught here when at least one
-                            // depreciation follows.
+                            // A failed run insert adds no depreciations.
                             result = ovrDepreciation.Add();
 
-                            // Each depreciation is tied to the new valuation and the new run. The
-                            // first failure stops the loop and resets the count to zero.
-                            foreach (IValuationDepreciation dep in depreciations)
+                            if (result.IsSuccess)
                             {
-                                dep.Valuation = oAV;
-                                dep.AssetValuationRun = ovrDepreciation;
-
-                                result = dep.Add();
-                                if (!result.IsSuccess)
+                                // Each depreciation is tied to the new valuation and the new run. The
+                                // first failure stops the loop and resets the count to zero.
+                                foreach (IValuationDepreciation dep in depreciations)
                                 {
-                                    depCount = 0;
-                                    break;
-                                }
+                                    dep.Valuation = oAV;
+                                    dep.AssetValuationRun = ovrDepreciation;
 
-                                depCount++;
+                                    result = dep.Add();
+                                    if (!result.IsSuccess)
+                                    {
+                                        depCount = 0;
+                                        break;
+                                    }
+
+                                    depCount++;
+                                }
                             }
 
                             //commit vals
@@ -803,11 +810,11 @@ namespace Welririx.AssetManagement.AssetValuation
 
             //reset valuation key so that a new valuation is created
             IAssetValuation iAV = (IAssetValuation)CompList.GetByID(m_AssetValuation);
-            // The key is set to a fixed 1 to mark the record as new, so the values copied from the
-            // previous valuation are saved as a new valuation. The calculated depreciations,
-            // profit/loss and written-down value are cleared because they belonged to the old
-            // record.
-            iAV.ValuationKey = 1;
+            // The key is set to the no-value marker to mark the record as new, so the values copied
+            // from the previous valuation are saved as a new valuation. The calculated
+            // depreciations, profit/loss and written-down value are cleared because they belonged
+            // to the old record.
+            iAV.ValuationKey = NullDefault.IntDefault;
 
             //clear valuation deprecations
             iAV.ValuationDepreciations.Clear();

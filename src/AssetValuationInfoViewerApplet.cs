@@ -75,9 +75,8 @@ namespace Welririx.AssetManagement.AssetValuation
         {
             Result result = Result.Success;
 
-            // Only an integer key is stored in AssetValuationKey, which IsRevenueRecordExist uses
-            // to scope its duplicate check. A string key is parsed to load the record but is not
-            // stored there.
+            // The key, an integer or the string or array parsed below, is stored in
+            // AssetValuationKey, which IsRevenueRecordExist uses to scope its duplicate check.
             if (objKey is Int32)
             {
                 AssetValuationKey = Converter.CastToInt(objKey);
@@ -96,6 +95,7 @@ namespace Welririx.AssetManagement.AssetValuation
                 {
                     intKey = (int)objKey;
                 }
+                AssetValuationKey = intKey;
                 // Retrieve details for the valuation asset.
                 AssetValuation oAssetValuation = this.CompList.GetByID(m_ASSETVALUATION) as AssetValuation;
                 if (oAssetValuation != null)
@@ -1258,10 +1258,9 @@ namespace Welririx.AssetManagement.AssetValuation
                         else
                             result = oOrgValuation.Update(AssetValuationRun.AssetValuationRunNumberKey);
                     }
-                    // When the failure is a unique-constraint or record-exists code, the
-                    // transaction is rolled back and the raw error is swapped for a localized
-                    // message. Other failures are returned as they stand, and no rollback happens
-                    // here.
+                    // Any failure rolls the transaction back. When it is a unique-constraint or
+                    // record-exists code, the raw error is swapped for a localized message; other
+                    // failures are returned as they stand.
                     if (result.IsSuccess)
                     {
                         result = oOrgValuation.CommitTransaction();
@@ -1272,6 +1271,10 @@ namespace Welririx.AssetManagement.AssetValuation
                         string strMessage = base.LoadLocalString("AssetValuationRecordAlreadyExists");
 
                         result = new Result(m_CODE_ASSETVALUATION_ERROR, (ResultSeverity)64, strMessage);
+                    }
+                    else
+                    {
+                        result += oOrgValuation.RollBackTransaction();
                     }
                     // call further Asset Valuation Update to update Asset Movements
                     if (AddNewDepreciations && result.IsSuccess)

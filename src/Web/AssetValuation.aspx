@@ -29,7 +29,7 @@
 	<wx:HTMLComments id="HTMLCComments" runat="server" Caption="Comments" Bind="AssetValuation.Comments" />
 </wx:GroupArea>
 <wx:GroupArea id="GroupArea3" runat="server" Text="Current values">
-	<wx:EditBox id="EBValuationDate" runat="server" Caption="Valuation date" Bind="AssetValuation.ValuationDate" DataType="Date" />
+	<wx:EditBox id="EBValuationDate" runat="server" Caption="Valuation date" Bind="AssetValuation.ValuationDate" DataType="Date" Enabled="False" />
 	<wx:EditBox id="EBRevaluedAmount" runat="server" Caption="Revalued amount" Bind="AssetValuation.RevaluedAmount" DataType="Decimal" />
 	<wx:EditBox id="EBAccumulatedDepreciation" runat="server" Caption="Accumulated depreciation" Bind="AssetValuation.AccumulatedDepreciation" DataType="Decimal" />
 	<wx:EditBox id="EBCapitalExpense" runat="server" Caption="Capital expense" Bind="AssetValuation.CapitalExpense" DataType="Decimal" />

@@ -63,6 +63,14 @@ namespace AssetValuation.Tests
 			}
 			Assert.Contains("already has a revenue", Host.LastResult.Description);
 			Assert.Equal(1, Count("ASSVALREVENUE", "ASSVALKEY = 1 AND DESCRIPTION = 'Rent'"));
+
+			// The same with the viewer opened on the key as text
+			Ok(Host.Open(NS + "AssetValuationInfoViewerApplet", "1"));
+			Ok(Host.Rule("Rule_swpRevenue"));
+			Host.Set("GDAssetValuationInfoViewer_Revenue0!GDColDescription", "Rent");
+			Host.Set("GDAssetValuationInfoViewer_Revenue0!GDColChargeRate", "120");
+			Assert.Contains("already has a revenue", Host.Rule("AddGridRowsRule").Description);
+			Assert.Equal(1, Count("ASSVALREVENUE", "ASSVALKEY = 1 AND DESCRIPTION = 'Rent'"));
 		}
 
 		[Fact]

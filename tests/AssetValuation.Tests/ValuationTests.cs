@@ -104,6 +104,20 @@ namespace AssetValuation.Tests
 			Assert.Equal("", Value("EBAcquisitionDate"));
 		}
 
+		[Fact]
+		public void ADisposalFromPreviousValuesDepreciatesFromItsOwnAcquisition()
+		{
+			Sql(@"INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE (ASSETTYPE, ASSETKEY, BOOKCODE, DEPRECTYPE, ACQDATE, INITCOST, EXPLIFE, WRITEDNVAL)
+				VALUES (200, 4, 'B1', 1, '2021-01-01', 80000, 20, 80000)");
+			Sql("INSERT INTO ASSETMANAGEMENT_ASSETVALUATION.ASSDEPRE (ASSVALKEY, DEPRECDATE) VALUES (1, '2022-12-31')");
+			FillTownHall();
+			Ok(Host.Rule("OnSave"));
+			Ok(Host.Rule("CreateNewAssetValuationUsingPreviousValuesRule"));
+			Host.Set("EBDisposalDate", "2021-06-30");
+			Ok(Host.Rule("OnSave"));
+			Assert.Equal("/Depreciation/AssetDepreciationsConfirmApplet.aspx", View);
+		}
+
 		/// <summary>The Town Hall valuation stored, and the form open for the Depot with one link row being added.</summary>
 		void LinkRowToStoredValuation(string capacity, string from, string to)
 		{
