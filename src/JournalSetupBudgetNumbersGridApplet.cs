@@ -147,9 +147,10 @@ namespace Welririx.AssetManagement.AssetValuation
             string owner = (string)GetStateValue("owner");
             string evtName = (string)GetStateValue("event");
             int selectedIdent = (int)GetStateValue("selIdent");
-            int nAddAccess = (int)GetStateValue("AddAccess");
-            int nUpdAccess = (int)GetStateValue("UpdAccess");
-            int nDelAccess = (int)GetStateValue("DelAccess");
+            // Access IDs that no InitView overload saved are 0.
+            int nAddAccess = Converter.CastToInt(GetStateValue("AddAccess"));
+            int nUpdAccess = Converter.CastToInt(GetStateValue("UpdAccess"));
+            int nDelAccess = Converter.CastToInt(GetStateValue("DelAccess"));
             
             JournalSetupBudgetNumbersGrid pg = (Page as JournalSetupBudgetNumbersGrid);
             DataTable table = new DataTable();
@@ -251,8 +252,7 @@ namespace Welririx.AssetManagement.AssetValuation
             if (result.IsSuccess) 
             {
                 // Delete runs inside its own transaction. A failed result rolls back. An exception
-                // inside the try also rolls back and is not rethrown, so the result returned is
-                // whatever had been gathered so far.
+                // inside the try also rolls back and is returned as the failure.
                 result += ((IComponent)eh).BeginTransaction();
                 try 
                 {
@@ -267,9 +267,10 @@ namespace Welririx.AssetManagement.AssetValuation
                         ((IComponent)eh).RollBackTransaction();
                     }
                 }
-                catch 
+                catch (Exception ex)
                 {
                     ((IComponent)eh).RollBackTransaction(); 
+                    result = new Result(1, ResultSeverity.Error, ex);
                 }
             }
 

@@ -126,6 +126,8 @@ namespace AssetValuation.Tests
 		{
 			Ok(Host.Open(NS + "RevaluationFormulaPopupApplet", NS + "AssetValuation", "RevaluationFormula"));
 			Assert.Single(((Grid)Host.Top.View.Find("CalcGrid")).State.Rows);
+			Ok(Host.Open(NS + "JournalSetupBudgetNumbersGridApplet", NS + "AssetValuationJournalSetup", "BudgetNumberFormula", "Formula Popup"));
+			Assert.Equal(2, ((Grid)Host.Top.View.Find("CalcGrid")).State.Rows.Count);
 		}
 
 		[Fact]
