@@ -39,11 +39,30 @@ namespace AssetValuation.Tests
 		[Fact]
 		public void BatchProcessIsAddedOnAServerNamedByAddServer()
 		{
-			Ok(TaskManagement.AddServer("BATCH2", "8090", "/batch", ""));
+			Result added = TaskManagement.AddServer("BATCH2", "8090", "/batch", "");
+			Ok(added);
+			Assert.False(added.IsNoDataFound);
 			Ok(TaskManagement.AddServer("BATCH2", "8091", "/batch", ""));
 			Ok(Add((time, task, schedule) => TaskManagement.AddBatchProcess("BATCH2", time, task, schedule)));
 			Assert.Equal(1, Schedules("v.NAME = 'BATCH2' AND v.PORT = '8091' AND m.STARTDATE = '2030-01-01'"
 				+ " AND t.CONDITION LIKE '%<AssetDepreciationBatchConfig %<DepreciationRate>5</DepreciationRate>%'"));
+		}
+
+		[Fact]
+		public void AFailedTimeScheduleOrTaskEndsWithItsOwnMessage()
+		{
+			IServer server = New<IServer>("Welririx.Core.BatchProcessing.Server");
+			server.Name = "LOCAL";
+			server.CheckInDatabase();
+			foreach (bool byName in new[] { true, false })
+			{
+				Func<ITimeSchedule, ITask, ISchedule, Result> add = (time, task, schedule) => byName ? TaskManagement.AddBatchProcess("LOCAL", time, task, schedule) : TaskManagement.AddBatchProcess(server, time, task, schedule);
+				Result result = Add((time, task, schedule) => { time.StartingDate = DateTime.MinValue; return add(time, task, schedule); });
+				Assert.StartsWith("The time schedule cannot be added:", result.Description);
+				result = Add((time, task, schedule) => { task.Moniker = null; return add(time, task, schedule); });
+				Assert.StartsWith("The batch task cannot be added:", result.Description);
+			}
+			Assert.Equal(0L, Convert.ToInt64(Host.User.GetProvider().Scalar("SELECT COUNT(*) FROM CORE_BATCHPROCESSING.TASK", null)));
 		}
 
 		[Fact]

@@ -42,13 +42,13 @@ namespace Welririx.Core.BatchProcessing
 				iServer.Port = ServerPort;
 				iServer.Path = ServerPath;
 				// A lookup that fails, finds nothing or does not succeed all lead to an insert;
-				// only a clean hit leads to an update. The returned result comes from this lookup,
-				// not from the add or update call.
+				// only a clean hit leads to an update. The returned result is that of the add or
+				// update.
 				result = ((IComponent)iServer).CheckInDatabase();
 				if (result.HasFailed || result.IsNoDataFound || !result.IsSuccess)
-					iServer.AddServer();
+					result = iServer.AddServer();
 				else
-					iServer.UpdateServer();
+					result = iServer.UpdateServer();
 			}
 
 			catch (Exception e)
@@ -72,8 +72,8 @@ namespace Welririx.Core.BatchProcessing
 
         /// <summary>
         /// The time schedule, task and schedule are saved in three separate transactions in that
-        /// order, because the schedule refers to the other two. If a later step fails, the earlier
-        /// ones stay committed.
+        /// order, because the schedule refers to the other two. A step that fails ends the method
+        /// with its error; the earlier ones stay committed.
         /// </summary>
         public static Result AddBatchProcess(string ServerName, string ServerPort, string ServerPath, string ConfigFilePath, ITimeSchedule oTimeSchedule, ITask oTask, ISchedule oSchedule)
 		{
@@ -84,8 +84,6 @@ namespace Welririx.Core.BatchProcessing
 			try
 			{
 				result = ((IComponent)oTimeSchedule).Add();
-				// When the add fails without throwing, the method goes on to add the task, and a
-				// later result overwrites this localized error.
 				if (result.IsSuccess)
 					oTimeSchedule.GetProvider().Commit();
 				else
@@ -98,6 +96,7 @@ namespace Welririx.Core.BatchProcessing
 					// This failure keeps the component's own result code, while the task and
 					// schedule failures below use the generic undefined error code.
 					result = new Result(result.Code, ResultSeverity.Error, message);
+					return result;
 				}
 			}
 			catch (Exception ex)
@@ -125,6 +124,7 @@ namespace Welririx.Core.BatchProcessing
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_TaskCannotBeAdded", new string[] { result.Description });
 					result = new Result(SystemError.UndefinedErrorMsg, ResultSeverity.Error, message);
+					return result;
 				}
 			}
 			catch (Exception ex)
@@ -188,6 +188,7 @@ namespace Welririx.Core.BatchProcessing
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_TimeSchedule", new string[] { result.Description });
 					result = new Result(result.Code, ResultSeverity.Error, message);
+					return result;
 				}
 			}
 			catch (Exception ex)
@@ -213,6 +214,7 @@ namespace Welririx.Core.BatchProcessing
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_TaskCannotBeAdded", new string[] { result.Description });
 					result = new Result(SystemError.UndefinedErrorMsg, ResultSeverity.Error, message);
+					return result;
 				}
 			}
 			catch (Exception ex)
