@@ -289,8 +289,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 
 			foreach (GridState.GridRow row in grdBook.SelectedRows)
 			{
-				// Codes are joined with a trailing comma, e.g. "A,B,"; the comma is removed below
-				// only when more than one row was selected.
+				// Codes are joined with a trailing comma, e.g. "A,B,"; the comma is removed below.
 				temp.Append(row.Cells["Code"].Value + ",");
 
 				book = (IAssetValuationBook)NewComponent( "Welririx.AssetManagement.AssetValuation.AssetValuationBook" );
@@ -309,7 +308,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 			}
 
 			//Remove comma from end of list
-			if (grdBook.SelectedRows.Count > 1)
+			if (grdBook.SelectedRows.Count > 0)
 				temp.Remove(temp.Length - 1, 1);
 
 			bookCodes = temp.ToString();
@@ -319,7 +318,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 
 			IAssetValuationRunCollection assValRunCol = (IAssetValuationRunCollection)NewComponent( "Welririx.AssetManagement.AssetValuation.AssetValuationRunCollection" );
 			// A transaction is opened here and committed in both processing branches below; it is
-			// rolled back only when no batch server is found.
+			// rolled back when the save fails before then.
 			assValRunCol.GetProvider().BeginTransaction();
 
 			int i = 0;
@@ -382,10 +381,10 @@ public class AssetDepreciationApplet : ChildVisualApplet
 					string fiscalyears_not_found = "";
 					result += this.CheckReducingBalanceFiscalYear(assValGroup, ref fiscalyears_not_found);
 
-					// Any missing fiscal year stops the save with an error; the transaction opened
-					// for the runs is neither committed nor rolled back on this path.
+					// Any missing fiscal year stops the save with an error and rolls back the runs.
 					if (result.IsSuccess && fiscalyears_not_found.Length > 0)
 					{
+						assValRunCol.GetProvider().Rollback();
 						// The list is built with separators only between items, so the trim leaves
 						// a list such as "2019,2020" unchanged.
 						fiscalyears_not_found = fiscalyears_not_found.TrimStart(',');
@@ -468,9 +467,10 @@ public class AssetDepreciationApplet : ChildVisualApplet
 				else // schedule the run for future date
 				{
 					// An unset scheduled date parses to DateTime.MinValue, which is rejected
-					// before any run is updated.
+					// before any run is updated; the runs added above are rolled back.
 					if (DateTime.Parse(GetControlValue("ebScheduledDate").ToString()) == DateTime.MinValue )
 					{
+						assValRunCol.GetProvider().Rollback();
 						result = ServerApplication.Strings.LoadLocalString(ref strMsg, assetVal, "AssetDepreciationApplet_BatchProcessingMode");
 						result = new Result( 21, ResultSeverity.Error, strMsg);
 						return result;
@@ -481,7 +481,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 					foreach (IAssetValuationRun run in assValRunCol)
 					{
 						run.ScheduledDate = tempScheduleDate;
-						run.Update();
+						result += run.Update();
 					}
 					// A second pass is made over the runs so that each group's next scheduled run
 					// is set only after every run carries its scheduled date.
@@ -489,15 +489,22 @@ public class AssetDepreciationApplet : ChildVisualApplet
 					{
 						// updating scheduled date in the Asset Valuation Next scheduled date
 						run.AssValGrpKey.NextScheduledRun = run.AssetValuationRunNumberKey;
-						run.AssValGrpKey.Update();
+						result += run.AssValGrpKey.Update();
+					}
+					if (!result.IsSuccess)
+					{
+						assValRunCol.GetProvider().Rollback();
+						return result;
 					}
 					assValRunCol.GetProvider().Commit();
 					timeSchedule.StartingDate = DateTime.Parse(GetControlValue("ebScheduledDate").ToString());
 					timeSchedule.ScheduleType = TimeScheduleType.OneOffDependent;
 					schedule.TimeSchedule = timeSchedule;
-					// The result of adding the batch process is not checked on this path, unlike
-					// the run-now path.
-					TaskManagement.AddBatchProcess(server, timeSchedule, task, schedule);
+					result = TaskManagement.AddBatchProcess(server, timeSchedule, task, schedule);
+					if (!result.IsSuccess)
+					{
+						return result;
+					}
 				}
 
 				// The message fragment is built from the same controls as the branch above, e.g.
@@ -507,11 +514,16 @@ public class AssetDepreciationApplet : ChildVisualApplet
 
 				this.SetViewPage( PagePath +"/Depreciation/AssetDepreciationCommitApplet.aspx" ); 
 			}
+			else
+			{
+				assValRunCol.GetProvider().Rollback();
+			}
 		}
 		catch( Exception e )
 		{
 			// Any exception thrown while saving becomes a fatal error result instead of
-			// propagating to the page.
+			// propagating to the page; the runs' transaction is rolled back.
+			this.CurrentUser.GetProvider().Rollback();
 			result = new Result( 21, ResultSeverity.FatalError, e.Message );
 		}
 		return result;

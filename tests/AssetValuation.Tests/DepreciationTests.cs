@@ -48,6 +48,19 @@ namespace AssetValuation.Tests
 		}
 
 		[Fact]
+		public void AMissingFiscalYearOrScheduledDateLeavesNoRun()
+		{
+			Sql("UPDATE ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE SET ACQDATE = '2016-07-01' WHERE ASSVALKEY = 2");
+			Assert.Contains("Fiscal Year not set for Year(s) 2016", Host.Rule("Save").Description);
+			Assert.False(Host.User.GetProvider().InTransaction);
+			Sql("UPDATE ASSETMANAGEMENT_ASSETVALUATION.ASSVALUE SET ACQDATE = '2022-01-01' WHERE ASSVALKEY = 2");
+			Host.Set("rbProcessingMethod", "1");
+			Assert.True(Host.Rule("Save").HasFailed);
+			Assert.False(Host.User.GetProvider().InTransaction);
+			Assert.Equal(0, Count("ASSVALRUN"));
+		}
+
+		[Fact]
 		public void AScheduledRunWaitsForTheBatchManager()
 		{
 			Host.Set("rbProcessingMethod", "1");
