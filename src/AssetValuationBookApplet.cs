@@ -146,6 +146,11 @@ namespace Welririx.AssetManagement.AssetValuation
 								result = new Result(1L, ResultSeverity.Error, AssetValuationBookRecordAlreadyExists);
 							}
 						}
+						// A load that fails rolls back too, and its failure is returned.
+						else
+						{
+							AssetBook.GetProvider().Rollback();
+						}
 						#endregion
 					}
 					catch (Exception ex)

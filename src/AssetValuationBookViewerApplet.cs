@@ -45,9 +45,9 @@ namespace Welririx.AssetManagement.AssetValuation
 			{
 				result += OpenWindow(PageUrl, 550, 345);
 			}
-			// This assignment replaces the earlier result, so the load and window outcomes are not
+			// Added to the earlier result, so a failed load or window, or a book not found, is
 			// returned.
-			result = InitInfoViewer(key, Info.Bind_AssetValuationBook);
+			result += InitInfoViewer(key, Info.Bind_AssetValuationBook);
 			return result;
 		}
 		#endregion

@@ -67,7 +67,7 @@ namespace Welririx.AssetManagement.AssetValuation
 
 			foreach (Welririx.UI.Web.Controls.GridState.GridCell gridCell in gridrow.Cells)
 			{
-				if (gridCell.Column.ID != null && gridCell.Column.Bind.CompareTo(sBind) == 0)
+				if (gridCell.Column.ID != null && string.Compare(gridCell.Column.Bind, sBind) == 0)
 				{
 					result = gridCell.Value;
 					break;

@@ -262,7 +262,8 @@ namespace Welririx.AssetManagement.AssetValuation
 							}
 							catch (Exception e)
 							{
-								//continue in case a delete fails
+								// A delete that throws ends the deletes; the failure is returned.
+								oResult += new Result(1, ResultSeverity.Error, e);
 							}
 						}
 						//if all valuations are selected, show an error
@@ -302,16 +303,17 @@ namespace Welririx.AssetManagement.AssetValuation
 			//recaluculate group component.order
 			IAssetValuationGroupItemCollection oCol = oAVG.AssetValuationGroupAssetValuations;
 			GridState _gridState = this.GetControlValue(GetDecoratedName("gridAssets")) as GridState;
+			Result oResult = Result.Success;
 			int iComponentOrder = 1;
 			foreach(IAssetValuationGroupItem oItem in oCol)
 			{
 				oItem.ComponentOrder = iComponentOrder;
-				oItem.Update();
+				oResult += oItem.Update();
 				iComponentOrder ++;
 			}
-			oAVG.Update();
-			_gridState.Refresh(true);
-			return Result.Success;
+			oResult += oAVG.Update();
+			oResult += _gridState.Refresh(true);
+			return oResult;
 		}
 
 		/// <summary>
@@ -343,15 +345,18 @@ namespace Welririx.AssetManagement.AssetValuation
 
 		/// <summary>
 		/// Totals are computed after the base load has filled the group, because the query uses the
-		/// group's key.
+		/// group's key; a failed base load is returned without them.
 		/// </summary>
 		protected override Result InitialLoad()
 		{
 			Result oResult = Result.Success;
-			base.InitialLoad();
+			oResult += base.InitialLoad();
 
 			IAssetValuationGroup oAVG = (IAssetValuationGroup)this.CompList.GetByID(m_AssetValuationGroup);
-			oResult += ComputeTotals(oAVG);
+			if (oResult.IsSuccess)
+			{
+				oResult += ComputeTotals(oAVG);
+			}
 			return oResult;
 		}
 
@@ -419,7 +424,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			{
 				if (gcell.Column.ID != null) 
 				{
-					if (gcell.Column.Bind.CompareTo(sBind) == 0)
+					if (string.Compare(gcell.Column.Bind, sBind) == 0)
 					{
 						oRetValue = gcell.Value;
 						break;
