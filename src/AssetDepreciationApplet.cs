@@ -31,7 +31,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 	// State value strings 
 	private const string m_ResultLabel						= "ResultLabel";
 	private const string m_ResultAVGroupIDs					= "deprec_ResultAVGroupID";
-	private const string m_ResultAVRunKeys					= "deprec_ResultAVRunKey";
+	private const string m_ResultAVRunKey					= "deprec_ResultAVRunKey";
 	private const string m_PartMessage1						= "deprec_PartMessage1";
 
     private const string INVALID_ASSET_VALUATIONS = "InvalidAssetValuations";
@@ -86,8 +86,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 			// check whether to show error message for error in one of more calculated through dates in the group
 			this.FillGroupIDGrid();
 
-			object o = this.GetStateValue(INVALID_ASSET_VALUATIONS);
-			string s = o as string;
+			string s = this.GetStateValue(INVALID_ASSET_VALUATIONS) as string;
 
 			// The message is shown only when a non-empty list of invalid valuations was stored in
 			// state.
@@ -115,16 +114,16 @@ public class AssetDepreciationApplet : ChildVisualApplet
 			try
 			{
 				int nKey = Converter.CastToInt( objKey );
-				IAssetValuationGroup assVal = (IAssetValuationGroup)CompList.GetByID( m_BoundAssetGroup );
-				assVal.AssetValuationGroupKey = nKey;
-				result = assVal.LoadByKey();
+				IAssetValuationGroup assValGroup = (IAssetValuationGroup)CompList.GetByID( m_BoundAssetGroup );
+				assValGroup.AssetValuationGroupKey = nKey;
+				result = assValGroup.LoadByKey();
 				
 				// A single group is wrapped in a new collection so the rest of the applet always
 				// works on the collection.
-				IAssetValuationGroupCollection assValKeyList =(IAssetValuationGroupCollection)ServerApplication.NewComponent( "Welririx.AssetManagement.AssetValuation.AssetValuationGroupCollection", CurrentUser.UserInfo );
-				assValKeyList.Add( (IComponent)assVal ); 
-				CompList.Add( m_BoundAssetGroupCollection, (IComponent)assValKeyList );
-				CompList.Add( (IComponent)assVal, m_BoundAssetGroup );
+				IAssetValuationGroupCollection assValGroups =(IAssetValuationGroupCollection)ServerApplication.NewComponent( "Welririx.AssetManagement.AssetValuation.AssetValuationGroupCollection", CurrentUser.UserInfo );
+				assValGroups.Add( assValGroup ); 
+				CompList.Add( m_BoundAssetGroupCollection, assValGroups );
+				CompList.Add( assValGroup, m_BoundAssetGroup );
 				if( result.IsSuccess )
 				{
 					SetViewPage( PagePath +"/Depreciation/AssetDepreciationApplet.aspx" );
@@ -144,8 +143,8 @@ public class AssetDepreciationApplet : ChildVisualApplet
 
 		else
 		{
-			IAssetValuationGroupCollection assValKeyList = (IAssetValuationGroupCollection)objKey;
-			CompList.Add( m_BoundAssetGroupCollection, (IComponent)assValKeyList );
+			IAssetValuationGroupCollection assValGroups = (IAssetValuationGroupCollection)objKey;
+			CompList.Add( m_BoundAssetGroupCollection, assValGroups );
 			if( result.IsSuccess )
 			{
 				SetViewPage( PagePath +"/Depreciation/AssetDepreciationApplet.aspx" );
@@ -270,7 +269,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 			IAssetValuation assetVal = (IAssetValuation)NewComponent( "Welririx.AssetManagement.AssetValuation.AssetValuation" );
 			string strMsg = "";
 			
-			StringBuilder temp = new StringBuilder();
+			StringBuilder sbBookCodes = new StringBuilder();
 
 			// Getting the books selected form the Grid 
 			GridState grdBook = (GridState)GetControlValue( GetDecoratedName( "grdBooks" ) );
@@ -290,7 +289,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 			foreach (GridState.GridRow row in grdBook.SelectedRows)
 			{
 				// Codes are joined with a trailing comma, e.g. "A,B,"; the comma is removed below.
-				temp.Append(row.Cells["Code"].Value + ",");
+				sbBookCodes.Append(row.Cells["Code"].Value + ",");
 
 				book = (IAssetValuationBook)NewComponent( "Welririx.AssetManagement.AssetValuation.AssetValuationBook" );
 				book.Code = row.Cells["Code"].Value.ToString();
@@ -309,9 +308,9 @@ public class AssetDepreciationApplet : ChildVisualApplet
 
 			//Remove comma from end of list
 			if (grdBook.SelectedRows.Count > 0)
-				temp.Remove(temp.Length - 1, 1);
+				sbBookCodes.Remove(sbBookCodes.Length - 1, 1);
 
-			bookCodes = temp.ToString();
+			bookCodes = sbBookCodes.ToString();
 
 			AssetDepreciationCollectionBatchConfig config = new AssetDepreciationCollectionBatchConfig();
 			config.configs = new AssetDepreciationBatchConfig[assValGroupsCol.Count];
@@ -366,7 +365,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 					if (result.IsSuccess)
 					{
 						config.configs[i].AssetValuationRunKey = (int)assValRun.PrimaryKey;
-						this.SaveStateValue( m_ResultAVRunKeys, assValRun.PrimaryKey.ToString() );
+						this.SaveStateValue( m_ResultAVRunKey, assValRun.PrimaryKey.ToString() );
 						result += assValRunCol.Add( assValRun );
 					}
 				}
@@ -476,11 +475,11 @@ public class AssetDepreciationApplet : ChildVisualApplet
 						return result;
 					}
 					
-					DateTime tempScheduleDate = DateTime.Parse(GetControlValue("ebScheduledDate").ToString());
+					DateTime scheduledDate = DateTime.Parse(GetControlValue("ebScheduledDate").ToString());
 					// storing scheduled date in table
 					foreach (IAssetValuationRun run in assValRunCol)
 					{
-						run.ScheduledDate = tempScheduleDate;
+						run.ScheduledDate = scheduledDate;
 						result += run.Update();
 					}
 					// A second pass is made over the runs so that each group's next scheduled run
@@ -605,19 +604,18 @@ public class AssetDepreciationApplet : ChildVisualApplet
 			result += DataServices.ExecSQL(this.CurrentUser.GetProvider(), strSQL, parameters, out ds);
 			if (result.IsSuccess && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0 )
 			{
-				IList<int> diffyears = new List<int>();
+				IList<int> distinctYears = new List<int>();
 
 				//get all the distinct years required
 				foreach (DataRow dr in ds.Tables[0].Rows )
 				{
-					DateTime d = (DateTime)dr["PERIODSTART"];
-					int year = d.Year;
-					if (! diffyears.Contains(year))
-						diffyears.Add(year);
+					int year = ((DateTime)dr["PERIODSTART"]).Year;
+					if (! distinctYears.Contains(year))
+						distinctYears.Add(year);
 				}
 
 				//check if they exist, if not add it to the list schedule date
-				foreach (int year in diffyears )
+				foreach (int year in distinctYears )
 				{
 					Result r = Result.Success;
 
@@ -645,8 +643,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 	{
 		Result result = Result.Success;
 		object calThroughDate = GetControlValue( "EBCalculatedThroughDate" );
-		object inlineDate = GetControlValue( "EBEffectiveDate" );
-		string EffDt = inlineDate.ToString();
+		string EffDt = GetControlValue( "EBEffectiveDate" ).ToString();
 		DateTime defaultValue = DateTime.MinValue;
 		// The effective date counts as unset when its text equals the text of DateTime.MinValue;
 		// only then is it copied from the calculated through date.
@@ -702,7 +699,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 
 		// The run key is read from state as a string; the call fails if it is absent or not a
 		// whole number.
-		result = this.CallChildApplet("Welririx.AssetManagement.AssetValuation.AssetValuationRunViewerApplet",null,int.Parse((string)this.GetStateValue( m_ResultAVRunKeys)));
+		result = this.CallChildApplet("Welririx.AssetManagement.AssetValuation.AssetValuationRunViewerApplet",null,int.Parse((string)this.GetStateValue( m_ResultAVRunKey)));
 
 		return result;
 	}
@@ -780,7 +777,7 @@ public class AssetDepreciationApplet : ChildVisualApplet
 	{
 		this.ClearStateValue( m_ResultLabel );
 		this.ClearStateValue( m_ResultAVGroupIDs );
-		this.ClearStateValue(m_ResultAVRunKeys);
+		this.ClearStateValue(m_ResultAVRunKey);
 		this.ClearStateValue(m_PartMessage1);
 		this.ClearStateValue(INVALID_ASSET_VALUATIONS);
 
