@@ -109,20 +109,20 @@ namespace Welririx.AssetManagement.AssetValuation
                 try
                 {
                     int assetValuationGroupKey = Converter.CastToInt(objKey);
-                    IAssetValuationGroup av = (IAssetValuationGroup)this.CompList.GetByID(m_AssetValuationGroup);
-                    av.AssetValuationGroupKey = assetValuationGroupKey;
+                    IAssetValuationGroup cAssetValuationGroup = (IAssetValuationGroup)this.CompList.GetByID(m_AssetValuationGroup);
+                    cAssetValuationGroup.AssetValuationGroupKey = assetValuationGroupKey;
 
                     // The group is wrapped in a collection and registered even if loading failed.
                     // The failure is only raised afterwards, so the error box shows
                     // rsltResult.Description.
-                    rsltResult = av.LoadByKey();
+                    rsltResult = cAssetValuationGroup.LoadByKey();
 
                     IAssetValuationGroupCollection assetValuationGroupCollection = (IAssetValuationGroupCollection)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationGroupCollection", this.CurrentUser.UserInfo);
-                    assetValuationGroupCollection.Add(av);
+                    assetValuationGroupCollection.Add(cAssetValuationGroup);
 
                     this.CompList.Add(m_BoundAssetGroupCollection, assetValuationGroupCollection);
 
-                    this.CompList.Add(av, m_AssetValuationGroup);
+                    this.CompList.Add(cAssetValuationGroup, m_AssetValuationGroup);
 
                     if (rsltResult.IsSuccess)
                     {
@@ -164,20 +164,20 @@ namespace Welririx.AssetManagement.AssetValuation
                 this.m_IsAdd = isadd;
                 this.m_ValuationKey = ValuationKey;
 
-                IRevaluation av = (IRevaluation)this.CompList.GetByID(m_REVALUATION);
-                if (av != null)
+                IRevaluation cRevaluation = (IRevaluation)this.CompList.GetByID(m_REVALUATION);
+                if (cRevaluation != null)
                 {
-                    av.AssetRevaluationKey = Converter.CastToInt(RevalKey);
-                    rsltResult = av.LoadByKey();
+                    cRevaluation.AssetRevaluationKey = RevalKey;
+                    rsltResult = cRevaluation.LoadByKey();
                 }
 
-                IAssetValuation aval = (IAssetValuation)this.CompList.GetByID(m_ASSETVALUATION);
-                if (aval != null)
+                IAssetValuation cAssetValuation = (IAssetValuation)this.CompList.GetByID(m_ASSETVALUATION);
+                if (cAssetValuation != null)
                 {
-                    aval.ValuationKey = Converter.CastToInt(ValuationKey);
+                    cAssetValuation.ValuationKey = ValuationKey;
                     // This overwrites the Revaluation load result, so only the AssetValuation load
                     // decides whether the window opens.
-                    rsltResult = aval.LoadByKey();
+                    rsltResult = cAssetValuation.LoadByKey();
                 }
 
                 if (rsltResult.IsSuccess)
@@ -275,8 +275,8 @@ namespace Welririx.AssetManagement.AssetValuation
         private void FillGrids(IAssetValuationGroupCollection oAVGCollection)
         { 
             // Set up the grid.
-            GridState oGrid = this.GetControlValue(base.GetDecoratedName("grdBooks")) as GridState;         
-            Grid oForm = this.FindControl(base.GetDecoratedName("grdBooks")) as Grid;            
+            GridState oBooksGridState = this.GetControlValue(base.GetDecoratedName("grdBooks")) as GridState;         
+            Grid oBooksGrid = this.FindControl(base.GetDecoratedName("grdBooks")) as Grid;            
 
             DataTable BookTable = new DataTable("Books");
             BookTable.Columns.Add("Code");
@@ -309,12 +309,12 @@ namespace Welririx.AssetManagement.AssetValuation
             // remain.
             if (iAssetCount > 0)
             { 
-                oForm.AddData(BookTable,false); 
+                oBooksGrid.AddData(BookTable,false); 
             }
             else
             { 
-                oGrid.ClearData();
-                oGrid.AddData(BookTable,false); 
+                oBooksGridState.ClearData();
+                oBooksGridState.AddData(BookTable,false); 
             }
         }
 
@@ -372,7 +372,7 @@ namespace Welririx.AssetManagement.AssetValuation
                                     if (m_IsAdd)
                                     {
                                         AssetValuationFunctions Functions = new AssetValuationFunctions(this.CurrentUser);
-                                        IAssetValuationRun cAssetValuationRun = (IAssetValuationRun)Functions.Run.StartValuationRun(cRevaluation.ValuatedDateTime, null, AssValRunType.Revaluation);
+                                        IAssetValuationRun cAssetValuationRun = Functions.Run.StartValuationRun(cRevaluation.ValuatedDateTime, null, AssValRunType.Revaluation);
 
                                         rsltResult = cAssetValuationRun.Add();
 
@@ -526,17 +526,17 @@ namespace Welririx.AssetManagement.AssetValuation
 
                 }
 
-                decimal dtExpectedLife;
+                decimal dExpectedLife;
                 if (sRevalMethod == "gross")
                 {
                     // An entered expected life of 0 means "use the asset's stored expected life".
                     if (expectedLife == 0)
                     {
-                        dtExpectedLife = (decimal)Math.Max(cAssetValuation.ExpectedLife, 0);
+                        dExpectedLife = (decimal)Math.Max(cAssetValuation.ExpectedLife, 0);
                     }
                     else
                     {
-                        dtExpectedLife = (decimal)expectedLife;
+                        dExpectedLife = (decimal)expectedLife;
                     }
                 }
                 else
@@ -552,16 +552,16 @@ namespace Welririx.AssetManagement.AssetValuation
 
                     if (expectedLife == 0)
                     {
-                        dtExpectedLife = (decimal)cAssetValuation.ExpectedLife - dYearsPast;
+                        dExpectedLife = (decimal)cAssetValuation.ExpectedLife - dYearsPast;
                     }
                     else
                     {
-                        dtExpectedLife = (decimal)expectedLife - dYearsPast;
+                        dExpectedLife = (decimal)expectedLife - dYearsPast;
                     }
                 }
                 // The remaining life is clamped, so a life shorter than the elapsed time never
                 // becomes negative.
-                if (dtExpectedLife < 0) dtExpectedLife = 0;
+                if (dExpectedLife < 0) dExpectedLife = 0;
 
                 // Residual Value
                 decimal dResidual;
@@ -582,8 +582,7 @@ namespace Welririx.AssetManagement.AssetValuation
                 // from the start date chosen above.
                 decimal dLifeUsed = tsDays.Days / ValuationDepreciation.DaysInAYear;
 
-                decimal dTotalPeriodToCalculate = avFunctions.Depreciation.CalculateDepreciationAmount(cAssetValuation, replacementCost, (decimal)Math.Max(cAssetValuation.DepreciationRate, 0), dLifeUsed, dtExpectedLife, dResidual);
-                return dTotalPeriodToCalculate;
+                return avFunctions.Depreciation.CalculateDepreciationAmount(cAssetValuation, replacementCost, (decimal)Math.Max(cAssetValuation.DepreciationRate, 0), dLifeUsed, dExpectedLife, dResidual);
             }
             catch
             {
@@ -612,7 +611,7 @@ namespace Welririx.AssetManagement.AssetValuation
             StringBuilder sbBooks = new StringBuilder();
             GridState grdBooks = (GridState)GetControlValue(base.GetDecoratedName("grdBooks"));
             // At least one book must be selected because no implicit "all books" choice exists.
-            if (((GridState)grdBooks).SelectedRows.Count == 0)
+            if (grdBooks.SelectedRows.Count == 0)
             {
                 IAssetValuation asvl = (IAssetValuation)this.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
                 string sMessage = "";
@@ -625,7 +624,7 @@ namespace Welririx.AssetManagement.AssetValuation
             // Every selected book is checked, and a later failure overwrites an earlier message,
             // so only the last failing book is reported. Errors are returned only after the loop,
             // at the bail-out check.
-            foreach (GridState.GridRow row in ((GridState)grdBooks).SelectedRows)
+            foreach (GridState.GridRow row in grdBooks.SelectedRows)
             {
                 object codeCell = row.Cells.GetByInternalColumnID("Code").Value;
                 sbBooks.Append(codeCell + ",");
@@ -711,7 +710,7 @@ namespace Welririx.AssetManagement.AssetValuation
                                 cAssetRevaluationCollectionBatchConfig.configs[iCount].SelectedAssetValuationGroupKey = cAssetValuationGroup.AssetValuationGroupKey;
 
                                 // Start the ValuationRun
-                                IAssetValuationRun cAssetValuationRun = (IAssetValuationRun)avFunctions.Run.StartValuationRun(cAssetRevaluationCollectionBatchConfig.configs[0].ValuedAt, cAssetValuationGroup, AssValRunType.Forward);
+                                IAssetValuationRun cAssetValuationRun = avFunctions.Run.StartValuationRun(cAssetRevaluationCollectionBatchConfig.configs[0].ValuedAt, cAssetValuationGroup, AssValRunType.Forward);
 
                                 // Add and collect ValuationRun for deferred batch processing
                                 rslt += cAssetValuationRun.Add();
@@ -883,9 +882,9 @@ namespace Welririx.AssetManagement.AssetValuation
             // The source control is remembered so that the popup result can be tied back to it.
             this.SaveStateValue(m_PopupSession, base.VContext.SourceID);
             
-            IAssetValuation asvl1 = (IAssetValuation)this.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
+            IAssetValuation asvl = (IAssetValuation)this.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
             string sMessage = "";
-            ServerApplication.Strings.LoadLocalString(ref sMessage, asvl1, "AssetRevaluationApplet_FormulaPopup");
+            ServerApplication.Strings.LoadLocalString(ref sMessage, asvl, "AssetRevaluationApplet_FormulaPopup");
 
             rslt = base.CallChildApplet("Welririx.AssetManagement.AssetValuation.RevaluationFormulaPopupApplet", new EventDelegate(this.FormulaPopupClosed), true, "Welririx.AssetManagement.AssetValuation.AssetValuation", "RevaluationFormula", -1, sMessage, 0, 0, 0);
             return rslt;
