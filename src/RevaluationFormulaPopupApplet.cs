@@ -40,9 +40,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		/// </summary>
 		protected override Result RetrieveStateSettings()
 		{
-			Result res = base.RetrieveStateSettings();
-
-			return res;
+			return base.RetrieveStateSettings();
 		}
 
 		/// <summary>
@@ -87,7 +85,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		public Result InitView( string owner, string evtName)
 		{
 			// Shows the localized default title and leaves the three access states unsaved, so
-			// InitialLoad's int casts on them depend on earlier saved values.
+			// InitialLoad reads them as 0 unless an earlier call saved them.
 			return InitView(false, owner, evtName, -1, "");
 		}
 
@@ -136,7 +134,7 @@ namespace Welririx.AssetManagement.AssetValuation
 				{
 					ServerApplication.Strings.LoadLocalString(ref sResource, val, "RevaluationFormulaPopupApplet_RevalFormulaPopup");
 					string strMessage = "International String Not Found (52)";
-					Result resx = this.LoadLocalString( ref strMessage, "StringNotFound", sResource );
+					this.LoadLocalString( ref strMessage, "StringNotFound", sResource );
 					this.OpenMessageBox(strMessage);
 				}
 				ServerApplication.Strings.LoadLocalString(ref sResource, val, "RevaluationFormulaPopupApplet_RevalFormulaPopup");
@@ -170,7 +168,7 @@ namespace Welririx.AssetManagement.AssetValuation
 				if (!res.IsSuccess || res.IsNoDataFound)
 				{
 					string strMessage = "International String Not Found (53)";
-					Result resx = this.LoadLocalString( ref strMessage, "StringNotFound", windowTitle );
+					this.LoadLocalString( ref strMessage, "StringNotFound", windowTitle );
 					this.OpenMessageBox(strMessage);
 				}
 				res = base.OpenModalWindow(this.PageUrl, 600, 286, windowTitle);
@@ -212,19 +210,19 @@ namespace Welririx.AssetManagement.AssetValuation
 
 			// build up the grid of calculations that might be invoked
 			IWelririxEvent be = (IWelririxEvent) ServerApplication.NewComponent("Welririx.Core.WelririxEvent", (IComponent) null, CurrentUser);
-			((IWelririxEventBase)be).ProductFamilyName = Moniker.GetFamilyName(sEventOwner);
-			((IWelririxEventBase)be).BusinessObjectName = Moniker.GetCompName(sEventOwner); 
+			be.ProductFamilyName = Moniker.GetFamilyName(sEventOwner);
+			be.BusinessObjectName = Moniker.GetCompName(sEventOwner); 
 			
 			// filter on our event name
-			((IWelririxEventBase)be).Name = sEventName;
+			be.Name = sEventName;
 			res = be.Load();
 			if (res.IsSuccess)
 			{
 				// This Load result replaces res but is not checked before the loop runs.
-				res = ((IWelririxEventBase)be).AssociatedEvents.Load();
+				res = be.AssociatedEvents.Load();
 				// Each handler attached to the event becomes one row; the handler key is the grid
 				// key and the display name is shown.
-				foreach (IEventHandler ev in ((IWelririxEventBase)be).AssociatedEvents)
+				foreach (IEventHandler ev in be.AssociatedEvents)
 				{
 					DataRow row = dtCalcs.NewRow();
 					row["intName"] = ev.HandlerKey;
@@ -328,8 +326,8 @@ namespace Welririx.AssetManagement.AssetValuation
 
 			// build up the grid of calculations that might be invoked
 			IWelririxEvent be = (IWelririxEvent) ServerApplication.NewComponent("Welririx.Core.WelririxEvent", (IComponent) null, CurrentUser);
-			(be).ProductFamilyName = Moniker.GetFamilyName(sEventOwner);
-			(be).BusinessObjectName = Moniker.GetCompName(sEventOwner);
+			be.ProductFamilyName = Moniker.GetFamilyName(sEventOwner);
+			be.BusinessObjectName = Moniker.GetCompName(sEventOwner);
 			be.Name = sEventName;
 			res = be.Load();
 			if (res.IsSuccess)
