@@ -44,7 +44,7 @@ namespace Welririx.Core.BatchProcessing
 				// A lookup that fails, finds nothing or does not succeed all lead to an insert;
 				// only a clean hit leads to an update. The returned result is that of the add or
 				// update.
-				result = ((IComponent)iServer).CheckInDatabase();
+				result = iServer.CheckInDatabase();
 				if (result.HasFailed || result.IsNoDataFound || !result.IsSuccess)
 					result = iServer.AddServer();
 				else
@@ -83,13 +83,12 @@ namespace Welririx.Core.BatchProcessing
 			oTimeSchedule.GetProvider().BeginTransaction();
 			try
 			{
-				result = ((IComponent)oTimeSchedule).Add();
+				result = oTimeSchedule.Add();
 				if (result.IsSuccess)
 					oTimeSchedule.GetProvider().Commit();
 				else
 				{
 					oTimeSchedule.GetProvider().Rollback();
-					int msgCode = (int)result.Code;
 					IAssetValuation obj = (IAssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_TimeSchedule", new string[] { result.Description });
@@ -111,7 +110,7 @@ namespace Welririx.Core.BatchProcessing
 			oTask.GetProvider().BeginTransaction();
 			try
 			{
-				result = ((IComponent)oTask).Add();
+				result = oTask.Add();
 				if (result.IsSuccess)
 				{
 					oTask.GetProvider().Commit();
@@ -119,7 +118,6 @@ namespace Welririx.Core.BatchProcessing
 				else
 				{
 					oTask.GetProvider().Rollback();
-					int msgCode = (int)result.Code;
 					IAssetValuation obj = (IAssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_TaskCannotBeAdded", new string[] { result.Description });
@@ -142,7 +140,7 @@ namespace Welririx.Core.BatchProcessing
 			oSchedule.GetProvider().BeginTransaction();
 			try
 			{
-				result = ((IComponent)oSchedule).Add();
+				result = oSchedule.Add();
 				if (result.IsSuccess)
 				{
 					oSchedule.GetProvider().Commit();
@@ -150,7 +148,6 @@ namespace Welririx.Core.BatchProcessing
 				else
 				{
 					oSchedule.GetProvider().Rollback();
-					int msgCode = (int)result.Code;
 					IAssetValuation obj = (IAssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_ScheduleCannotBeAdded", new string[] { result.Description });
@@ -177,13 +174,12 @@ namespace Welririx.Core.BatchProcessing
 			oTimeSchedule.GetProvider().BeginTransaction();
 			try
 			{
-				result = ((IComponent)oTimeSchedule).Add();
+				result = oTimeSchedule.Add();
 				if (result.IsSuccess)
 					oTimeSchedule.GetProvider().Commit();
 				else
 				{
 					oTimeSchedule.GetProvider().Rollback();
-					int msgCode = (int)result.Code;
 					IAssetValuation obj = (IAssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_TimeSchedule", new string[] { result.Description });
@@ -201,7 +197,7 @@ namespace Welririx.Core.BatchProcessing
 			oTask.GetProvider().BeginTransaction();
 			try
 			{
-				result = ((IComponent)oTask).Add();
+				result = oTask.Add();
 				if (result.IsSuccess)
 				{
 					oTask.GetProvider().Commit();
@@ -209,7 +205,6 @@ namespace Welririx.Core.BatchProcessing
 				else
 				{
 					oTask.GetProvider().Rollback();
-					int msgCode = (int)result.Code;
 					IAssetValuation obj = (IAssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_TaskCannotBeAdded", new string[] { result.Description });
@@ -230,7 +225,7 @@ namespace Welririx.Core.BatchProcessing
 			oSchedule.GetProvider().BeginTransaction();
 			try
 			{
-				result = ((IComponent)oSchedule).Add();
+				result = oSchedule.Add();
 				if (result.IsSuccess)
 				{
 					oSchedule.GetProvider().Commit();
@@ -238,7 +233,6 @@ namespace Welririx.Core.BatchProcessing
 				else
 				{
 					oSchedule.GetProvider().Rollback();
-					int msgCode = (int)result.Code;
 					IAssetValuation obj = (IAssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
 					string message = "";
 					ServerApplication.Strings.LoadLocalString(ref message, obj, "TaskManagement_ScheduleCannotBeAdded", new string[] { result.Description });
@@ -282,7 +276,7 @@ namespace Welririx.Core.BatchProcessing
 			}
 			catch (Exception e)
 			{ 
-				IAssetValuation assetValuationComp = (IAssetValuation)(IReadOnlyComponent)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
+				IAssetValuation assetValuationComp = (IAssetValuation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation", UserSecurityService.CurrentUser);
 				string errorMessage = "";
 				ServerApplication.Strings.LoadLocalString(ref errorMessage, assetValuationComp, "TaskManagement_ErrorOccured");
 				// The original exception is kept as the inner exception under the localized
