@@ -28,7 +28,7 @@ namespace Welririx.AssetManagement.AssetValuation
         /// </summary>
         private string m_strCallersUCCID;
 
-        //string constants
+        // result code of invalid task data
         private long INVALID_DATA = 101;
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace Welririx.AssetManagement.AssetValuation
                 this.SaveStateValue( "ConfigData", _taskConfig );
             }
 
-            // New watch list period 
+            // The movement data run that the task's controls bind to
             CompList.Add( NewComponent<IMovementDataRun>(), _movementDataRunComp );
             
             return result;
