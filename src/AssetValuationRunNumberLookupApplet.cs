@@ -87,10 +87,10 @@ namespace Welririx.AssetManagement.AssetValuation
 
             if (res.IsSuccess)
             {
-                IAssetValuationRun oOfficialBaseRun = (IAssetValuationRun)this.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationRun");
-                if (oOfficialBaseRun != null)
+                IAssetValuationRun oAssetValuationRun = (IAssetValuationRun)this.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationRun");
+                if (oAssetValuationRun != null)
                 {
-                    this.CompList.Add(oOfficialBaseRun, "AssetValuationRun");
+                    this.CompList.Add(oAssetValuationRun, "AssetValuationRun");
                 }
             }
 
@@ -126,20 +126,21 @@ namespace Welririx.AssetManagement.AssetValuation
 
                 if (res.IsSuccess)
                 {
-                    bool result = false;
+                    bool bPostJournalsEnabled = false;
                     XmlDocument document = null;
                     //check out to see if config file exists during initial load 
 
                     Result configResult = XmlUtils.LoadXMLDomFromFile(ServerApplication.Path + CONFIGFILENAME, out document);
                     // If the file cannot be loaded, the URL is never saved and the menu command
-                    // stays hidden, because result is still false; the applet loads all the same.
+                    // stays hidden, because bPostJournalsEnabled is still false; the applet loads
+                    // all the same.
                     if (configResult.IsSuccess)
                     {
                         XmlNode firstNode = document.SelectSingleNode("//RUN/POSTJOURNALS");
                         // Case-sensitive comparison: "true" or "TRUE" leave the command hidden. A
                         // missing node or attribute throws, and the catch below shows it in an
                         // error box.
-                        result = ("True" == firstNode.Attributes["Enabled"].Value);
+                        bPostJournalsEnabled = ("True" == firstNode.Attributes["Enabled"].Value);
                         string urlPath = firstNode.Attributes["URL"].Value;
                         // PostJournalEntries reads this state value as the service URL.
                         SaveStateValue("PostJournalsURL", urlPath);
@@ -157,7 +158,7 @@ namespace Welririx.AssetManagement.AssetValuation
                                 {
                                     // Only the initial visibility is set here, so it takes effect
                                     // for this load of the applet.
-                                    cmd.IsInitiallyVisible = result;
+                                    cmd.IsInitiallyVisible = bPostJournalsEnabled;
                                 }
 
                             }
@@ -177,7 +178,7 @@ namespace Welririx.AssetManagement.AssetValuation
         #region On Events
 
         /// <summary>
-        /// Called when a Asset Valuation is chosen.
+        /// Called when a run is chosen.
         /// </summary>
         /// <returns></returns>
         public Result OnSelect()
@@ -876,11 +877,11 @@ namespace Welririx.AssetManagement.AssetValuation
                             // A missing depreciation row is accepted only for NoDepreciation
                             // assets. Any other asset without one ends at the warning below.
                             if (!retVal.IsNoDataFound || (retVal.IsNoDataFound &&
-                            ((IAssetValuation)oAssetValuation).DepreciationType == DepreciationMethod.NoDepreciation)) // revaluation for nodepr. assets
+                            oAssetValuation.DepreciationType == DepreciationMethod.NoDepreciation)) // revaluation for nodepr. assets
                             {
                                 IValuationDepreciation iVD = null;
                                 if (retVal.IsNoDataFound &&
-                                   ((IAssetValuation)oAssetValuation).DepreciationType == DepreciationMethod.NoDepreciation)
+                                   oAssetValuation.DepreciationType == DepreciationMethod.NoDepreciation)
                                     // revaluation for nodepr. assets
                                 {
                                     iVD = (IValuationDepreciation)ServerApplication.NewComponent("Welririx.AssetManagement.AssetValuation.ValuationDepreciation", this.CurrentUser);
@@ -1275,21 +1276,20 @@ namespace Welririx.AssetManagement.AssetValuation
             // number as missing.
             if (retVal.IsSuccess && !retVal.IsNoDataFound)
             {
-                object objdebitBudgetNumber = null;
+                object objcreditBudgetNumber = null;
                 // The credit formula runs first, and its output is stored in creditBudgetNumber.
-                // The debit formula's output goes to debitBudgetNumber. The local variable names
-                // do not follow this pairing.
-                retVal = ServerApplication.InvokeSpecificEvent(iAVSetup.CreditBudgetNumberFormula.HandlerKey, CurrentUser, ref objdebitBudgetNumber, oAV);
+                // The debit formula's output goes to debitBudgetNumber.
+                retVal = ServerApplication.InvokeSpecificEvent(iAVSetup.CreditBudgetNumberFormula.HandlerKey, CurrentUser, ref objcreditBudgetNumber, oAV);
                 if (retVal.IsSuccess)
                 {
-                    creditBudgetNumber = (string)objdebitBudgetNumber;
+                    creditBudgetNumber = (string)objcreditBudgetNumber;
 
-                    object objcreditBudgetNumber = null;
+                    object objdebitBudgetNumber = null;
 
-                    retVal = ServerApplication.InvokeSpecificEvent(iAVSetup.DebitBudgetNumberFormula.HandlerKey, CurrentUser, ref objcreditBudgetNumber, oAV);
+                    retVal = ServerApplication.InvokeSpecificEvent(iAVSetup.DebitBudgetNumberFormula.HandlerKey, CurrentUser, ref objdebitBudgetNumber, oAV);
                     if (retVal.IsSuccess)
                     {
-                        debitBudgetNumber = (string)objcreditBudgetNumber;
+                        debitBudgetNumber = (string)objdebitBudgetNumber;
                     }
                 }    
             }
@@ -1334,10 +1334,10 @@ namespace Welririx.AssetManagement.AssetValuation
                         oAVWS.Url = (string)this.GetStateValue("PostJournalsURL");
 
                         Welririx.AssetManagement.AssetValuationServices.WelririxCoreWebServiceWebServiceResult wsResult = oAVWS.PostJournalEntries(selectedKey, strTicket);
-                        // A null result, a severity of 0 or Info all count as success and refresh
+                        // A null result, a severity of Success or Info all count as success and refresh
                         // the grid. Any other severity becomes a warning carrying the service's
                         // code and message.
-                        if (wsResult == null || wsResult.Severity == 0 || wsResult.Severity == Welririx.AssetManagement.AssetValuationServices.WelririxCoreResultSeverity.Info)
+                        if (wsResult == null || wsResult.Severity == Welririx.AssetManagement.AssetValuationServices.WelririxCoreResultSeverity.Success || wsResult.Severity == Welririx.AssetManagement.AssetValuationServices.WelririxCoreResultSeverity.Info)
                         {
                             result = PerformSearch();
                         }
