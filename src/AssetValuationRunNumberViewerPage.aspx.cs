@@ -97,13 +97,10 @@ namespace Welririx.AssetManagement.AssetValuation
 
         #region Public Methods
         /// <summary>
-        /// Points the page at PageUrl, then defers to the base InitView. The local result is never
-        /// read.
+        /// Points the page at PageUrl, then defers to the base InitView.
         /// </summary>
         public override Welririx.Core.Result InitView()
         {
-            Result result = Result.Success;
-
             // Initializes the page to show
             this.SetViewPage( this.PageUrl );
             return base.InitView();
@@ -132,14 +129,14 @@ namespace Welririx.AssetManagement.AssetValuation
 
             // A run key of 0 or one with no matching row gives a NoDataFound result. The component
             // is still registered below, but no window opens.
-            IAssetValuationRun assetVal = (IAssetValuationRun)NewComponent( "Welririx.AssetManagement.AssetValuation.AssetValuationRun" );
-            assetVal.AssetValuationRunNumberKey = (int) key;
+            IAssetValuationRun assetValuationRun = (IAssetValuationRun)NewComponent( "Welririx.AssetManagement.AssetValuation.AssetValuationRun" );
+            assetValuationRun.AssetValuationRunNumberKey = (int) key;
 
             // Try to find component
-            result = ( ( IComponent ) assetVal ).LoadByKey();
+            result = assetValuationRun.LoadByKey();
 
             //Add to the CompList collection, with an ID of "AssetValuationRun"
-            CompList.Add( assetVal, "AssetValuationRun" );
+            CompList.Add( assetValuationRun, "AssetValuationRun" );
 
             
             // Check if the run exists
@@ -161,12 +158,12 @@ namespace Welririx.AssetManagement.AssetValuation
         {
             Result result = Result.Success;
 
-            IAssetValuationRun assetBudget = (IAssetValuationRun)CompList.GetByID( "AssetValuationRun" );
+            IAssetValuationRun assetValuationRun = (IAssetValuationRun)CompList.GetByID( "AssetValuationRun" );
 
             // The "as" cast gives null if the control is missing or of another type, and the next
             // line would then throw.
-            Welririx.UI.Web.Controls.EditBox eB3 = FindControl("ebStatus") as Welririx.UI.Web.Controls.EditBox;
-            eB3.Text = assetBudget.StatusComplete.ToString();
+            Welririx.UI.Web.Controls.EditBox ebStatus = FindControl("ebStatus") as Welririx.UI.Web.Controls.EditBox;
+            ebStatus.Text = assetValuationRun.StatusComplete.ToString();
 
             result += base.InitialLoad();
             return result;
