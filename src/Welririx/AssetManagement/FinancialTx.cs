@@ -20,10 +20,10 @@ namespace Welririx.AssetManagement
 			private DataColumn columnTelephone7;
 
 			// The handlers behind the PhoneRowChanged, PhoneRowChanging, PhoneRowDeleted and PhoneRowDeleting accessors.
-			private PhoneRowChangeEventHandler ch;
-			private PhoneRowChangeEventHandler ci;
-			private PhoneRowChangeEventHandler cj;
-			private PhoneRowChangeEventHandler ck;
+			private PhoneRowChangeEventHandler phoneRowChanged;
+			private PhoneRowChangeEventHandler phoneRowChanging;
+			private PhoneRowChangeEventHandler phoneRowDeleted;
+			private PhoneRowChangeEventHandler phoneRowDeleting;
 
 			public PhoneDataTable()
 			{

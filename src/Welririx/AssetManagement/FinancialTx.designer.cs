@@ -96,21 +96,21 @@ namespace Welririx.AssetManagement {
             public event PhoneRowChangeEventHandler PhoneRowChanged {
                 add {
                     global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler check0;
-                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.ch;
+                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.phoneRowChanged;
                     do {
                         check0 = temp0;
                         global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp1 = ((global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler)(global::System.Delegate.Combine(check0, value)));
-                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.ch, temp1, check0);
+                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.phoneRowChanged, temp1, check0);
                     }
                     while ((temp0 != check0));
                 }
                 remove {
                     global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler check0;
-                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.ch;
+                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.phoneRowChanged;
                     do {
                         check0 = temp0;
                         global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp1 = ((global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler)(global::System.Delegate.Remove(check0, value)));
-                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.ch, temp1, check0);
+                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.phoneRowChanged, temp1, check0);
                     }
                     while ((temp0 != check0));
                 }
@@ -119,21 +119,21 @@ namespace Welririx.AssetManagement {
             public event PhoneRowChangeEventHandler PhoneRowDeleted {
                 add {
                     global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler check0;
-                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.cj;
+                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.phoneRowDeleted;
                     do {
                         check0 = temp0;
                         global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp1 = ((global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler)(global::System.Delegate.Combine(check0, value)));
-                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.cj, temp1, check0);
+                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.phoneRowDeleted, temp1, check0);
                     }
                     while ((temp0 != check0));
                 }
                 remove {
                     global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler check0;
-                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.cj;
+                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.phoneRowDeleted;
                     do {
                         check0 = temp0;
                         global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp1 = ((global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler)(global::System.Delegate.Remove(check0, value)));
-                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.cj, temp1, check0);
+                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.phoneRowDeleted, temp1, check0);
                     }
                     while ((temp0 != check0));
                 }
@@ -142,21 +142,21 @@ namespace Welririx.AssetManagement {
             public event PhoneRowChangeEventHandler PhoneRowChanging {
                 add {
                     global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler check0;
-                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.ci;
+                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.phoneRowChanging;
                     do {
                         check0 = temp0;
                         global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp1 = ((global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler)(global::System.Delegate.Combine(check0, value)));
-                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.ci, temp1, check0);
+                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.phoneRowChanging, temp1, check0);
                     }
                     while ((temp0 != check0));
                 }
                 remove {
                     global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler check0;
-                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.ci;
+                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.phoneRowChanging;
                     do {
                         check0 = temp0;
                         global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp1 = ((global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler)(global::System.Delegate.Remove(check0, value)));
-                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.ci, temp1, check0);
+                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.phoneRowChanging, temp1, check0);
                     }
                     while ((temp0 != check0));
                 }
@@ -165,21 +165,21 @@ namespace Welririx.AssetManagement {
             public event PhoneRowChangeEventHandler PhoneRowDeleting {
                 add {
                     global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler check0;
-                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.ck;
+                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.phoneRowDeleting;
                     do {
                         check0 = temp0;
                         global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp1 = ((global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler)(global::System.Delegate.Combine(check0, value)));
-                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.ck, temp1, check0);
+                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.phoneRowDeleting, temp1, check0);
                     }
                     while ((temp0 != check0));
                 }
                 remove {
                     global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler check0;
-                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.ck;
+                    global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp0 = this.phoneRowDeleting;
                     do {
                         check0 = temp0;
                         global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler temp1 = ((global::Welririx.AssetManagement.FinancialTx.PhoneRowChangeEventHandler)(global::System.Delegate.Remove(check0, value)));
-                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.ck, temp1, check0);
+                        temp0 = global::System.Threading.Interlocked.CompareExchange(ref this.phoneRowDeleting, temp1, check0);
                     }
                     while ((temp0 != check0));
                 }
@@ -267,29 +267,29 @@ namespace Welririx.AssetManagement {
             
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if ((this.ch != null)) {
-                    this.ch(this, new PhoneRowChangeEvent(((PhoneRow)(e.Row)), e.Action));
+                if ((this.phoneRowChanged != null)) {
+                    this.phoneRowChanged(this, new PhoneRowChangeEvent(((PhoneRow)(e.Row)), e.Action));
                 }
             }
             
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if ((this.ci != null)) {
-                    this.ci(this, new PhoneRowChangeEvent(((PhoneRow)(e.Row)), e.Action));
+                if ((this.phoneRowChanging != null)) {
+                    this.phoneRowChanging(this, new PhoneRowChangeEvent(((PhoneRow)(e.Row)), e.Action));
                 }
             }
             
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if ((this.cj != null)) {
-                    this.cj(this, new PhoneRowChangeEvent(((PhoneRow)(e.Row)), e.Action));
+                if ((this.phoneRowDeleted != null)) {
+                    this.phoneRowDeleted(this, new PhoneRowChangeEvent(((PhoneRow)(e.Row)), e.Action));
                 }
             }
             
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if ((this.ck != null)) {
-                    this.ck(this, new PhoneRowChangeEvent(((PhoneRow)(e.Row)), e.Action));
+                if ((this.phoneRowDeleting != null)) {
+                    this.phoneRowDeleting(this, new PhoneRowChangeEvent(((PhoneRow)(e.Row)), e.Action));
                 }
             }
             
