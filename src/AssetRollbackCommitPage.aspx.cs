@@ -19,7 +19,7 @@ namespace Welririx.AssetManagement.AssetValuation
         private void Page_Load(object sender, System.EventArgs e)
         {
             // Inform the parent frame with the title            
-            (this.HeaderTitle) = "Asset Valuation Rollback";
+            this.HeaderTitle = "Asset Valuation Rollback";
         }
 
         #region Web Form Designer generated code

@@ -212,7 +212,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			task.Moniker = "Welririx.AssetManagement.AssetValuation.AssetValuationRollBack";
 			//Any Identifier to label the task
 			task.TaskName = "AssetValuationRollback - " + batchRun.AssetValuationRunNumberKey.ToString();
-			//Get the serilaized format of the Condition
+			//Get the serialized format of the Condition
 			task.Condition = TaskManagement.GetSerialisedCondition(batchConfig);
 
 			//Get the Batch Manager Configuration
