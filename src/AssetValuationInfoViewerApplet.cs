@@ -174,7 +174,7 @@ namespace Welririx.AssetManagement.AssetValuation
                         }                       
   
                         // This assignment replaces the result that came before, so a config load
-                        // failure does not stop the tab command.
+                        // failure is not returned; the tab command is added either way.
                         result = Page.AddCommand(new CmdShowTab("Tpviewer", "tpFinancials", finTabEnabled));
                     }
                 }
@@ -576,7 +576,7 @@ namespace Welririx.AssetManagement.AssetValuation
                 WelririxCoreWebServiceWebServiceResult wsResult = svc.GetAssetFinancialTransactions(oVal.Asset.AssetKey, oVal.BookID.Code, ref gridColumns, ref ds);
 
                 // A null service result is treated as success.
-                if (wsResult == null || (int)wsResult.Severity == (int)WelririxCoreResultSeverity.Success || wsResult.Severity == WelririxCoreResultSeverity.Info)
+                if (wsResult == null || wsResult.Severity == WelririxCoreResultSeverity.Success || wsResult.Severity == WelririxCoreResultSeverity.Info)
                 {
                     if (gridColumns != null && ds != null)
                     {
@@ -759,9 +759,9 @@ namespace Welririx.AssetManagement.AssetValuation
             IAssetValuationCollection assetValuations = CompList.GetByID(m_ASSETOTHERVALUATIONS) as IAssetValuationCollection;
 
             DBOperativeCollection dboCollection = new DBOperativeCollection();
-            dboCollection.Add<IAssetValuation>(ldiAsset =>
-                                                 ldiAsset.Asset.AssetKey == oCurrentValuation.Asset.AssetKey
-                                                 && ldiAsset.ValuationKey != oCurrentValuation.ValuationKey);
+            dboCollection.Add<IAssetValuation>(oValuation =>
+                                                 oValuation.Asset.AssetKey == oCurrentValuation.Asset.AssetKey
+                                                 && oValuation.ValuationKey != oCurrentValuation.ValuationKey);
 
             result += assetValuations.Load(dboCollection);
 
@@ -782,12 +782,12 @@ namespace Welririx.AssetManagement.AssetValuation
             }
             else
             {
-                GridState AssostiatedValuationGroups = this.GetControlValueContaining<GridState>("gAssociatedValuationGroups"); 
-                if (AssostiatedValuationGroups != null)
+                GridState AssociatedValuationGroups = this.GetControlValueContaining<GridState>("gAssociatedValuationGroups"); 
+                if (AssociatedValuationGroups != null)
                 {
                     result += oCurrentValuation.GetAssociatedValuationGroups(out dsAssociatedVal);                   
-                    AssostiatedValuationGroups.ClearData();
-                    AssostiatedValuationGroups.AddData(dsAssociatedVal.Tables[0], false);
+                    AssociatedValuationGroups.ClearData();
+                    AssociatedValuationGroups.AddData(dsAssociatedVal.Tables[0], false);
                 }
             }
 
@@ -844,9 +844,9 @@ namespace Welririx.AssetManagement.AssetValuation
             // Each date matches when it is null or falls on the right side of today. A null from
             // date, a null to date, or both, means the link is open-ended on that side.
             dboFrom.Add(new Welririx.Core.Data.IDOperativeByCommonID(family, tableName + "." + fromDate, ComparisonOperator.LessEqual, Welririx.Core.ServerApplication.GetDateToday()));
-            dboFrom.Add(new Welririx.Core.Data.IDOperativeByCommonID(family, tableName + "." + fromDate, (ComparisonOperator)12, (string)null));
+            dboFrom.Add(new Welririx.Core.Data.IDOperativeByCommonID(family, tableName + "." + fromDate, ComparisonOperator.IsNull, (string)null));
             dboTo.Add(new Welririx.Core.Data.IDOperativeByCommonID(family, tableName + "." + toDate, ComparisonOperator.GreaterEqual, Welririx.Core.ServerApplication.GetDateToday()));
-            dboTo.Add(new Welririx.Core.Data.IDOperativeByCommonID(family, tableName + "." + toDate, (ComparisonOperator)12, (string)null));
+            dboTo.Add(new Welririx.Core.Data.IDOperativeByCommonID(family, tableName + "." + toDate, ComparisonOperator.IsNull, (string)null));
             subQuery.AddWhere(new Welririx.Core.Data.IDOpNestCollection(dboFrom, Concatinator.Or, Concatinator.None));
             subQuery.AddWhere(new Welririx.Core.Data.IDOpNestCollection(dboTo, Concatinator.Or, Concatinator.None));
             return result;
@@ -988,8 +988,7 @@ namespace Welririx.AssetManagement.AssetValuation
 
             if (items.Length > 0)
             {
-                String oControl = GetDecoratedName("EBBookID");
-                SetControlValue(oControl, items[0]);
+                SetControlValue(GetDecoratedName("EBBookID"), items[0]);
             }
 
             return result;
@@ -1026,26 +1025,25 @@ namespace Welririx.AssetManagement.AssetValuation
 
                             // A second copy is loaded from the database, giving the stored values
                             // to compare the edited ones against.
-                            AssetValuation oDisposeValuation = (AssetValuation)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
-                            oDisposeValuation.ValuationKey = oOrgValuation.ValuationKey;
-                            result = oDisposeValuation.LoadByKey();
+                            AssetValuation oStoredValuation = (AssetValuation)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
+                            oStoredValuation.ValuationKey = oOrgValuation.ValuationKey;
+                            result = oStoredValuation.LoadByKey();
 
                             // Create AssetValuationFunctions object.
                             AssetValuationFunctions oFunctions = new AssetValuationFunctions(CurrentUser);
 
                             // Validate valuation details.
-                            result = oFunctions.Validation.ValidateAssetValuation(oOrgValuation, oDisposeValuation, false);
+                            result = oFunctions.Validation.ValidateAssetValuation(oOrgValuation, oStoredValuation, false);
 
                             if (result.IsSuccess)
                             {
                                 // The stored cost is rounded to two places before comparing, so an
                                 // edit of 1000.004 against a stored 1000.00 gives a difference of
                                 // 0.004, which is not zero and still counts as a change.
-                                decimal iInitialCostDifference = oOrgValuation.InitialCost - Math.Round(oDisposeValuation.InitialCost, 2);
-                                DateTime aquisitionDate = oOrgValuation.AcquisitionDate;
+                                decimal dInitialCostDifference = oOrgValuation.InitialCost - Math.Round(oStoredValuation.InitialCost, 2);
 
                                 // Check if dates or initial costs have changed.
-                                if ((aquisitionDate.Date != oDisposeValuation.AcquisitionDate.Date) || iInitialCostDifference != 0)
+                                if ((oOrgValuation.AcquisitionDate.Date != oStoredValuation.AcquisitionDate.Date) || dInitialCostDifference != 0)
                                 {
                                     // Dates have changed, does the valuation have any depreciations to recalculate?
                                     if (oOrgValuation.ValuationDepreciations.Count > 0)
@@ -1057,9 +1055,9 @@ namespace Welririx.AssetManagement.AssetValuation
                                 // A disposal run is queued only when the disposal date has changed
                                 // and the stored record had no disposal date, meaning this edit is
                                 // the first time one is set.
-                                if (oDisposeValuation.DisposalDate != oOrgValuation.DisposalDate)
+                                if (oStoredValuation.DisposalDate != oOrgValuation.DisposalDate)
                                 {
-                                    if (oDisposeValuation.DisposalDate == DateTime.MinValue)
+                                    if (oStoredValuation.DisposalDate == DateTime.MinValue)
                                         SaveStateValue("PerformDepreciationForDisposal", true);
                                 }
 
@@ -1067,7 +1065,7 @@ namespace Welririx.AssetManagement.AssetValuation
                                 if ((bool)GetStateValue("RecalculateDepreciation"))
                                 {
                                     // Reset original Revalued Amount to Initial Cost before recalculating.
-                                    if (iInitialCostDifference != 0)
+                                    if (dInitialCostDifference != 0)
                                     {
                                         // The cost has changed, so the revalued amount goes back
                                         // to the new initial cost, because RecalculateDepreciation
@@ -1101,9 +1099,8 @@ namespace Welririx.AssetManagement.AssetValuation
             AssetValuationCalculationParametersCollection AssValCalcParams = null;
             AssetValuationFunctions functions = null;
             IAssetValuationRun  AssetValuationRun = null;
-            object objAssVal = null;
             IValuationDepreciationCollection ValDepreciations = null;
-            int iNextAvailDeprecKey = 0;
+            int iDeprecCount = 0;
             IAssetValuationMovement originalLastMovement = null;
             bool jumpToNextYear = false;
             AssetValuation oOrgValuation = (AssetValuation)CompList.GetByID(m_ASSETVALUATION);
@@ -1114,9 +1111,9 @@ namespace Welririx.AssetManagement.AssetValuation
                 result = oOrgValuation.BeginTransaction();
                 try
                 {
-                    AssetValuation oDisposeValuation = (AssetValuation)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
-                    oDisposeValuation.ValuationKey = oOrgValuation.ValuationKey;
-                    result = oDisposeValuation.LoadByKey();
+                    AssetValuation oStoredValuation = (AssetValuation)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
+                    oStoredValuation.ValuationKey = oOrgValuation.ValuationKey;
+                    result = oStoredValuation.LoadByKey();
 
                     // Pass information to IInfoViewerSaveable components (i.e. Revaluation tabs).
                     if (result.IsSuccess)
@@ -1132,10 +1129,10 @@ namespace Welririx.AssetManagement.AssetValuation
                     }
 
                     // write journal entry initial cost
-                    decimal iInitialCostDifference = oOrgValuation.InitialCost - Math.Round(oDisposeValuation.InitialCost, 2);
-                    if (result.IsSuccess && iInitialCostDifference != 0)
+                    decimal dInitialCostDifference = oOrgValuation.InitialCost - Math.Round(oStoredValuation.InitialCost, 2);
+                    if (result.IsSuccess && dInitialCostDifference != 0)
                     {
-                        result = oOrgValuation.AddJournalDetails(iInitialCostDifference, AssetValuationJournalTranType.Revalued);
+                        result = oOrgValuation.AddJournalDetails(dInitialCostDifference, AssetValuationJournalTranType.Revalued);
                         // With no new depreciations to add, the revalued amount and written down
                         // value are both reset to the new cost. When depreciations are added, the
                         // run loop sets those values instead.
@@ -1147,11 +1144,11 @@ namespace Welririx.AssetManagement.AssetValuation
                     }
 
                     // Update DepreciationResidualLife - ExpectedLife has been updated in grid banding. 
-                    if (oOrgValuation.ExpectedLife != oDisposeValuation.ExpectedLife)
+                    if (oOrgValuation.ExpectedLife != oStoredValuation.ExpectedLife)
                     {
                         // Residual life moves by the same amount as expected life. Raising
                         // expected life from 10 to 12 adds 2 to the residual life.
-                        oOrgValuation.DepreciationResidualLife = oOrgValuation.DepreciationResidualLife + (oOrgValuation.ExpectedLife - oDisposeValuation.ExpectedLife);
+                        oOrgValuation.DepreciationResidualLife = oOrgValuation.DepreciationResidualLife + (oOrgValuation.ExpectedLife - oStoredValuation.ExpectedLife);
                     }
 
                     if (!AddNewDepreciations && result.IsSuccess)
@@ -1167,14 +1164,13 @@ namespace Welririx.AssetManagement.AssetValuation
                         ValDepreciations = (ValuationDepreciationCollection)CompList.GetByID(m_RECALC_DEPREC);
                         if ((ValDepreciations != null) && (ValDepreciations.Count > 0))
                         {
-                            objAssVal = GetStateValue("AssValCalcParams");
-                            AssValCalcParams = (AssetValuationCalculationParametersCollection)objAssVal;
+                            AssValCalcParams = (AssetValuationCalculationParametersCollection)GetStateValue("AssValCalcParams");
 
                             // setup AssetValuationRun
                             AssetValuationGroupItem oGroupItem = (AssetValuationGroupItem)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationGroupItem");
-                            DBOperativeCollection dboWhere2 = new DBOperativeCollection();
-                            dboWhere2.Add(new IDOperativeByCommonID("AssetManagement.AssetValuation", "AssetValuationGroupItem.AssetValuation", ComparisonOperator.Equal, oDisposeValuation.ValuationKey));
-                            oGroupItem.Load(dboWhere2);
+                            DBOperativeCollection dboWhere = new DBOperativeCollection();
+                            dboWhere.Add(new IDOperativeByCommonID("AssetManagement.AssetValuation", "AssetValuationGroupItem.AssetValuation", ComparisonOperator.Equal, oStoredValuation.ValuationKey));
+                            oGroupItem.Load(dboWhere);
                             IAssetValuationGroup oAssetValuationGroup = oGroupItem.AssetValuationGroup;
                             functions = new AssetValuationFunctions(this.CurrentUser);
                             if (oOrgValuation.DisposalDate > DateTime.MinValue)
@@ -1196,7 +1192,7 @@ namespace Welririx.AssetManagement.AssetValuation
                                 oAssetValuationGroup.LastAssetValuationRun = AssetValuationRun.AssetValuationRunNumberKey;
                                 oAssetValuationGroup.Update();
                             }
-                            // iNextAvailDeprecKey counts depreciations as they are added, and it
+                            // iDeprecCount counts depreciations as they are added, and it
                             // also indexes the matching parameter set in AssValCalcParams. Both
                             // lists are filled in the same order, so each depreciation is paired
                             // with the parameters it was built from.
@@ -1207,20 +1203,20 @@ namespace Welririx.AssetManagement.AssetValuation
                                 result = d.Add();
                                 if (!result.IsSuccess)
                                 {
-                                    iNextAvailDeprecKey = 0;
+                                    iDeprecCount = 0;
                                     break;
                                 }
-                                functions.AssetValuation.SetAssetValuationValues(AssValCalcParams.Item(iNextAvailDeprecKey), oOrgValuation);
+                                functions.AssetValuation.SetAssetValuationValues(AssValCalcParams.Item(iDeprecCount), oOrgValuation);
                                 // The valuation is updated after every depreciation except the
                                 // last one. The last update happens once, after the loop, under
                                 // the same run key.
-                                if (iNextAvailDeprecKey < (ValDepreciations.Count - 1))
+                                if (iDeprecCount < (ValDepreciations.Count - 1))
                                 {
                                     result = oOrgValuation.Update(AssetValuationRun.AssetValuationRunNumberKey);
                                     if (!result.IsSuccess)
                                         break;
                                 }
-                                iNextAvailDeprecKey += 1;
+                                iDeprecCount += 1;
                             }
                             if (result.IsSuccess)
                             {
@@ -1243,7 +1239,7 @@ namespace Welririx.AssetManagement.AssetValuation
                                 // The run is closed with the number of depreciations that were
                                 // added. After a failure the loop resets this count to zero and
                                 // then breaks.
-                                result = functions.Run.CompleteValuationRun(AssetValuationRun, iNextAvailDeprecKey, 1);
+                                result = functions.Run.CompleteValuationRun(AssetValuationRun, iDeprecCount, 1);
                             }
                             if (result.IsSuccess)
                             {
@@ -1601,7 +1597,7 @@ namespace Welririx.AssetManagement.AssetValuation
 
                 // Groups that are not found are skipped. Both group grids are refreshed once,
                 // after the loop.
-                foreach (object objKey in (object[])gsValuationGroups.SelectedKeys)
+                foreach (object objKey in gsValuationGroups.SelectedKeys)
                 {
                     oValuationGroup.AssetValuationGroupKey = Converter.CastToInt(objKey);
                     result += oValuationGroup.LoadByKey();
@@ -1666,7 +1662,7 @@ namespace Welririx.AssetManagement.AssetValuation
             dboCriteria.Add(new Welririx.Core.Data.IDOperativeByCommonID("AssetManagement.AssetValuation", "ValuationHistory.ValuationKey", ComparisonOperator.Equal, oAV.ValuationKey));
 
             DBOperativeCollection dboOrderBy = new DBOperativeCollection();
-            dboOrderBy.Add(new Welririx.Core.Data.IDOperativeByCommonID("AssetManagement.AssetValuation", "ValuationHistory.AssetValuationHistoryKey", (OrderByDirection)0));
+            dboOrderBy.Add(new Welririx.Core.Data.IDOperativeByCommonID("AssetManagement.AssetValuation", "ValuationHistory.AssetValuationHistoryKey", OrderByDirection.Ascending));
 
             ValuationHistory oHistory = null;
             ValuationHistoryCollection oHistoryCollection = (ValuationHistoryCollection)NewComponent("Welririx.AssetManagement.AssetValuation.ValuationHistoryCollection");
@@ -1683,8 +1679,7 @@ namespace Welririx.AssetManagement.AssetValuation
                 oBase.AssetValuation = oAV;
                 oBase.nextTempDepreciationKey = 0;
 
-                AssetDepreciationBatchConfig adbc = new AssetDepreciationBatchConfig();
-                oBase.ADBC = adbc;
+                oBase.ADBC = new AssetDepreciationBatchConfig();
 
                 oBase.CapitalExpenseRunningTotal = oPriorValuation.CapitalExpense;
 
@@ -1732,7 +1727,7 @@ namespace Welririx.AssetManagement.AssetValuation
 
                         oBase.ADBC.DepreciationRate = (double)oCurDep.DepreciationRate;
                         oBase.CalculatedThroughDate = oCurDep.CalculatedThroughDate;
-                        oBase.DepreciationRate = (decimal)oCurDep.DepreciationRate;
+                        oBase.DepreciationRate = oCurDep.DepreciationRate;
                         oBase.WasRevaluationValueApplied = false;
                         oBase.CapitalExpense = oCurDep.CapitalExpense;
                         oBase.IsDepreciationForDisposal = oCurDep.IsDisposalDateCalculation;
@@ -1809,7 +1804,7 @@ namespace Welririx.AssetManagement.AssetValuation
             {
                 // Without a history row there is no prior state to rebuild from, so the update
                 // stops with an error result.
-                result = new Result(m_CODE_ASSETVALUATION_ERROR, (ResultSeverity)16, "No history for valuation found? Cannot recalculate depreciation and complete update.");
+                result = new Result(m_CODE_ASSETVALUATION_ERROR, ResultSeverity.Abort, "No history for valuation found? Cannot recalculate depreciation and complete update.");
             }
 
             return result;
@@ -1846,8 +1841,7 @@ namespace Welririx.AssetManagement.AssetValuation
                 }
                 else
                 {
-                    object objAssValCalcParams = this.GetStateValue("AssValCalcParams");
-                    col = (AssetValuationCalculationParametersCollection)objAssValCalcParams;
+                    col = (AssetValuationCalculationParametersCollection)this.GetStateValue("AssValCalcParams");
                     oBase = new AssetValuationCalculationParameters();
                 }
 
@@ -1898,7 +1892,7 @@ namespace Welririx.AssetManagement.AssetValuation
             catch (Exception ex)
             {
                 result = new Result(this, m_CODE_ASSETVALUATION_ERROR,
-                    (ResultSeverity)16, "Error raised from AssetValuationInfoViewerApplet:PerformDepreciationForDisposal()", ex);
+                    ResultSeverity.Abort, "Error raised from AssetValuationInfoViewerApplet:PerformDepreciationForDisposal()", ex);
             }
 
             return result;
@@ -1966,8 +1960,8 @@ namespace Welririx.AssetManagement.AssetValuation
             IComponent oIv = this.CompList.GetByID(sIV);
             if (oIv != null)
             {
-                int iRevaluationKey = (int)oIv.GetProperty("ValuationKey");
-                result = CallChildApplet("Welririx.AssetManagement.AssetValuation.AssetRevaluationApplet", new EventDelegate(OnRevaluationLoadGrid), "AssetRevaluationSingleApplet.aspx", iRevaluationKey, -1, true);
+                int iValuationKey = (int)oIv.GetProperty("ValuationKey");
+                result = CallChildApplet("Welririx.AssetManagement.AssetValuation.AssetRevaluationApplet", new EventDelegate(OnRevaluationLoadGrid), "AssetRevaluationSingleApplet.aspx", iValuationKey, -1, true);
             }
             return result;
         }
@@ -1980,8 +1974,8 @@ namespace Welririx.AssetManagement.AssetValuation
             IComponent oIv = this.CompList.GetByID(sIV);
             if (oIv != null)
             {
-                int iRevaluationKey = (int)oIv.GetProperty("ValuationKey");
-                result = CallChildApplet("Welririx.AssetManagement.AssetValuation.AssetRevaluationApplet", new EventDelegate(OnRevaluationLoadGrid), "AssetRevaluationSingleApplet.aspx", iRevaluationKey, RevaluationKey, false);
+                int iValuationKey = (int)oIv.GetProperty("ValuationKey");
+                result = CallChildApplet("Welririx.AssetManagement.AssetValuation.AssetRevaluationApplet", new EventDelegate(OnRevaluationLoadGrid), "AssetRevaluationSingleApplet.aspx", iValuationKey, RevaluationKey, false);
             }
             return result;
         }
