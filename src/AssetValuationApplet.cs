@@ -28,7 +28,7 @@ namespace Welririx.AssetManagement.AssetValuation
 
         protected string SessionPopupSource
         {
-            get { return  ((Context)VContext).InstanceId + "_SOURCE"; }
+            get { return  VContext.InstanceId + "_SOURCE"; }
         }
 
         protected string m_valuationGroupID = "";
@@ -256,7 +256,7 @@ namespace Welririx.AssetManagement.AssetValuation
         {
             Result result = Result.Success;
 
-            int deprecationRuleResultCount = 0;
+            int depreciationCount = 0;
             // Child applets are validated before the page controls, but their result is acted on
             // only once the page controls pass. Code 2714999, or code 4 with Warning severity,
             // stops the save and is returned to the caller unchanged.
@@ -281,18 +281,17 @@ namespace Welririx.AssetManagement.AssetValuation
                             // is dropped first. Without this, CompList would still hold the old
                             // set, and CompleteOnSave could commit depreciations worked out for
                             // different values.
-                            IValuationDepreciationCollection deprecations = (IValuationDepreciationCollection)CompList.GetByID(m_RECALC_DEPREC);
-                            if (deprecations != null)
+                            IValuationDepreciationCollection depreciations = (IValuationDepreciationCollection)CompList.GetByID(m_RECALC_DEPREC);
+                            if (depreciations != null)
                             {
-                                result = CompList.Remove(deprecations, m_RECALC_DEPREC);
+                                result = CompList.Remove(depreciations, m_RECALC_DEPREC);
                             }
 
                             // The method is read from the dropdown and not from the component.
                             // Enum.Parse throws when the control value is not a DepreciationMethod
                             // name or number, and the catch below turns that into a Critical
                             // result.
-                            object depr = GetControlValue(m_DEPRECTYPE_DROPDOWN);
-                            DepreciationMethod curDepreciationMethod = (DepreciationMethod)Enum.Parse(typeof(DepreciationMethod), depr.ToString());
+                            DepreciationMethod curDepreciationMethod = (DepreciationMethod)Enum.Parse(typeof(DepreciationMethod), GetControlValue(m_DEPRECTYPE_DROPDOWN).ToString());
                             bool isDiminishing = (curDepreciationMethod == DepreciationMethod.DIMINISHINGVALUE);
                             // A rate is kept only for diminishing value. Any other method stores
                             // the null default, so a rate typed in before a method change is not
@@ -311,7 +310,7 @@ namespace Welririx.AssetManagement.AssetValuation
                                 if (iAV.DisposalDate > DateTime.MinValue)
                                 {
                                     result =
-                                        PerformDepreciationForDisposal(iAV, ref deprecationRuleResultCount);
+                                        PerformDepreciationForDisposal(iAV, ref depreciationCount);
                                 }
                                 else
                                 {
@@ -320,7 +319,7 @@ namespace Welririx.AssetManagement.AssetValuation
                             }
 
                             // in case no depreciations returned a new dataset containg them - just commit as is...
-                            if (result.IsSuccess && deprecationRuleResultCount == 0)
+                            if (result.IsSuccess && depreciationCount == 0)
                             {
                                 result = CommitAssetValuation(iAV, null);
                             }
@@ -364,10 +363,10 @@ namespace Welririx.AssetManagement.AssetValuation
                             AssetValuationFunctions avFuncs = new AssetValuationFunctions(CurrentUser);
 
                             //start the run - in access this creates an actual Valuation run and access passes the key to the depreciations
-                            IAssetValuationRun ovrDepreciation =
+                            IAssetValuationRun disposalRun =
                                 avFuncs.Run.StartValuationRun(oAV.DisposalDate, null, AssValRunType.Disposal, DateTime.Now, DateTime.Now);
                             // A failed run insert adds no depreciations.
-                            result = ovrDepreciation.Add();
+                            result = disposalRun.Add();
 
                             if (result.IsSuccess)
                             {
@@ -376,7 +375,7 @@ namespace Welririx.AssetManagement.AssetValuation
                                 foreach (IValuationDepreciation dep in depreciations)
                                 {
                                     dep.Valuation = oAV;
-                                    dep.AssetValuationRun = ovrDepreciation;
+                                    dep.AssetValuationRun = disposalRun;
 
                                     result = dep.Add();
                                     if (!result.IsSuccess)
@@ -394,11 +393,10 @@ namespace Welririx.AssetManagement.AssetValuation
                             {
                                 // These parameters were saved in session by
                                 // PerformDepreciationForDisposal when the depreciations were
-                                // calculated. The cast fails if the session entry is missing or of
-                                // another type, and the catch then turns that into a Critical
-                                // result with a rollback.
-                                object objParams = GetStateValue("AssValCalcParams");
-                                AssetValuationCalculationParameters AVcalcParams = (AssetValuationCalculationParameters)objParams;
+                                // calculated. An entry of another type fails the cast, and a missing
+                                // one fails SetAssetValuationValues; the catch turns either into a
+                                // Critical result with a rollback.
+                                AssetValuationCalculationParameters AVcalcParams = (AssetValuationCalculationParameters)GetStateValue("AssValCalcParams");
                                 avFuncs.AssetValuation.SetAssetValuationValues(AVcalcParams, oAV);
                                 avFuncs.AssetValuation.SetProfitLossWdvOnDisposal(oAV);
 
@@ -408,19 +406,19 @@ namespace Welririx.AssetManagement.AssetValuation
                             {
                                 // The update stores the run number key on the valuation, together
                                 // with the values and the profit or loss set just above.
-                                result = oAV.Update(ovrDepreciation.AssetValuationRunNumberKey);
+                                result = oAV.Update(disposalRun.AssetValuationRunNumberKey);
                             }
 
                             if (result.IsSuccess)
                             {
                                 // The run is closed with the number of depreciations actually
                                 // added. For example, 3 added rows give depCount 3.
-                                result = avFuncs.Run.CompleteValuationRun(ovrDepreciation, depCount, 1);
+                                result = avFuncs.Run.CompleteValuationRun(disposalRun, depCount, 1);
                             }
 
                             if (result.IsSuccess)
                             {
-                                result = ovrDepreciation.Update();
+                                result = disposalRun.Update();
                             }
                         }
                         if (result.IsSuccess)
@@ -469,7 +467,7 @@ namespace Welririx.AssetManagement.AssetValuation
             IAssetValuation iAV = (IAssetValuation)CompList.GetByID(m_AssetValuation);
             if (iAV != null)
             {
-                IValuationDepreciationCollection depreciations = ((IValuationDepreciationCollection)CompList.GetByID(m_RECALC_DEPREC));
+                IValuationDepreciationCollection depreciations = (IValuationDepreciationCollection)CompList.GetByID(m_RECALC_DEPREC);
                 if (depreciations != null)
                 {
                     result = CommitAssetValuation(iAV, depreciations);
@@ -624,17 +622,17 @@ namespace Welririx.AssetManagement.AssetValuation
                 // calculated-through date.
                 config.EffectiveDate = optAVFunctions.Period.GetAccountPeriodEndDateByDate(config.CalculatedThroughDate);
 
-                IValuationDepreciationCollection deprecations = (IValuationDepreciationCollection)NewComponent("Welririx.AssetManagement.AssetValuation.ValuationDepreciationCollection", CurrentUser);
-                optAVFunctions.Depreciation.GetCalculatedDepreciations(oAV, config, deprecations, parameters);
+                IValuationDepreciationCollection depreciations = (IValuationDepreciationCollection)NewComponent("Welririx.AssetManagement.AssetValuation.ValuationDepreciationCollection", CurrentUser);
+                optAVFunctions.Depreciation.GetCalculatedDepreciations(oAV, config, depreciations, parameters);
 
-                // return deprecations dataset
-                if (deprecations.Count > 0)
+                // return depreciations dataset
+                if (depreciations.Count > 0)
                 {
-                    deprecCount = deprecations.Count;
+                    deprecCount = depreciations.Count;
 
                     //save parms in session &  save depreciations in component list to commit later after confirmation, currently not available in info view...
                     SaveStateValue("AssValCalcParams", parameters);
-                    CompList.Add(deprecations, m_RECALC_DEPREC);
+                    CompList.Add(depreciations, m_RECALC_DEPREC);
 
                     //give warnings about depreciations about to be automatically added
                     result += OpenModalWindow(PagePath + "/Depreciation/AssetDepreciationsConfirmApplet.aspx", 800, 236, "The following Asset Depreciations will be added:");
@@ -709,8 +707,7 @@ namespace Welririx.AssetManagement.AssetValuation
         public Result OnSelectDepreciationMethod()
         {
             Result result = Result.Success;
-            object dep = GetControlValue(m_DEPRECTYPE_DROPDOWN);
-            DepreciationMethod curDepreciationMethod = (DepreciationMethod)Enum.Parse(typeof(DepreciationMethod), dep.ToString());
+            DepreciationMethod curDepreciationMethod = (DepreciationMethod)Enum.Parse(typeof(DepreciationMethod), GetControlValue(m_DEPRECTYPE_DROPDOWN).ToString());
             bool isStraightLine = (curDepreciationMethod == DepreciationMethod.STRAIGHTLINE);
             bool isReducingBalance = (curDepreciationMethod == DepreciationMethod.DIMINISHINGVALUE);
 
@@ -816,7 +813,7 @@ namespace Welririx.AssetManagement.AssetValuation
             // to the old record.
             iAV.ValuationKey = NullDefault.IntDefault;
 
-            //clear valuation deprecations
+            //clear valuation depreciations
             iAV.ValuationDepreciations.Clear();
 
             iAV.ProfitLoss = NullDefault.DecimalDefault;

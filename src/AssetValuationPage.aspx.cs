@@ -69,7 +69,7 @@ namespace Welririx.AssetManagement.AssetValuation
         private void Page_Load(object sender, System.EventArgs e)
         {
             // Inform the parent frame with the title  
-            (this.HeaderTitle) = "AssetValuationApplet";
+            this.HeaderTitle = "AssetValuationApplet";
         }
 
         #region Web Form Designer generated code
