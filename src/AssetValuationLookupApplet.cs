@@ -19,7 +19,7 @@ namespace Welririx.AssetManagement.AssetValuation
 	public class AssetValuationLookupApplet : SearchApplet
 	{
 		/// <summary>
-		/// Grid control ID. The methods below use the literal "GDAssetValuations" directly.
+		/// Grid control ID.
 		/// </summary>
 		private const string m_RESULT_GRID_ID = "GDAssetValuations";
 		public AssetValuationLookupApplet()
@@ -77,7 +77,7 @@ namespace Welririx.AssetManagement.AssetValuation
 					}
 					else
 					{
-						Grid grid = base.FindControl("GDAssetValuations") as Grid;
+						Grid grid = base.FindControl(m_RESULT_GRID_ID) as Grid;
 						grid.MultiSelect = true;
 					}
 					// Rebuilds the depreciation method list with a blank entry of value "0" at
@@ -93,7 +93,7 @@ namespace Welririx.AssetManagement.AssetValuation
 							ddiCollection.Add(ddi);
 						}
 						searchControl.Items.Clear();
-						DropDownItem ddiNull = new DropDownItem(string.Empty, Converter.CastToString("0"), null);
+						DropDownItem ddiNull = new DropDownItem(string.Empty, "0", null);
 						searchControl.AddItem(ddiNull);
 						for (int i = 0; i < ddiCollection.Count; i++)
 						{
@@ -113,7 +113,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			return result;
 		}
 
-		private Result AddAssetStatusSearchSearchCriteria(ref DBOperativeCollection wheres)
+		private Result AddAssetStatusSearchCriteria(ref DBOperativeCollection wheres)
 		{
 			Result result = Result.Success;
 			string searchCtrlID = base.GetDecoratedName("ddbStatus");
@@ -180,7 +180,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		protected override Result AddWhereCriteria(SqlBuilder builder, ref ArrayList componentCollection)
 		{
 			DBOperativeCollection wheres = new DBOperativeCollection();
-			Result result = this.AddAssetStatusSearchSearchCriteria(ref wheres);
+			Result result = this.AddAssetStatusSearchCriteria(ref wheres);
 			result += this.AddAssetGroupSearchCriteria(ref wheres);
 			result += this.AddValuationGroupSearchCriteria(ref wheres);
 			result += this.AddAssetServiceStatusSearchCriteria(ref wheres);
@@ -334,7 +334,7 @@ namespace Welririx.AssetManagement.AssetValuation
 					// no-op.
 					return result;
 				}
-				string controlName = this.GetControlName("GDAssetValuations");
+				string controlName = this.GetControlName(m_RESULT_GRID_ID);
 				GridState gridState = base.GetControlValue(controlName) as GridState;
 				ArrayList remoteKeys = new ArrayList();
 				foreach (GridState.GridRow row in gridState.SelectedRows)
@@ -387,14 +387,14 @@ namespace Welririx.AssetManagement.AssetValuation
 		{
 			Result result = Result.Success;
 			Result itemResult = Result.Success;
-			GridState gridState = base.GetControlValueContaining<GridState>("GDAssetValuations");
+			GridState gridState = base.GetControlValueContaining<GridState>(m_RESULT_GRID_ID);
 			IList<BulkUpdateError> errors = new List<BulkUpdateError>();
 			if (gridState != null && gridState.SelectedKeys.Length > 0)
 			{
-				object[] array = gridState.SelectedKeys;
-				for (int i = 0; i < array.Length; i++)
+				object[] selectedKeys = gridState.SelectedKeys;
+				for (int i = 0; i < selectedKeys.Length; i++)
 				{
-					object assetValuationKey = array[i];
+					object assetValuationKey = selectedKeys[i];
 					IAssetValuation assetValuation = base.NewComponent<IAssetValuation>();
 					assetValuation.ValuationKey = Converter.CastToInt(assetValuationKey);
 					itemResult = assetValuation.LoadByKey();
@@ -438,7 +438,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		public Result OnAddToValuationGroup()
 		{
 			Result result = Result.Success;
-			GridState gridState = base.GetControlValueContaining<GridState>("GDAssetValuations");
+			GridState gridState = base.GetControlValueContaining<GridState>(m_RESULT_GRID_ID);
 			if (gridState != null && gridState.SelectedKeys.Length > 0)
 			{
 				result += base.OpenGenericSearchWindow(new EventDelegate(this.ValuationGroupSelected), true, true, "Welririx.AssetManagement.AssetValuation.AssetValuationGroup", "AssetValuationGroup.AssetValuationGroupKey", "Select a Valuation Group");
@@ -465,14 +465,14 @@ namespace Welririx.AssetManagement.AssetValuation
 			}
 			if (result.IsSuccess && valuationGroup.IsLoaded)
 			{
-				GridState gridState = base.GetControlValueContaining<GridState>("GDAssetValuations");
+				GridState gridState = base.GetControlValueContaining<GridState>(m_RESULT_GRID_ID);
 				IList<BulkUpdateError> errors = new List<BulkUpdateError>();
 				if (gridState != null && gridState.SelectedKeys.Length > 0)
 				{
-					object[] array = gridState.SelectedKeys;
-					for (int i = 0; i < array.Length; i++)
+					object[] selectedKeys = gridState.SelectedKeys;
+					for (int i = 0; i < selectedKeys.Length; i++)
 					{
-						object assetValuationKey = array[i];
+						object assetValuationKey = selectedKeys[i];
 						// Items are added one by one. On a failure the valuation is loaded only to
 						// label the error entry in the results screen.
 						Result itemResult = valuationGroup.AddValuationToGroup(Converter.CastToInt(assetValuationKey));
@@ -510,7 +510,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		public Result OnDisposeValuations()
 		{
 			Result result = Result.Success;
-			GridState gridState = base.GetControlValueContaining<GridState>("GDAssetValuations");
+			GridState gridState = base.GetControlValueContaining<GridState>(m_RESULT_GRID_ID);
 			if (gridState != null && gridState.SelectedKeys.Length > 0)
 			{
 				// The dispose screen receives an enumerator over the selected keys and reports
@@ -584,19 +584,19 @@ namespace Welririx.AssetManagement.AssetValuation
 						// Each location field's lookup is pointed at the product family and table
 						// of the chosen asset type. The same out variables are reused for every
 						// field, so the order of each call and its two commands matters.
-						result += this.GetMonikerAndTableName(assetTypeKey, "Area", out pfTmp, out tableTmp);
+						result += this.GetProductFamilyAndTableName(assetTypeKey, "Area", out pfTmp, out tableTmp);
 						result += base.Page.AddCommand(new CmdSetControlAttribute("ebArea", "searchProdFam", pfTmp));
 						result += base.Page.AddCommand(new CmdSetControlAttribute("ebArea", "searchTable", tableTmp));
-						result += this.GetMonikerAndTableName(assetTypeKey, "SubArea", out pfTmp, out tableTmp);
+						result += this.GetProductFamilyAndTableName(assetTypeKey, "SubArea", out pfTmp, out tableTmp);
 						result += base.Page.AddCommand(new CmdSetControlAttribute("ebSubArea", "searchProdFam", pfTmp));
 						result += base.Page.AddCommand(new CmdSetControlAttribute("ebSubArea", "searchTable", tableTmp));
-						result += this.GetMonikerAndTableName(assetTypeKey, "District", out pfTmp, out tableTmp);
+						result += this.GetProductFamilyAndTableName(assetTypeKey, "District", out pfTmp, out tableTmp);
 						result += base.Page.AddCommand(new CmdSetControlAttribute("ebDistrict", "searchProdFam", pfTmp));
 						result += base.Page.AddCommand(new CmdSetControlAttribute("ebDistrict", "searchTable", tableTmp));
-						result += this.GetMonikerAndTableName(assetTypeKey, "Location", out pfTmp, out tableTmp);
+						result += this.GetProductFamilyAndTableName(assetTypeKey, "Location", out pfTmp, out tableTmp);
 						result += base.Page.AddCommand(new CmdSetControlAttribute("ebLocation", "searchProdFam", pfTmp));
 						result += base.Page.AddCommand(new CmdSetControlAttribute("ebLocation", "searchTable", tableTmp));
-						result += this.GetMonikerAndTableName(assetTypeKey, "ServiceStatus", out pfTmp, out tableTmp);
+						result += this.GetProductFamilyAndTableName(assetTypeKey, "ServiceStatus", out pfTmp, out tableTmp);
 						result += base.Page.AddCommand(new CmdSetControlAttribute("ebServiceStatus", "searchProdFam", pfTmp));
 						result += base.Page.AddCommand(new CmdSetControlAttribute("ebServiceStatus", "searchTable", tableTmp));
 					}
@@ -623,19 +623,18 @@ namespace Welririx.AssetManagement.AssetValuation
 			return result;
 		}
 
-		private Result GetMonikerAndTableName(int assetTypeKey, string tableAppend, out string moniker, out string table)
+		private Result GetProductFamilyAndTableName(int assetTypeKey, string tableAppend, out string productFamily, out string table)
 		{
 			Result result = Result.Success;
-			moniker = "";
+			productFamily = "";
 			table = tableAppend;
 			IAssetType assetType = base.NewComponent<IAssetType>();
 			assetType.AssetType = assetTypeKey;
 			result += assetType.LoadByKey();
 			if (result.IsSuccess)
 			{
-				IComponent compTmp = base.NewComponent(assetType.ComponentMoniker);
-				string productFamilyTmp = compTmp.TablesProductFamily;
-				moniker = productFamilyTmp;
+				string productFamilyTmp = base.NewComponent(assetType.ComponentMoniker).TablesProductFamily;
+				productFamily = productFamilyTmp;
 				// Only system types get a prefixed table name: "Rail" for the railway family,
 				// otherwise the last segment of the product family. Non-system types keep the bare
 				// suffix, for example "Area".
