@@ -83,14 +83,14 @@ namespace Welririx.AssetManagement.AssetValuation
 
         /// <summary>
         /// Fills the summary labels for the selected valuations. It expects an ArrayList under
-        /// "_selectedItems"; if that is missing, compList is null and the calls below throw.
+        /// "_selectedItems"; if that is missing, selectedItems is null and the calls below throw.
         /// </summary>
         protected override Result InitializeForm()
         {
             Result result = Result.Success;
 
             // Get the selected items from the results
-            ArrayList compList = this.GetStateValue( "_selectedItems" ) as ArrayList;
+            ArrayList selectedItems = this.GetStateValue( "_selectedItems" ) as ArrayList;
 
             // Initialize the valuation component to trigger it's additional Init_Logic
             NewComponent<IAssetValuation>();
@@ -99,12 +99,12 @@ namespace Welririx.AssetManagement.AssetValuation
             int booksWithValuations, workOrdersWithValuations, inspectionsWithValuations, serviceRequestsWithValuations;
             AssetValuationFunctions functions = new AssetValuationFunctions( CurrentUser );
 
-            result += functions.GetValuationBooks( compList, ( ( IReadOnlyComponent ) CurrentUser ).GetProvider(), out booksWithValuations );
-            result += functions.GetOpenWorkOrders( compList, ( ( IReadOnlyComponent ) CurrentUser ).GetProvider(), out workOrdersWithValuations );
-            result += functions.GetOpenInspections( compList, ( ( IReadOnlyComponent ) CurrentUser ).GetProvider(), out inspectionsWithValuations );
-            result += functions.GetOpenServiceRequests( compList, ( ( IReadOnlyComponent ) CurrentUser ).GetProvider(), out serviceRequestsWithValuations );
+            result += functions.GetValuationBooks( selectedItems, ( ( IReadOnlyComponent ) CurrentUser ).GetProvider(), out booksWithValuations );
+            result += functions.GetOpenWorkOrders( selectedItems, ( ( IReadOnlyComponent ) CurrentUser ).GetProvider(), out workOrdersWithValuations );
+            result += functions.GetOpenInspections( selectedItems, ( ( IReadOnlyComponent ) CurrentUser ).GetProvider(), out inspectionsWithValuations );
+            result += functions.GetOpenServiceRequests( selectedItems, ( ( IReadOnlyComponent ) CurrentUser ).GetProvider(), out serviceRequestsWithValuations );
 
-            int valCount = compList.Count;
+            int valCount = selectedItems.Count;
 
             // Render the Valuation item counts
             Label lb = FindControl<Label>( "lblValuations" );
@@ -226,10 +226,10 @@ namespace Welririx.AssetManagement.AssetValuation
                     updateVal.DisposalBudgetKey.BudgetNumberKey = Converter.CastToInt( original.GetProperty( "DisposalBudgetKey.BudgetNumberKey" ) );
 
                     // Do the depreciation calculation
-                    Result result2 = updateVal.CalculateDepreciationsAndUpdate();
-                    if ( result2.HasFailed )
+                    Result itemResult = updateVal.CalculateDepreciationsAndUpdate();
+                    if ( itemResult.HasFailed )
                     {
-                        errors.Add( new BulkUpdateError( result2, baseItem ) );
+                        errors.Add( new BulkUpdateError( itemResult, baseItem ) );
                         break;
                     }
 
@@ -254,16 +254,16 @@ namespace Welririx.AssetManagement.AssetValuation
             Result result = Result.Success;
 
             // Get a reference to the original component
-            IComponent orignalComponent = CompList.GetByID( CompListID );
+            IComponent originalComponent = CompList.GetByID( CompListID );
 
             // Determine whether we need to finalize the transaction, or roll it back
             if ( errors.Count > 0 )
             {
-                result += orignalComponent.RollBackTransaction( m_TransactionName );
+                result += originalComponent.RollBackTransaction( m_TransactionName );
             }
             else
             {
-                result += orignalComponent.CommitTransaction( m_TransactionName );
+                result += originalComponent.CommitTransaction( m_TransactionName );
 
                 // Valuations have been updated, do any post-processing flow (delete from valuation group, expire asset, etc)
                 IList<IComponent> updatedValuations = GetItemsToUpdate();
@@ -296,13 +296,13 @@ namespace Welririx.AssetManagement.AssetValuation
 
             foreach ( IComponent baseVal in valuations )
             {
-                Result result2;
+                Result itemResult;
                 IAssetValuation val = ( IAssetValuation ) baseVal;
-                result2 = val.RemoveFromValuationGroups();
-                if ( !result2.IsSuccess )
+                itemResult = val.RemoveFromValuationGroups();
+                if ( !itemResult.IsSuccess )
                 {
-                    errors.Add( new BulkUpdateError( result2, val ) );
-                    result += result2;
+                    errors.Add( new BulkUpdateError( itemResult, val ) );
+                    result += itemResult;
                 }
             }
 
@@ -319,17 +319,17 @@ namespace Welririx.AssetManagement.AssetValuation
 
             foreach ( IComponent baseVal in valuations )
             {
-                Result result2;
+                Result itemResult;
                 IAssetValuation val = ( IAssetValuation ) baseVal;
 
                 // Expire the asset
                 val.Asset.ExpireDate = ServerApplication.GetDateToday();
                 val.Asset.ExpiredBy.EmployeeID = CurrentUser.Employee.EmployeeID;
-                result2 = val.Asset.UpdateAsset();
-                if ( !result2.IsSuccess )
+                itemResult = val.Asset.UpdateAsset();
+                if ( !itemResult.IsSuccess )
                 {
-                    errors.Add( new BulkUpdateError( result2, val ) );
-                    result += result2;
+                    errors.Add( new BulkUpdateError( itemResult, val ) );
+                    result += itemResult;
                 }
             }
 
