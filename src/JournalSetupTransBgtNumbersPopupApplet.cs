@@ -75,7 +75,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		#region Initializing data from database
 		protected override Result InitialLoad()
 		{
-			Result result = (Result)base.InitialLoad();
+			Result result = base.InitialLoad();
 
 			string strTranGroup = GetStateValue("TransactionGroup").ToString();
 			string strTranType  = GetStateValue("TransactionType").ToString();
@@ -84,8 +84,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			{
                 // Display only. For example, "Disposal" and "Sale" become "DISPOSAL - SALE".
                 // Loading still uses the original casing.
-                string strTmpTranGrpType = strTranGroup.ToUpper() + " - " + strTranType.ToUpper();
-                result += SetControlValue("ebTranGroupType", strTmpTranGrpType);
+                result += SetControlValue("ebTranGroupType", strTranGroup.ToUpper() + " - " + strTranType.ToUpper());
                 
                 IAssetValuationJournalSetup journalSetup = (IAssetValuationJournalSetup)CompList.GetByID(m_Component);
 				if (journalSetup != null)
@@ -170,7 +169,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			if (result.IsSuccess)
 			{
 				IAssetValuationJournalSetup journalSetup = NewComponent(m_ComponentMoniker, CurrentUser) as IAssetValuationJournalSetup;
-				CompList.Add((IComponent)journalSetup, m_Component);
+				CompList.Add(journalSetup, m_Component);
 			}
 
 			return result;
@@ -260,11 +259,11 @@ namespace Welririx.AssetManagement.AssetValuation
         {
             Result result = Result.Success;
 
-            string strFieldName = "BudgetNumberFormula"; //CALC FIELD NAME
+            string strEventName = "BudgetNumberFormula"; //CALC EVENT NAME
             this.VContext.Session[SessionPopupSource] = this.VContext.SourceID; //GET INSTANCE ID
             result += CallChildApplet("Welririx.AssetManagement.AssetValuation.JournalSetupBudgetNumbersGridApplet", 
-                                        new EventDelegate(OnExpireDateFormulaPopupClosed),  
-                                        m_ComponentMoniker, strFieldName, "Formula Popup", 0, 0, 0);
+                                        new EventDelegate(OnFormulaPopupClosed),  
+                                        m_ComponentMoniker, strEventName, "Formula Popup", 0, 0, 0);
 
             return result;
         }
@@ -273,7 +272,7 @@ namespace Welririx.AssetManagement.AssetValuation
         /// Reads and removes the source ID so a later close cannot reuse it. A null grid state, or
         /// a first element that is not a GridState, does nothing.
         /// </summary>
-        public Result OnExpireDateFormulaPopupClosed(params object[] p_GridState)
+        public Result OnFormulaPopupClosed(params object[] p_GridState)
         {
             Result result = Result.Success;
             string strFieldName = "";
