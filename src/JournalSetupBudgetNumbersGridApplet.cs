@@ -160,25 +160,25 @@ namespace Welririx.AssetManagement.AssetValuation
 
             //load the event
             IWelririxEvent evHost = (IWelririxEvent)ServerApplication.NewComponent("Welririx.Core.WelririxEvent", null, CurrentUser);
-            ((IWelririxEventBase)evHost).ProductFamilyName = Moniker.GetFamilyName(owner);
-            ((IWelririxEventBase)evHost).BusinessObjectName = Moniker.GetCompName(owner);
-            ((IWelririxEventBase)evHost).Name = evtName;
+            evHost.ProductFamilyName = Moniker.GetFamilyName(owner);
+            evHost.BusinessObjectName = Moniker.GetCompName(owner);
+            evHost.Name = evtName;
 
             // If the event fails to load, no rows are added and the access IDs are not set, and
             // the failure is returned.
-            result = ((IReadOnlyComponent)evHost).Load();
+            result = evHost.Load();
 
             if (result.IsSuccess) 
             {
-                ((IReadOnlyComponent)(((IWelririxEventBase)evHost).AssociatedEvents)).Load();
-                IEventHandlerCollection collection = ((IWelririxEventBase)evHost).AssociatedEvents;
+                evHost.AssociatedEvents.Load();
+                IEventHandlerCollection collection = evHost.AssociatedEvents;
 
                 foreach (IEventHandler item in collection) 
                 {
                     DataRow newRow = table.NewRow();
 
-                    newRow["intName"] = ((IEventHandlerBase)item).HandlerKey;
-                    newRow["dispName"] = ((IEventHandlerBase)item).HandlerDisplayName;
+                    newRow["intName"] = item.HandlerKey;
+                    newRow["dispName"] = item.HandlerDisplayName;
 
                     table.Rows.Add(newRow);
                 }
@@ -246,30 +246,30 @@ namespace Welririx.AssetManagement.AssetValuation
 
             //delete the selected calculation
             IEventHandler eh = (IEventHandler)ServerApplication.NewComponent("Welririx.Core.EventHandler", null, CurrentUser);
-            ((IEventHandlerBase)eh).HandlerKey = key;
-            Result result = ((IReadOnlyComponent)eh).Load();
+            eh.HandlerKey = key;
+            Result result = eh.Load();
 
             if (result.IsSuccess) 
             {
                 // Delete runs inside its own transaction. A failed result rolls back. An exception
                 // inside the try also rolls back and is returned as the failure.
-                result += ((IComponent)eh).BeginTransaction();
+                result += eh.BeginTransaction();
                 try 
                 {
-                    result += ((IComponent)eh).Delete();
+                    result += eh.Delete();
 
                     if (result.IsSuccess) 
                     {
-                        ((IComponent)eh).CommitTransaction();
+                        eh.CommitTransaction();
                     }
                     else 
                     {
-                        ((IComponent)eh).RollBackTransaction();
+                        eh.RollBackTransaction();
                     }
                 }
                 catch (Exception ex)
                 {
-                    ((IComponent)eh).RollBackTransaction(); 
+                    eh.RollBackTransaction(); 
                     result = new Result(1, ResultSeverity.Error, ex);
                 }
             }
@@ -298,23 +298,23 @@ namespace Welririx.AssetManagement.AssetValuation
 
             //load the event
             IWelririxEvent evHost = (IWelririxEvent)ServerApplication.NewComponent("Welririx.Core.WelririxEvent", null, CurrentUser);
-            ((IWelririxEventBase)evHost).ProductFamilyName = Moniker.GetFamilyName(owner);
-            ((IWelririxEventBase)evHost).BusinessObjectName = Moniker.GetCompName(owner);
-            ((IWelririxEventBase)evHost).Name = evtName;
+            evHost.ProductFamilyName = Moniker.GetFamilyName(owner);
+            evHost.BusinessObjectName = Moniker.GetCompName(owner);
+            evHost.Name = evtName;
 
-            result = ((IReadOnlyComponent)evHost).Load();
+            result = evHost.Load();
 
             if (result.IsSuccess) 
             {
-                ((IReadOnlyComponent)(((IWelririxEventBase)evHost).AssociatedEvents)).Load();
-                IEventHandlerCollection collection = ((IWelririxEventBase)evHost).AssociatedEvents;
+                evHost.AssociatedEvents.Load();
+                IEventHandlerCollection collection = evHost.AssociatedEvents;
 
                 foreach (IEventHandler item in collection) 
                 {
                     DataRow newRow = table.NewRow();
 
-                    newRow["intName"] = ((IEventHandlerBase)item).HandlerKey;
-                    newRow["dispName"] = ((IEventHandlerBase)item).HandlerDisplayName;
+                    newRow["intName"] = item.HandlerKey;
+                    newRow["dispName"] = item.HandlerDisplayName;
 
                     table.Rows.Add(newRow);
                 }
