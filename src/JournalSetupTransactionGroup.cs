@@ -51,7 +51,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		{
 			get 
 			{
-				int stop = 0;
+				int count = 0;
 				if (!m_SelectedTransactionGroup.Equals(string.Empty)) 
 				{
 					int groupIndex = this[m_SelectedTransactionGroup];
@@ -59,10 +59,10 @@ namespace Welririx.AssetManagement.AssetValuation
 					{
 						if (m_ArrTransactionType[groupIndex, i] == null)
 							break;
-						stop++;
+						count++;
 					}
 				}
-				return stop;
+				return count;
 			}
 		}
 		public string SelectedTransactionGroup 
