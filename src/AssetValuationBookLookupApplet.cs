@@ -84,7 +84,7 @@ namespace Welririx.AssetManagement.AssetValuation
 				string tmpCurrentAction = (string) GetStateValue("CurrentAction");
 				// A missing state value becomes an empty string, so the Equals call in InitialLoad
 				// never sees null.
-				return tmpCurrentAction == null ? tmpCurrentAction = "" : tmpCurrentAction; 
+				return tmpCurrentAction == null ? "" : tmpCurrentAction; 
 			}
 			set
 			{
@@ -310,8 +310,8 @@ namespace Welririx.AssetManagement.AssetValuation
 									AssetBook.Code = (string)cell.Value;
 								
 									result += AssetBook.LoadByKey();
-									// When a load fails, this stops the cell scan for this row
-									// only; later rows are still processed.
+									// When a load fails, this stops the cell scan for this row;
+									// the results add up, so later rows stop here too.
 									if (result.IsSuccess == false) break;
 
 									// Assigning here, not adding, discards the load result, so
@@ -336,12 +336,12 @@ namespace Welririx.AssetManagement.AssetValuation
 									if (result.Code == 6012)
 									{
 										IAssetValuation Valuation = (IAssetValuation)this.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
-										string AssetValuationGroupLookupAppletCannotDeleteRecord = "";
+										string AssetValuationBookLookupAppletCannotDeleteRecord = "";
 
 										string[] parameters = new string[] {AssetBook.Code};
 									
-										Welririx.Core.ServerApplication.Strings.LoadLocalString(ref AssetValuationGroupLookupAppletCannotDeleteRecord, Valuation, "AssetValuationBookLookupApplet_CannotDeleteRecord", parameters);
-										result = new Result(6012, ResultSeverity.Error, AssetValuationGroupLookupAppletCannotDeleteRecord, new Exception());
+										Welririx.Core.ServerApplication.Strings.LoadLocalString(ref AssetValuationBookLookupAppletCannotDeleteRecord, Valuation, "AssetValuationBookLookupApplet_CannotDeleteRecord", parameters);
+										result = new Result(6012, ResultSeverity.Error, AssetValuationBookLookupAppletCannotDeleteRecord, new Exception());
 										
 										// Refresh the grid
 										PerformSearch();
