@@ -49,7 +49,7 @@ namespace Welririx.AssetManagement.AssetValuation
             // survives a repeated call.
             if (result.IsSuccess && CompList.GetByID(m_AssetValuationGroup) == null)
             {
-                IAssetValuationGroup assetValuationGroup = (IAssetValuationGroup)(IReadOnlyComponent)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationGroup", CurrentUser);
+                IAssetValuationGroup assetValuationGroup = (IAssetValuationGroup)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuationGroup", CurrentUser);
                 if (assetValuationGroup != null)
                     CompList.Add(assetValuationGroup, m_AssetValuationGroup);
             }
@@ -97,10 +97,9 @@ namespace Welririx.AssetManagement.AssetValuation
 
 
 			IAssetValuationGroup assetValuationGroup = (IAssetValuationGroup)CompList.GetByID(m_AssetValuationGroup);
-            IAssetValuation assetValuation = (IAssetValuation)(IReadOnlyComponent)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
-			string message ="";
-			Welririx.Core.ServerApplication.Strings.LoadLocalString(ref message, assetValuation, "AssetValuationGroupMenuApplet_AddMessage");
-			string addMessage = message;
+            IAssetValuation assetValuation = (IAssetValuation)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
+			string addMessage ="";
+			Welririx.Core.ServerApplication.Strings.LoadLocalString(ref addMessage, assetValuation, "AssetValuationGroupMenuApplet_AddMessage");
 			// The group key appears twice in the argument list, as parent key and as the final
 			// argument. The order of the arguments must match what the child applet expects.
 			result = CallChildApplet("Welririx.AssetManagement.AssetValuation.AssetDepreciationApplet", null, new object[] { false, false, assetValuationGroup.AssetValuationGroupKey, addMessage, assetValuationGroup.AssetValuationGroupID, "Welririx.AssetManagement.AssetDepreciationApplet", assetValuationGroup.AssetValuationGroupKey });
@@ -198,7 +197,7 @@ namespace Welririx.AssetManagement.AssetValuation
 						}
 						else
 						{
-                            IAssetValuation obj = (IAssetValuation)(IReadOnlyComponent)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
+                            IAssetValuation obj = (IAssetValuation)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
 							string message = "";
 							ServerApplication.Strings.LoadLocalString(ref message, obj, "AssetValuationGroupApplet_AssetValuationGroup");
 							result += new Result(SystemError.ErrorAddingToDatabase, ResultSeverity.Critical, message);
@@ -206,7 +205,7 @@ namespace Welririx.AssetManagement.AssetValuation
 					}
 					else // a group with this ID already exists
 					{
-                        IAssetValuation obj = (IAssetValuation)(IReadOnlyComponent)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
+                        IAssetValuation obj = (IAssetValuation)NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
 						string[] paramList = new string[] {assetValuationGroup.AssetValuationGroupID};
 						result += new Result(SystemError.ErrorAddingToDatabase, ResultSeverity.Critical, ServerApplication.Strings.LoadLocalString("AssetValuationGroupApplet_AssetValuationGroupIDAlreadyExists", obj, paramList));
 					}
@@ -220,7 +219,7 @@ namespace Welririx.AssetManagement.AssetValuation
 		protected string SessionPopupSource
 		{
 			// The key is the view instance id followed by "_SOURCE", for example "42_SOURCE".
-			get { return (this.VContext.InstanceId + "" + "_SOURCE"); }
+			get { return (this.VContext.InstanceId + "_SOURCE"); }
 		}
 
 		public Result AssetLookupPopup()
@@ -244,13 +243,13 @@ namespace Welririx.AssetManagement.AssetValuation
 			int newOrder = oAVG.AssetValuationGroupAssetValuations.Count;
 			// When the group starts empty, duplicates are not checked, so the same key picked
 			// twice in one lookup is added twice.
-			bool blnIsHeading = (newOrder == 0);
+			bool blnGroupWasEmpty = (newOrder == 0);
 
             IAssetValuationGroupItem oItem;
 			foreach (object key in items)
 			{
 				int AssetValuationKey = Converter.CastToInt(key);
-				if ( blnIsHeading || !isPresentInGrid(oAVG, AssetValuationKey))
+				if ( blnGroupWasEmpty || !isPresentInGrid(oAVG, AssetValuationKey))
 				{
                     oItem = (IAssetValuationGroupItem)oAVG.AssetValuationGroupAssetValuations.NewChild();
                     oItem.AssetValuationGroupItemKey = newOrder;
@@ -272,12 +271,12 @@ namespace Welririx.AssetManagement.AssetValuation
 		/// <summary>
 		/// Compares valuation keys, not item keys; returns false for an empty collection.
 		/// </summary>
-		private bool isPresentInGrid(IAssetValuationGroup oAVG, int oItem)
+		private bool isPresentInGrid(IAssetValuationGroup oAVG, int valuationKey)
 		{
 			bool bIsPresentInGrid= false;
             foreach (IAssetValuationGroupItem oAVGI in oAVG.AssetValuationGroupAssetValuations)
 			{
-				if (oAVGI.AssetValuation.ValuationKey == oItem)
+				if (oAVGI.AssetValuation.ValuationKey == valuationKey)
 				{
 					bIsPresentInGrid = true;
 					break;

@@ -90,8 +90,8 @@ namespace Welririx.AssetManagement.AssetValuation
 			{
 				foreach(object item in items)
 				{
-					int ItemId = Converter.CastToInt(item);
-					if ( !isPresentInGrid(oAVG, ItemId ))
+					int AssetValuationKey = Converter.CastToInt(item);
+					if ( !isPresentInGrid(oAVG, AssetValuationKey ))
 					{
 						IAssetValuationGroupItem oAVGI = this.NewComponent<IAssetValuationGroupItem>();
 						oAVGI.AssetValuationGroup.AssetValuationGroupKey = oAVG.AssetValuationGroupKey;
@@ -135,13 +135,13 @@ namespace Welririx.AssetManagement.AssetValuation
 		/// checks if item is already present
 		/// </summary>
 		/// <param name="oAVG">assetvaluationgroup component</param>
-		/// <param name="oItem">valuation key</param>
-		private bool isPresentInGrid(IAssetValuationGroup oAVG, int oItem)
+		/// <param name="valuationKey">valuation key</param>
+		private bool isPresentInGrid(IAssetValuationGroup oAVG, int valuationKey)
 		{
 			bool isPresent = false;
 			foreach(IAssetValuationGroupItem AVI in oAVG.AssetValuationGroupAssetValuations)
 			{
-				if(AVI.AssetValuation.ValuationKey == oItem)
+				if(AVI.AssetValuation.ValuationKey == valuationKey)
 				{
 					isPresent = true;
 					break;
@@ -206,7 +206,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			{
 				if (args[0].Equals("Yes"))
 				{
-					bool IsSuccess = false;
+					bool bAnyDeleted = false;
 					GridState _gridState = this.GetControlValue(this.GetDecoratedName("gridAssets")) as GridState;
 					IAssetValuationGroup oAVG = (IAssetValuationGroup)this.CompList.GetByID(m_AssetValuationGroup);
 					// The group is reloaded by the ID shown on screen, so it matches the grid the
@@ -244,7 +244,7 @@ namespace Welririx.AssetManagement.AssetValuation
 															if(oResult.IsSuccess)
 															{
 																AssetValItem.CommitTransaction();
-																IsSuccess = true;
+																bAnyDeleted = true;
 																break;
 															}
 															else
@@ -274,7 +274,7 @@ namespace Welririx.AssetManagement.AssetValuation
 						}
 					}
 					// Update, totals and grid refresh run only when at least one delete succeeded.
-					if (IsSuccess)
+					if (bAnyDeleted)
 					{
 						oResult += oAVG.Update();
 						ComputeTotals(oAVG);
