@@ -23,8 +23,7 @@ namespace Welririx.AssetManagement.AssetValuation
 	{
 		const string m_AssetValuationGroup = "AssetValuationGroup";
 		/// <summary>
-		/// Default of a struct or null: only its page-name members are read here, to build the page
-		/// URLs.
+		/// Default of a struct: only its page-name members are read here, to build the page URLs.
 		/// </summary>
 		private AssetValuationGroupAppletInfo Info = default(AssetValuationGroupAppletInfo);
 		protected override string PageUrl 
@@ -75,9 +74,8 @@ namespace Welririx.AssetManagement.AssetValuation
 			Result oResult = Result.Success;
 			try
 			{
-				int oKey = Converter.CastToInt(objKey);
 				IAssetValuationGroup oAV = (IAssetValuationGroup)this.CompList.GetByID(m_AssetValuationGroup);
-				oAV.AssetValuationGroupKey = oKey;
+				oAV.AssetValuationGroupKey = Converter.CastToInt(objKey);
 				oResult = oAV.LoadByKey();
 				if(oResult.IsSuccess)
 				{
@@ -110,11 +108,10 @@ namespace Welririx.AssetManagement.AssetValuation
 			IAssetValuation oAVDepr = (IAssetValuation)this.NewComponent("Welririx.AssetManagement.AssetValuation.AssetValuation");
 			string sDefaultMessage =  "";
 			ServerApplication.Strings.LoadLocalString(ref sDefaultMessage, oAVDepr, "AssetValuationGroupMenuApplet_AddMessage");
-			string sAppletMessage = sDefaultMessage;
 			oResult = this.CallChildApplet("Welririx.AssetManagement.AssetValuation.AssetDepreciationApplet", null, new object[]{false, //bModal
 																				       false, //bZoom
 																				       oAssetValGrp.AssetValuationGroupKey,//txnkey
-																				       sAppletMessage, //message
+																				       sDefaultMessage, //message
 																				       oAssetValGrp.AssetValuationGroupID,//searchkey value
 																				       "Welririx.AssetManagement.AssetDepreciationApplet", //calling applet
 																				       oAssetValGrp.AssetValuationGroupKey});
