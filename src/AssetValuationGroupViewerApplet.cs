@@ -398,7 +398,7 @@ namespace Welririx.AssetManagement.AssetValuation
 			Result oResult = Result.Success;
 			IAssetValuationGroup oAVG = (IAssetValuationGroup)this.CompList.GetByID(m_AssetValuationGroup);
 			oResult += oAVG.Load();
-			GridState gridState = this.GetControlValContaining<GridState>("gridAssets");
+			GridState gridState = this.GetControlValueContaining<GridState>("gridAssets");
 			if(gridState != null)
 			{
 				oResult += gridState.Refresh(true);

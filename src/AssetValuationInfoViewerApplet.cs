@@ -1410,7 +1410,7 @@ namespace Welririx.AssetManagement.AssetValuation
 
             IAssetValuation oCurrentValuation = CompList.GetById<IAssetValuation>(m_ASSETVALUATION);
             
-            GridState gsLinkedAssetValuations = this.GetControlValContaining<GridState>("gLinkedAssetValuations");
+            GridState gsLinkedAssetValuations = this.GetControlValueContaining<GridState>("gLinkedAssetValuations");
 
             if (gsLinkedAssetValuations != null)
             {
@@ -1465,7 +1465,7 @@ namespace Welririx.AssetManagement.AssetValuation
 
             IAssetValuationLink oReadLink = NewComponent<IAssetValuationLink>();
 
-            GridState gsLinkedAssetValuations = this.GetControlValContaining<GridState>("gLinkedAssetValuations");
+            GridState gsLinkedAssetValuations = this.GetControlValueContaining<GridState>("gLinkedAssetValuations");
 
             if ((gsLinkedAssetValuations != null) && (gsLinkedAssetValuations.DeletedKeys.Count > 0))
             {
@@ -1496,7 +1496,7 @@ namespace Welririx.AssetManagement.AssetValuation
             IAssetValuation oCurrentValuation = CompList.GetById<IAssetValuation>(m_ASSETVALUATION);
             IAssetValuationLink oUpdatedLink = NewComponent<IAssetValuationLink>();
 
-            GridState gsLinkedAssetValuations = this.GetControlValContaining<GridState>("gLinkedAssetValuations");
+            GridState gsLinkedAssetValuations = this.GetControlValueContaining<GridState>("gLinkedAssetValuations");
 
             if (gsLinkedAssetValuations != null)
             {

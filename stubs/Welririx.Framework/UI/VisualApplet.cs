@@ -210,8 +210,6 @@ namespace Welririx.UI.Web
 			return value is T ? (T)value : default(T);
 		}
 
-		public T GetControlValContaining<T>(string name) { return GetControlValueContaining<T>(name); }
-
 		public Result SetControlValue(string id, object value)
 		{
 			Host.SetControlValue(this, id, ControlBase.Format(value));
